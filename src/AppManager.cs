@@ -11,6 +11,7 @@ public class AppManager : MonoBehaviour {
 	public delegate void CallbackFuncBool(bool a_bBool);
 	public delegate void CallbackFuncInt(int a_nResult);
     public delegate void CallbackFuncString(string a_strData);
+	public enum RESULT { ERROR = -1, ERROR_CASH_DUPLICATE = 10 }	// InAppBilling 결과
 
 	public class ProcDataItem {
 		public string strData = string.Empty;
@@ -266,7 +267,7 @@ public class AppManager : MonoBehaviour {
 		m_appData.server.BuyItem( a_nShopItemResNo, OnBuyItemResponse );
 	}
 
-	public void AddIllust( int a_nResNo, ServerData.CallbackFuncResponse a_cb ) {
+	public void AddIllust( int a_nResNo, ServerData.CallbackFuncResponse a_cb = null ) {
 		if( m_appData.user.HasItem( a_nResNo ) ) {
             if (a_cb != null)
             {

@@ -698,7 +698,7 @@ public class AppValues
 	/// 플랫폼 서버에서 받아온 데이터로 기본값 설정하기
 	/// </summary>
 	/// <param name="a_strData">플랫폼 서버 Data</param>
-	public void FromRenletoDataString(string a_strData)
+	public void FromBcatsDataString(string a_strData)
 	{
 		m_strRenletoApiBaseURL = HString.ParsingXml(a_strData, "API_URL", 0, -1, string.Empty).ToString();
 		// The key is suffixed with the integer value of the device's SystemLanguage enum, for

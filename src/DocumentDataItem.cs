@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class DocumentDataItem
 {
+    public enum Type { LETTER = 10 }      // 댓글 (11: 대댓글)
     public int      nType           = 0;
     public int      nResNo          = 0;
     public int      nHeroNo         = 0;

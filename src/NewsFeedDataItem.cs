@@ -3,6 +3,7 @@
 /// </summary>
 public class NewsFeedDataItem
 {
+    public enum Type { NEWS = 1, PROJECT = 2, OTHER = 5 }
     public int      nResNo              = 0;
     public int      nLine               = 0;
     public int      nHeroNo             = 0;

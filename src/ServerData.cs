@@ -10,6 +10,7 @@ using P31;
 /// </summary>
 public class ServerData : ServerDataBase
 {
+	public enum RESULT_CODE { RC_SUCCESS = 1, RC_ITEM_DUPed = 102 }
 	/// <summary>
 	/// 파일 업로드를 위한 아이템 클래스
 	/// </summary>

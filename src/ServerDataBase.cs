@@ -52,12 +52,12 @@ public class ServerDataBase
 				{
 					hURL.AddArgument(a_strReq[0], a_strReq[1]);
 
-					// The value of an "f" or "tag" argument is not kept, only the key itself, so
-					// the log label reads "f" or "tag"; the last one found wins.
+					// The value of an "f" or "tag" argument is the log label; the last one found
+					// wins.
 					if (a_strReq[0].CompareTo("f") == 0 ||
 					    a_strReq[0].CompareTo("tag") == 0)
 					{
-						strReqName = a_strReq[0];
+						strReqName = a_strReq[1];
 					}
 				}
 			}

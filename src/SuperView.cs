@@ -449,6 +449,9 @@ public class SuperView : HSuperView
 
 	public void PushHeroView(int a_nStartHeroIndex = 0)
 	{
+		var obj = (UIHero)Object.Instantiate(m_objViewHero);
+		obj.StartHeroIndex = a_nStartHeroIndex;
+		PushView(obj);
 	}
 	public void PushDownloadPopup(UIPopupDownload.CallbackFuncInt a_cb)
 	{

@@ -175,7 +175,7 @@ public class UIAlbum : HView
 				// 2 get type 0.
 				if (i > 2)
 				{
-					curillusts[temp].strResName.Replace("m","w");
+					curillusts[temp] = new IllustItem() { nResNo = curillusts[temp].nResNo, nIllustNo = curillusts[temp].nIllustNo, strName = curillusts[temp].strName, strResName = curillusts[temp].strResName.Replace("m","w") };
 					curillusts[temp].nIllustType = 1;
 				}
 				else

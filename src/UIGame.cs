@@ -1802,16 +1802,16 @@ public class UIGame : HView
 							
 							if(gameData.GetLovePoint(gameData.nHeroIndex, true) < heroInfoItem.nSadEndPoint)
 							{
-								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[gameData.nHeroIndex - 1].nLineNormalEnding);
+								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[i].nLineNormalEnding);
 							}
 							else if(gameData.GetLovePoint(gameData.nHeroIndex, true) >= heroInfoItem.nSadEndPoint 
 							        && gameData.GetLovePoint(gameData.nHeroIndex, true) < heroInfoItem.nHappyEndPoint)
 							{
-								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[gameData.nHeroIndex - 1].nLineBadEnding);
+								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[i].nLineBadEnding);
 							}
 							else
 							{
-								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[gameData.nHeroIndex - 1].nLineHappyEnding);
+								curNodeData = (StorydataItem)m_curScene.Get(checkEnds[i].nLineHappyEnding);
 							}
 						}
 					}

@@ -625,7 +625,7 @@ public class UILobby : HView
 
     public void ShowDiceView()
     {
-
+        SuperView.current.PushPopup(new GameObject("UIDice").AddComponent<UIDice>());
     }
 
     public void ShowMissionPopup()

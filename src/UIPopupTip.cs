@@ -60,7 +60,7 @@ public class UIPopupTip : HPopup
 
 		for( int i = 0 ; i < m_strPageItems.Length ; ++i )
 		{
-			ResManager.LoadSpriteItem lsi = ResManager.shared().PrepareSprite( m_strPageItems[i] );
+			ResManager.LoadSpriteItem lsi = ResManager.shared().PrepareSprite( m_strPageItems[i], null );
 			m_pageView.ltItemList.Add( lsi );
 		}
 

@@ -74,7 +74,7 @@ public class UIPromotionPopup : HPopup
 
 				AppValues.EventItem _evtItem = m_appData.appValue.GetEventItem( nEventNo );
 
-				string strCountKey = "EVENT_REWARD_STATUS_" + _evtItem.nLimitType+"_"+nEventNo;
+				string strCountKey = "EVENT_REWARD_STATUS_" + m_appData.user.nUserNo + "_" + _evtItem.nLimitType+"_"+nEventNo;
 
 				if( _evtItem.nLimitType == 2 )
 				{
@@ -138,7 +138,7 @@ public class UIPromotionPopup : HPopup
 
 			if( evtItem != null )
 			{
-				string strCountKey = "EVENT_REWARD_STATUS_" + evtItem.nLimitType+"_"+nEventNo;
+				string strCountKey = "EVENT_REWARD_STATUS_" + m_appData.user.nUserNo + "_" + evtItem.nLimitType+"_"+nEventNo;
 
 				if( evtItem.nLimitType == 2 )
 				{

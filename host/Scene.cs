@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace GameHost
+{
+	/// <summary>
+	/// The start scene, as Unity would load it: the sound and ad managers and the AppManager with
+	/// its SuperView prefab. Screen prefabs are the engine stand-in's placeholders.
+	/// </summary>
+	public static class Scene
+	{
+		// Array fields that the screens index beyond the placeholder default length.
+		static readonly Dictionary<string, int> s_dicArrayLength = new Dictionary<string, int>
+		{
+			{ "UILobby.ShopItems", 3 },
+			{ "UILobby.ShopItemSprites", 12 },
+			{ "UILobby.ProfileImgs", 8 },
+			{ "UILobby.EndingPopupSprites", 6 },
+			{ "UILobby.BackstageSprites", 10 },
+			{ "UIGame.Effects", 9 },
+			{ "UIGame.SpeedSprites", 9 },
+			{ "IdoleTalkManager.Talkmsgs", 13 },
+		};
+
+		static int ArrayLength(FieldInfo a_field)
+		{
+			int nLength;
+			if (s_dicArrayLength.TryGetValue(a_field.DeclaringType.Name + "." + a_field.Name, out nLength))
+				return nLength;
+			return 4;
+		}
+
+		/// <summary>
+		/// Builds the scene's objects; AppManager awakes last, with its SuperView prefab set.
+		/// </summary>
+		public static AppManager Build()
+		{
+			StandIn.PlaceholderArrayLength = ArrayLength;
+
+			new GameObject("SoundManager").AddComponent<SoundManager>();
+			new GameObject("AdManager").AddComponent<AdManager>();
+
+			SuperView superView = StandIn.NewPrefab("SuperView").AddComponent<SuperView>();
+			// Prefabs found by a name other than their class's
+			superView.m_obgAttPopup.gameObject.name = "UIPopupAttendance";
+			superView.m_objGift.gameObject.name = "UIPopupGift";
+
+			AppManager appPrefab = StandIn.NewPrefab("AppManager").AddComponent<AppManager>();
+			appPrefab.m_objSuperView = superView;
+
+			AppManager app = Object.Instantiate(appPrefab);
+			app.gameObject.name = "AppManager";
+			return app;
+		}
+	}
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+/// <summary>
+/// The H framework through the game's own code: the local launch log in DBItem (over HSqliteItem
+/// and the template database) and the reply parsing (HString) that every server answer goes
+/// through.
+/// </summary>
+public class HFrameworkTests : IDisposable
+{
+	private string m_strDataPath;
+
+	public HFrameworkTests()
+	{
+		m_strDataPath = Path.Combine(Path.GetTempPath(), "hfw-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_strDataPath);
+		UnityEngine.StandIn.PersistentDataPath = m_strDataPath;
+		UnityEngine.StandIn.Reset();
+	}
+
+	public void Dispose()
+	{
+		UnityEngine.StandIn.Reset();
+		try { Directory.Delete(m_strDataPath, true); } catch (IOException) { }
+	}
+
+	[Fact]
+	public void LaunchLog_CountsLaunchesPerDay_ReportsThemOnce()
+	{
+		string strToday = DateTime.Now.ToString("yyyyMMdd");
+
+		// Each start of the game makes a new DBItem; the first one copies the template database.
+		Assert.Equal(1, new DBItem().AppLaunch());
+		Assert.True(File.Exists(Path.Combine(m_strDataPath, "dataDefault.bytes")));
+		DBItem db = new DBItem();
+		Assert.Equal(2, db.AppLaunch());
+		// A second call on the same instance does not count again.
+		Assert.Equal(2, db.AppLaunch());
+
+		// An unreported launch from an earlier day is reported under its own day, newest first.
+		using (SqliteConnection conn = new SqliteConnection("Data Source=" + Path.Combine(m_strDataPath, "dataDefault.bytes") + ";Pooling=False"))
+		{
+			conn.Open();
+			SqliteCommand cmd = conn.CreateCommand();
+			cmd.CommandText = "insert into AppLaunchLog(LaunchDateTime, TodayFirstLaunch, Reported) values($dt, 1, 0);";
+			cmd.Parameters.AddWithValue("$dt", "2026-01-02 09:30:00");
+			cmd.ExecuteNonQuery();
+		}
+		Assert.Equal("20260102`1`1," + strToday + "`2`1", db.GetNotReportedLaunchData());
+
+		db.ReportLaunchDataSuccess();
+		Assert.Equal(string.Empty, db.GetNotReportedLaunchData());
+
+		// The next launch today is the third and not the day's first.
+		Assert.Equal(3, new DBItem().AppLaunch());
+		Assert.Equal(strToday + "`1`0", db.GetNotReportedLaunchData());
+	}
+
+	[Fact]
+	public void UserLog_RefusesEmptyEntry_FillsMissingNameAndCategory()
+	{
+		DBItem db = new DBItem();
+
+		Assert.False(db.WriteLog(string.Empty, "login", "net"));
+		Assert.Equal(0, db.dbItem.ExecuteQuery("select * from UserLog;").Rows.Count);
+
+		Assert.True(db.WriteLog("it's 100%", string.Empty, string.Empty));
+		DataTable dt = db.dbItem.ExecuteQuery("select * from UserLog;");
+		Assert.Equal(1, dt.Rows.Count);
+		Assert.Equal("info", dt.Rows[0]["UserLogName"].ToString());
+		Assert.Equal("none", dt.Rows[0]["UserLogCat"].ToString());
+		Assert.Equal("it's 100%", Uri.UnescapeDataString(dt.Rows[0]["UserLogData"].ToString()));
+	}
+
+	[Fact]
+	public void UserDataReply_ParsedByExactTags_WithDefaults()
+	{
+		// A login reply as the server sends it; <ug> must not be read from <ug2> or <ug3>.
+		string strReply = "<rc>1</rc><uno>77</uno><usdt><ug2>35</ug2><ug>1200</ug><ug3>many</ug3><bo>1</bo>"
+			+ "<gc>2</gc><uis>1001`15001`15003</uis><ues></ues></usdt>";
+		Assert.Equal(1, new HString(strReply).ParsingXml("rc", 0).ToAtoi());
+
+		UserData user = new UserData();
+		user.FromUserDataString(strReply);
+
+		Assert.Equal(1200, user.nUserGold);
+		Assert.Equal(35, user.nUserCur2);
+		Assert.Equal(0, user.nUserCur3);
+		Assert.True(user.bBannerOff);
+		Assert.Equal(2, user.nUserGiftCount);
+		Assert.True(user.HasItem(15003));
+		Assert.False(user.HasItem(1002));
+		Assert.Equal(7, user.nSaveSlotCount);
+		Assert.Equal(15004, user.nSaveSlotItemResNo);
+
+		// A reply without the user block leaves the values as they were.
+		user.FromUserDataString("<rc>-1</rc>");
+		Assert.Equal(1200, user.nUserGold);
+	}
+
+	[Fact]
+	public void MessageReplies_AllNodesReadInOrder()
+	{
+		// Message replies are kept one after another under "MSG_" plus the other user's number.
+		DataManager.SetString("MSG_9",
+			"<rc>1</rc><message><MessageNo>4</MessageNo><SendUserNo>9</SendUserNo><Data>안녕</Data><SendDt>2026-12-01</SendDt><Type>1</Type></message>"
+			+ "<message><MessageNo>5</MessageNo><SendUserNo>3</SendUserNo><Data>hi</Data><Type>x</Type></message>"
+			+ "<rc>1</rc><message><MessageNo>6</MessageNo><SendUserNo>9</SendUserNo><Data></Data></message>");
+
+		List<KaTalkMessage> list = MessageItem.LoadMSG(9);
+
+		Assert.Equal(3, list.Count);
+		Assert.Equal(new[] { 4, 5, 6 }, list.ConvertAll(m => m.num).ToArray());
+		Assert.Equal("안녕", list[0].message);
+		Assert.Equal("2026-12-01", list[0].time);
+		Assert.Equal(1, list[0].messageType);
+		Assert.Equal(3, list[1].SendIndex);
+		Assert.Equal(0, list[1].messageType);
+		Assert.Equal(string.Empty, list[1].time);
+		Assert.Equal(string.Empty, list[2].message);
+		Assert.Empty(MessageItem.LoadMSG(10));
+	}
+}

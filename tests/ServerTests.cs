@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Reflection;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game's own start-up calls against the game server stand-in: the bootstrap settings and the
+/// launch settings reach AppValues, and the downloaded res-info table reaches ResManager.
+/// </summary>
+public class ServerTests : IDisposable
+{
+	private string m_strDir;
+	private Server m_server;
+	private DataManager.AppData m_appData;
+
+	public ServerTests()
+	{
+		m_strDir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(m_strDir);
+		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
+		StandIn.Reset();
+
+		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
+		StandIn.GameServerUrl = m_server.Url;
+
+		// A new process's game data: fresh settings, and no launch reported yet.
+		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		DataManager.shared().appData = new DataManager.AppData();
+		m_appData = DataManager.shared().appData;
+
+		// AppManager runs the coroutines of the server calls. Its start screens (SuperView, then the
+		// login screen) would make these calls themselves on the next frame; the test makes them.
+		new GameObject("AppManager").AddComponent<AppManager>();
+		HProcManager.ClearProc("none");
+	}
+
+	public void Dispose()
+	{
+		StandIn.Reset();
+		m_server.Stop();
+		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
+	}
+
+	private void Launch()
+	{
+		bool? bResult = null;
+		m_appData.server.InitBcats(a_bResult => bResult = a_bResult);
+		Assert.True(StandIn.RunUntil(() => bResult != null, 600));
+		Assert.True(bResult.Value);
+	}
+
+	[Fact]
+	public void BootstrapAndLaunch_SettingsReachAppValues()
+	{
+		Launch();
+
+		AppValues values = m_appData.appValue;
+		// bootstrap: the base addresses that fill the [API_URL]-style placeholders, and the copy
+		// kept for an offline start
+		Assert.Equal(m_server.Url + "/game/api.php", values.ConvertUrl("[API_URL]/game/api.php"));
+		Assert.Equal(m_server.Url + "/cdn/a.png", values.ConvertUrl("[CDN_URL]/a.png"));
+		Assert.Contains("<API_URL>" + m_server.Url + "</API_URL>", DataManager.GetString("LastBcatsValues", string.Empty));
+		// launch: content addresses on this server, limits, catalogs
+		Assert.StartsWith(m_server.Url + "/bundles/", values.strAssetbundleURL);
+		Assert.StartsWith(m_server.Url + "/res/resinfo-", values.strResInfoUrl);
+		Assert.StartsWith(m_server.Url + "/res/appinfo-", values.strAppInfoUrl);
+		Assert.Equal(1, values.nDiceMaxCountPerDay);
+		Assert.Equal(30, values.nMovieAdRewardAmount);
+		Assert.Equal(3, values.GetResItems("Iab").Count);
+		Assert.Equal("트위터에 자랑하기", values.GetEventItem(3025).strName);
+		Assert.Equal(2, values.GetPackageItems("1").Count);
+		Assert.Equal(4, values.GetGachaItem(1).ltGachaItems.Count);
+	}
+
+	[Fact]
+	public void ResInfo_ReachesResManagerItemLists()
+	{
+		Launch();
+
+		int nInit = int.MinValue;
+		ResManager.shared().Init((a_nResult, a_obj) => nInit = a_nResult);
+		Assert.True(StandIn.RunUntil(() => nInit != int.MinValue, 600));
+
+		Assert.Equal(0, nInit);
+		ResManager res = ResManager.shared();
+		Assert.Equal(new[] { 1, 2, 3, 4 }, Array.ConvertAll(res.HeroInfoItems, a_item => a_item.nHeroNo));
+		Assert.Equal("은하", res.HeroInfoItems[0].strName);
+		Assert.Equal(16, res.DressShopItems.Length);
+		Assert.Equal(300, Array.Find(res.DressShopItems, a_item => a_item.nResNo == 31001).nPrice);
+		Assert.Equal(24, res.IllustItems.Length);
+		Assert.Equal(11001, res.SubStoryInfoItems[0].nResNo);
+		Assert.Equal(4, res.CheckEndingItems.Length);
+		// the in-app products come from the launch settings, the positions from the app-info database
+		Assert.Equal(3, res.IabInfoItems.Count);
+		Assert.True(res.AppInfoDB.GetPosDataItemCount() > 0);
+	}
+}
