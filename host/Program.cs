@@ -18,6 +18,9 @@ namespace GameHost
 	{
 		public static int Main(string[] a_args)
 		{
+			// The game's log goes to a file, as a player's does; the console shows the screens.
+			StandIn.Log = TextWriter.Synchronized(new StreamWriter(Path.Combine(AppContext.BaseDirectory, "Player.log")) { AutoFlush = true });
+
 			GameServerStandIn.Server server = null;
 			if (Array.IndexOf(a_args, "--server") >= 0)
 			{

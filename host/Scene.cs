@@ -21,6 +21,15 @@ namespace GameHost
 			{ "UIGame.Effects", 9 },
 			{ "UIGame.SpeedSprites", 9 },
 			{ "IdoleTalkManager.Talkmsgs", 13 },
+			{ "UIDate.SelectBtnSprites", 8 },
+			{ "UIDate.DateSprites", 24 },
+		};
+
+		// Components that the screens' fields find in their own tree (their animations run there); other
+		// component fields hold prefabs.
+		static readonly HashSet<System.Type> s_setPartTypes = new HashSet<System.Type>
+		{
+			typeof(HAlphaAnimation), typeof(HUAlphaAnimation), typeof(HScaleAnimation), typeof(HTranslateAnimation),
 		};
 
 		static int ArrayLength(FieldInfo a_field)
@@ -37,6 +46,7 @@ namespace GameHost
 		public static AppManager Build()
 		{
 			StandIn.PlaceholderArrayLength = ArrayLength;
+			StandIn.PlaceholderIsPrefab = a_type => !s_setPartTypes.Contains(a_type);
 
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 			new GameObject("AdManager").AddComponent<AdManager>();

@@ -80,9 +80,9 @@ public class UIDate : HView
 		m_appData.game.nHeroIndex = a_num+1;
 		for (int i = 0; i < items.Length; i++)
 		{
-			// The hero's dress id is 31000 + hero number, so hero index 0 uses 31001. If no item
+			// The hero's dress id is 31001 + hero index * 1000, so hero index 1 uses 32001. If no item
 			// matches, currentItem keeps its previous value.
-			if (items[i].nResNo == (31000 + (n_selectHero + 1)))
+			if (items[i].nResNo == (31001 + n_selectHero * 1000))
 			{
 				currentItem = items[i];
 			}
@@ -102,7 +102,7 @@ public class UIDate : HView
 		Actor1.GetComponent<PreviewActor>().SetAvatar(0, 1);
 		Actor2.GetComponent<PreviewActor>().SetAvatar(n_selectHero + 1, 1);
 		CoupleBtn.GetComponent<Button>().image.sprite = CoupleSprites[n_selectHero];
-		if (DataManager.shared().appData.user.HasItem(31000 + (n_selectHero + 1)))
+		if (DataManager.shared().appData.user.HasItem(31001 + n_selectHero * 1000))
 		{
 			BuyBtn.SetActive(false);
 			// A clothe value of 0 means no dress is worn, so only the wear button shows.
@@ -134,7 +134,7 @@ public class UIDate : HView
 			// The third date also unlocks by owning the hero's dress.
 			if (i == 2)
 			{
-				if (DataManager.shared().appData.user.HasItem(31000 + (n_selectHero + 1)))
+				if (DataManager.shared().appData.user.HasItem(31001 + n_selectHero * 1000))
 				{
 					DateBtns[i].image.sprite = DateSprites[(n_selectHero + 1) + i * 6];
 					DateBtns[i].interactable = true;

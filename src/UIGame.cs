@@ -462,7 +462,7 @@ public class UIGame : HView
 
             if(m_appData.game.isReplay)
             {
-                m_curScene = StoryManager.LoadStory(m_appData.game.nReplay, gameData.nReHeroIndex != 0 ? gameData.nReHeroIndex : 0);
+                m_curScene = StoryManager.LoadStory(m_appData.game.nReplay, gameData.nReHeroIndex != 0 ? gameData.nReHeroIndex : gameData.nHeroIndex);
             }
             else
             {
@@ -2606,8 +2606,8 @@ public class UIGame : HView
                     if(m_curLineItem.strDevComment.Contains("커플룩"))
                     {
                         string[] temp = m_curLineItem.strDevComment.Split('`');
-                        Debug.Log("DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)) : " + DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)));
-                        if(DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)))
+                        Debug.Log("DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000) : " + DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000));
+                        if(DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000))
                         {
                             i = int.Parse(temp[2]);
                         }
@@ -2729,8 +2729,8 @@ public class UIGame : HView
                 {
                     string[] temp = m_curLineItem.strDevComment.Split('`');
 
-					Debug.Log("DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)) : " + DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)));
-                    if(DataManager.shared().appData.user.HasItem(31000 + (heroInfo.nHeroNo)))
+					Debug.Log("DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000) : " + DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000));
+                    if(DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000))
                     {
                         i = int.Parse(temp[2]);
                     }

@@ -206,7 +206,8 @@ namespace UnityEngine
 
 	// Blank placeholders for what a scene or prefab would hold: each null serialized reference field of a new
 	// component gets one. GameObject and Transform fields get a placeholder child object; component fields a
-	// placeholder prefab named after the component type (not awakened until instantiated); art a blank asset.
+	// placeholder prefab named after the component type (not awakened until instantiated), or a child holding the
+	// component where StandIn.PlaceholderIsPrefab says the type is part of its owner's tree; art a blank asset.
 	internal static class Placeholders
 	{
 		const BindingFlags FLAGS = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -288,6 +289,8 @@ namespace UnityEngine
 					if (a_type.IsInstanceOfType(comp))
 						return comp;
 				}
+				if (a_owner != null && !StandIn.PlaceholderIsPrefab(a_type))
+					return NewChild(a_strName, a_owner.transform).AddComponent(a_type);
 				GameObject go = new GameObject(a_type.Name);
 				go.m_bPrefab = true;
 				go.m_bPlaceholder = true;

@@ -29,6 +29,8 @@ namespace UnityEngine
 		public static string GameServerUrl;
 		public static string LastOpenedUrl;
 		public static Func<FieldInfo, int> PlaceholderArrayLength = a_field => 4;
+		// Whether a component field's placeholder is a prefab (another asset) or a live child of its owner (part of its tree).
+		public static Func<Type, bool> PlaceholderIsPrefab = a_type => true;
 		public static System.IO.TextWriter Log = Console.Out;
 		// Exceptions thrown by the game's messages, coroutines and invokes (logged and caught, as Unity does).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
