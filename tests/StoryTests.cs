@@ -180,7 +180,11 @@ public class StoryTests : IDisposable
 			"모두가 돌아간 밤, 은하는 혼자 연습실에 남아 있었다.",
 			"사실 나, 데뷔 전에 그만두려고 했었어.",
 			"그때 붙잡아 준 게 너였어. 이건 우리 둘만의 비밀이야." }, ltLines);
-		Assert.NotNull(UIHero.current);
+
+		// The scene fades out back to the side stories; the saved game is the main story again.
+		Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
+		Assert.Same(UIHero.current, SuperView.current.GetCurView());
+		Assert.Null(m_appData.game.subStoryItem);
 	}
 
 	[Fact]
