@@ -55,6 +55,8 @@ namespace GameHost
 			// Prefabs found by a name other than their class's
 			superView.m_obgAttPopup.gameObject.name = "UIPopupAttendance";
 			superView.m_objGift.gameObject.name = "UIPopupGift";
+			// The game screen's fade-out overlay shows only at a scene's end
+			superView.m_objViewGame.AlphaAniFadeout.gameObject.SetActive(false);
 
 			AppManager appPrefab = StandIn.NewPrefab("AppManager").AddComponent<AppManager>();
 			appPrefab.m_objSuperView = superView;

@@ -86,8 +86,6 @@ public class StoryTests : IDisposable
 	{
 		UIGame game = null;
 		Assert.True(StandIn.RunUntil(() => (game = UIGame.current) != null, 300));
-		// The fade-out overlay is hidden until the scene ends, as in the screen's prefab.
-		game.AlphaAniFadeout.gameObject.SetActive(false);
 		StandIn.Frame();
 		m_strSceneTitle = game.SceneInfo.GetComponent<SceneInfoManager>().TextTitle.text;
 
