@@ -10,7 +10,7 @@ namespace GameHost
 	/// </summary>
 	public static class Scene
 	{
-		// Array fields that the screens index beyond the placeholder default length.
+		// Array fields that the game indexes beyond the placeholder default length.
 		static readonly Dictionary<string, int> s_dicArrayLength = new Dictionary<string, int>
 		{
 			{ "UILobby.ShopItems", 3 },
@@ -19,17 +19,11 @@ namespace GameHost
 			{ "UILobby.EndingPopupSprites", 6 },
 			{ "UILobby.BackstageSprites", 10 },
 			{ "UIGame.Effects", 9 },
+			{ "SoundManager.Effects", 7 },
 			{ "UIGame.SpeedSprites", 9 },
 			{ "IdoleTalkManager.Talkmsgs", 13 },
 			{ "UIDate.SelectBtnSprites", 8 },
 			{ "UIDate.DateSprites", 24 },
-		};
-
-		// Components that the screens' fields find in their own tree (their animations run there); other
-		// component fields hold prefabs.
-		static readonly HashSet<System.Type> s_setPartTypes = new HashSet<System.Type>
-		{
-			typeof(HAlphaAnimation), typeof(HUAlphaAnimation), typeof(HScaleAnimation), typeof(HTranslateAnimation),
 		};
 
 		static int ArrayLength(FieldInfo a_field)
@@ -46,7 +40,8 @@ namespace GameHost
 		public static AppManager Build()
 		{
 			StandIn.PlaceholderArrayLength = ArrayLength;
-			StandIn.PlaceholderIsPrefab = a_type => !s_setPartTypes.Contains(a_type);
+			// The screens' animations run in their own tree; other component fields hold prefabs.
+			StandIn.PlaceholderIsPrefab = a_type => !typeof(HAnimation).IsAssignableFrom(a_type);
 
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 			new GameObject("AdManager").AddComponent<AdManager>();

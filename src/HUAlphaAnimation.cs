@@ -1,28 +1,15 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Fades the alpha of the UI images and texts on this object and its children. Steps run one
-/// after another in the order added: each waits its delay, sets the start value, goes from
-/// "from" to "to" over its time on Time.deltaTime, then calls its end callback.
+/// Fades the alpha of the UI images and texts on this object and its children, in steps (see
+/// HAnimation).
 /// </summary>
-public class HUAlphaAnimation : MonoBehaviour
+public class HUAlphaAnimation : HAnimation
 {
-	public delegate void CallbackFunc();
-
-	class AniStep
-	{
-		public float fStart, fFrom, fTo, fTime, fDelay, fElapsed;
-		public bool bStarted;
-		public CallbackFunc cbEnd;
-	}
-
-	private List<AniStep> m_ltSteps = new List<AniStep>();
-
 	public void AddAlphaAnimation(float a_fStart, float a_fFrom, float a_fTo, float a_fTime, float a_fDelay = 0f, CallbackFunc a_cbEnd = null)
 	{
-		m_ltSteps.Add(new AniStep { fStart = a_fStart, fFrom = a_fFrom, fTo = a_fTo, fTime = a_fTime, fDelay = a_fDelay, cbEnd = a_cbEnd });
+		AddStep(a_fStart, a_fFrom, a_fTo, a_fTime, a_fDelay, a_cbEnd);
 	}
 
 	/// <summary>
@@ -34,42 +21,7 @@ public class HUAlphaAnimation : MonoBehaviour
 		AddAlphaAnimation(a_fStart, a_fFrom, a_fTo, a_fTime, a_fDelay, a_cbEnd);
 	}
 
-	/// <summary>
-	/// Drops the queued steps and leaves the alpha where it is.
-	/// </summary>
-	public void ClearAnimation()
-	{
-		m_ltSteps.Clear();
-	}
-
-	void Update()
-	{
-		if (m_ltSteps.Count < 1)
-			return;
-
-		AniStep step = m_ltSteps[0];
-		step.fElapsed += Time.deltaTime;
-		if (step.fElapsed < step.fDelay)
-			return;
-
-		if (!step.bStarted)
-		{
-			step.bStarted = true;
-			SetAlpha(step.fStart);
-		}
-
-		float fRate = step.fTime > 0f ? System.Math.Min(1f, (step.fElapsed - step.fDelay) / step.fTime) : 1f;
-		SetAlpha(step.fFrom + (step.fTo - step.fFrom) * fRate);
-
-		if (fRate >= 1f)
-		{
-			m_ltSteps.Remove(step);
-			if (step.cbEnd != null)
-				step.cbEnd();
-		}
-	}
-
-	void SetAlpha(float a_fAlpha)
+	protected override void SetValue(float a_fAlpha)
 	{
 		Image[] images = GetComponentsInChildren<Image>();
 		for (int i = 0; i < images.Length; i++)
