@@ -24,6 +24,15 @@ namespace GameHost
 			{ "IdoleTalkManager.Talkmsgs", 13 },
 			{ "UIDate.SelectBtnSprites", 8 },
 			{ "UIDate.DateSprites", 24 },
+			{ "UIAttendancePopup.Rewards", 7 },
+			{ "UIRankingView.Ranks", 3 },
+			{ "UIRankingView.titleSprites", 12 },
+			{ "UIAlbum.CGBtns", 8 },
+			{ "UIAlbum.AlbumSumnail", 24 },
+			{ "UIAlbum.AlbumSumnailLock", 26 },
+			{ "UIAlbum.CharaIconImages", 8 },
+			{ "UIAlbum.CharaImages", 5 },
+			{ "UIAlbum.SprPopupSubStoryBG", 8 },
 		};
 
 		static int ArrayLength(FieldInfo a_field)
@@ -40,8 +49,9 @@ namespace GameHost
 		public static AppManager Build()
 		{
 			StandIn.PlaceholderArrayLength = ArrayLength;
-			// The screens' animations run in their own tree; other component fields hold prefabs.
-			StandIn.PlaceholderIsPrefab = a_type => !typeof(HAnimation).IsAssignableFrom(a_type);
+			// The screens' animations and the engine's own parts (texts, images) run in their own tree;
+			// the game's other component fields hold prefabs.
+			StandIn.PlaceholderIsPrefab = a_type => !typeof(HAnimation).IsAssignableFrom(a_type) && a_type.Assembly != typeof(GameObject).Assembly;
 
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 			new GameObject("AdManager").AddComponent<AdManager>();
@@ -52,6 +62,8 @@ namespace GameHost
 			superView.m_objGift.gameObject.name = "UIPopupGift";
 			// The game screen's fade-out overlay shows only at a scene's end
 			superView.m_objViewGame.AlphaAniFadeout.gameObject.SetActive(false);
+			// The album's story list sits in a scroll view's viewport
+			superView.m_objViewAlbum.StoryScroll.transform.SetParent(superView.m_objViewAlbum.StoryObj.transform.Find("ScrollView/Viewport"));
 
 			AppManager appPrefab = StandIn.NewPrefab("AppManager").AddComponent<AppManager>();
 			appPrefab.m_objSuperView = superView;

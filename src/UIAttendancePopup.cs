@@ -136,7 +136,8 @@ public class UIAttendancePopup : HPopup
 		{
 			m_appData.server.CallServerApi("f=recvAttReward&uno=" + m_appData.user.nUserNo + "&rt=1", null, OnRewardResponse);
 		}
-		else
+		// Offline (-2) the ad manager also returns false, and OnBtnMovieAd shows the message.
+		else if (a_nRcode != -2)
 		{
 			if (DataManager.bIsAndroid == true)
 				NativeManager.CallToast(Language.GetString("MOVIE_AD_FAILED_MESSAGE"));

@@ -914,6 +914,7 @@ public class UIGame : HView
                 if(gameData.isReplay == true)
                 {
                     int nSelectAnswer = gameData.GetInt("SELECT_ANSWER_" + m_appData.game.nHeroIndex + "_" + m_appData.game.nReplay, 0);
+                    isTyping = 0;
                     ShowDialog(m_curLineItem.nSelectGotoLine[nSelectAnswer]);
                     return;
                 }

@@ -158,6 +158,7 @@ public class UIPopupOption : HPopup
 		{
 			DataManager.SetBool("PUSH_ON",true);
 		}
+		m_appData.option.bPushEnable = a_bOn;
 
 		// Reads the stored flag back so the native push state always matches what UpdateView
 		// shows.

@@ -129,11 +129,11 @@ public class UIThread : HView
                         }
                     }
                 }
-				else if (docData.nCheckScene == 20 && m_appData.game.HeroInfos[nHeroNo - 1].nScene == docData.nCheckScene && m_appData.game.GetBool("4TH_RANK_OPENED_" + m_appData.game.nHeroIndex, false))
+				else if (docData.nCheckScene == 20 && m_appData.game.HeroInfos[nHeroNo - 1].nScene == docData.nCheckScene && m_appData.game.GetBool("4TH_RANK_OPENED_" + nHeroNo, false))
 				{
-					// A scene 20 post shows only when the 4th rank is open and the current hero's
-					// love points reach the happy-end threshold.
-					if(m_appData.game.HeroInfos[m_appData.game.nHeroIndex - 1].GetLovePoint(true) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
+					// A scene 20 post shows only when the board hero's 4th rank is open and the
+					// board hero's love points reach the happy-end threshold.
+					if(m_appData.game.HeroInfos[nHeroNo - 1].GetLovePoint(true) >= m_appData.resManager.HeroInfoItems[nHeroNo - 1].nHappyEndPoint)
 						docDataItems.Add(docData);
 				}
 

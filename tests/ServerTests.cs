@@ -91,7 +91,7 @@ public class ServerTests : IDisposable
 		Assert.Equal(300, Array.Find(res.DressShopItems, a_item => a_item.nResNo == 31001).nPrice);
 		Assert.Equal(24, res.IllustItems.Length);
 		Assert.Equal(11001, res.SubStoryInfoItems[0].nResNo);
-		Assert.Equal(4, res.CheckEndingItems.Length);
+		Assert.Equal(5, res.CheckEndingItems.Length);
 		// the in-app products come from the launch settings, the positions from the app-info database
 		Assert.Equal(3, res.IabInfoItems.Count);
 		Assert.True(res.AppInfoDB.GetPosDataItemCount() > 0);

@@ -32,8 +32,6 @@ namespace UnityEngine
 		// Whether a component field's placeholder is a prefab (another asset) or a live child of its owner (part of its tree).
 		public static Func<Type, bool> PlaceholderIsPrefab = a_type => true;
 		public static System.IO.TextWriter Log = Console.Out;
-		// Exceptions thrown by the game's messages, coroutines and invokes (logged and caught, as Unity does).
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 		// Keys that Input.GetKeyDown reports during the next frame.
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 
@@ -117,7 +115,6 @@ namespace UnityEngine
 			s_nFrame = 0;
 			QuitRequested = false;
 			LastOpenedUrl = null;
-			Exceptions.Clear();
 			KeysDown.Clear();
 			// The ad SDKs start fresh too, as in a new process.
 			Advertisements.Advertisement.isInitialized = false;
@@ -126,7 +123,6 @@ namespace UnityEngine
 
 		internal static void Report(Exception a_ex)
 		{
-			Exceptions.Add(a_ex);
 			Debug.LogException(a_ex);
 		}
 

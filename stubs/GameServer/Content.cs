@@ -23,6 +23,7 @@ namespace GameServerStandIn
 		private byte[] m_appInfoDB = null;
 		private Dictionary<string, byte[]> m_dicBundles = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
 		private Dictionary<int, int> m_dicPrices = new Dictionary<int, int>();
+		private string m_strDataDir = string.Empty;
 
 		public string strBootstrapValues { get { return m_strBootstrapValues; } }
 		public string strServerConfig { get { return m_strServerConfig; } }
@@ -30,6 +31,7 @@ namespace GameServerStandIn
 
 		public Content(string a_strDataDir, string a_strUrl)
 		{
+			m_strDataDir = a_strDataDir;
 			m_strResInfo = File.ReadAllText(Path.Combine(a_strDataDir, "resinfo.txt"));
 			// The client caches the res-info and app-info files by their URL, so the URL carries a
 			// hash of the content and changes with it.
@@ -63,6 +65,10 @@ namespace GameServerStandIn
 			string[] arrPath = a_strPath.Trim('/').Split('/');
 			if (arrPath.Length == 3 && arrPath[0] == "bundles" && m_dicBundles.ContainsKey(arrPath[2]))
 				return m_dicBundles[arrPath[2]];
+			// <APP_CDN_URL>/...: the share images in data/cdn.
+			string strCdnFile = Path.Combine(m_strDataDir, Path.Combine(arrPath));
+			if (arrPath[0] == "cdn" && File.Exists(strCdnFile))
+				return File.ReadAllBytes(strCdnFile);
 			return null;
 		}
 

@@ -13,7 +13,6 @@ namespace GameServerStandIn
 	{
 		public class UploadFile
 		{
-			public string strField = string.Empty;
 			public string strFileName = string.Empty;
 			public byte[] data = null;
 		}
@@ -411,8 +410,6 @@ namespace GameServerStandIn
 		private string WriteLog(Dictionary<string, string> a_args)
 		{
 			m_state.ltLogs.Add(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + Arg(a_args, "tag") + " " + Arg(a_args, "text"));
-			if (m_state.ltLogs.Count > 500)
-				m_state.ltLogs.RemoveAt(0);
 			return "<rc>1</rc>";
 		}
 
@@ -690,22 +687,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Claims an offerwall credit waiting under this data once.
+		/// An offerwall credit is claimed against what the offerwall reported to the server; the
+		/// offerwall stand-ins report none, so every claim is unknown (101).
 		/// </summary>
 		private string ProcFreeCharge(Dictionary<string, string> a_args)
 		{
-			Account user = m_state.GetUser(ArgInt(a_args, "uno"));
-			if (user == null)
+			if (m_state.GetUser(ArgInt(a_args, "uno")) == null)
 				return "<rc>100</rc>";
-			string strData = Arg(a_args, "data");
-			FreeCharge charge = null;
-			if (!m_state.dicFreeCharges.TryGetValue(strData, out charge))
-				return "<rc>101</rc>";
-			if (charge.bClaimed)
-				return "<rc>102</rc>";
-			charge.bClaimed = true;
-			user.nGold += charge.nGold;
-			return "<rc>1</rc><from>" + charge.strFrom + "</from><data>" + strData + "</data><agamt>" + charge.nGold + "</agamt>" + UserData(user);
+			return "<rc>101</rc>";
 		}
 		#endregion
 

@@ -184,7 +184,6 @@ namespace GameServerStandIn
 				if (strFileName != null)
 				{
 					GameApi.UploadFile file = new GameApi.UploadFile();
-					file.strField = strName;
 					file.strFileName = strFileName;
 					file.data = data;
 					a_ltFiles.Add(file);

@@ -57,13 +57,6 @@ namespace GameServerStandIn
 		public bool bClaimed = false;
 	}
 
-	public class FreeCharge
-	{
-		public string strFrom = string.Empty;			// the offerwall that credited it
-		public int nGold = 0;
-		public bool bClaimed = false;
-	}
-
 	public class Message
 	{
 		public int nMessageNo = 0;
@@ -86,7 +79,6 @@ namespace GameServerStandIn
 		public Dictionary<string, int> dicMsgUsers = new Dictionary<string, int>();		// "appNo:appUserNo" -> messenger user
 		public Dictionary<string, string> dicAppData = new Dictionary<string, string>();
 		public Dictionary<string, long> dicStats = new Dictionary<string, long>();
-		public Dictionary<string, FreeCharge> dicFreeCharges = new Dictionary<string, FreeCharge>();	// offerwall credit data -> credit
 		public List<string> ltVerifiedOrders = new List<string>();		// store orders that passed verify_android_iab
 		public List<string> ltLogs = new List<string>();
 
@@ -114,7 +106,6 @@ namespace GameServerStandIn
 				dicMsgUsers = loaded.dicMsgUsers;
 				dicAppData = loaded.dicAppData;
 				dicStats = loaded.dicStats;
-				dicFreeCharges = loaded.dicFreeCharges;
 				ltVerifiedOrders = loaded.ltVerifiedOrders;
 				ltLogs = loaded.ltLogs;
 			}
