@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using GameServerStandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -12,99 +8,12 @@ using Xunit;
 /// server stand-in. Buttons are pressed by calling the screens' public methods, as the lobby's
 /// buttons do in the scene.
 /// </summary>
-public class AlbumTests : IDisposable
+public class AlbumTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-	private DataManager.AppData m_appData;
-
 	public AlbumTests()
 	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "album-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDir);
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		StandIn.Reset();
-
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
-
-		// A new process's game data
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		m_appData = DataManager.shared().appData;
-
-		GameHost.Scene.Build();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Reset();
-		m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	/// <summary>
-	/// A new guest plays the prologue, picks heroine a_nHero and reaches the lobby.
-	/// </summary>
-	private void EnterLobby(int a_nHero)
-	{
-		UILogin login = null;
-		Assert.True(StandIn.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupDownload, 3000));
-		((UIPopupDownload)SuperView.current.GetCurPopup()).OnBtnOK();
-		Assert.True(StandIn.RunUntil(() => (login = SuperView.current.GetCurView() as UILogin) != null && login.LoginButtons.activeSelf, 3000));
-		login.OnBtnGuestLogin();
-
-		PlayScene(null);
-		Assert.True(StandIn.RunUntil(() => UISelectHero.current != null && UIGame.current == null, 300));
-		UISelectHero.current.SetHero(a_nHero);
-		UISelectHero.current.SelectHero();
-		PressAlertOK();
-		Assert.True(StandIn.RunUntil(() => UILobby.current != null && UIGame.current == null, 300));
-
-		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurPopup() is UIAttendancePopup, 300));
-		UIAttendancePopup attendance = (UIAttendancePopup)SuperView.current.GetCurPopup();
-		attendance.OnBtnReward();
-		Assert.True(StandIn.RunUntil(() => attendance == null, 300));
-		((UIMissionPopup)SuperView.current.GetCurPopup()).OnBtnClose();
-		StandIn.RunFrames(30);
-	}
-
-	private void PressAlertOK()
-	{
-		UIPopupAlert alert = SuperView.current.GetCurPopup() as UIPopupAlert;
-		Assert.NotNull(alert);
-		alert.OnBtnOK();
-	}
-
-	/// <summary>
-	/// Taps through the scene on screen (answer 0 at a choice) until it ends, or until a line
-	/// starting with a_strStop is shown; returns the lines shown.
-	/// </summary>
-	private List<string> PlayScene(string a_strStop)
-	{
-		UIGame game = null;
-		Assert.True(StandIn.RunUntil(() => (game = UIGame.current) != null, 300));
-		List<string> ltLines = new List<string>();
-		for (int nTap = 0; game != null && !game.AlphaAniFadeout.gameObject.activeSelf && nTap < 200; nTap++)
-		{
-			StandIn.RunFrames(10);
-			if (game == null || game.SceneInfo.activeSelf || SuperView.current.GetCurView() != game || SuperView.current.GetCurPopup() != null)
-				continue;
-
-			string strText = game.DialogText.text;
-			if (ltLines.Count > 0 && strText.StartsWith(ltLines[ltLines.Count - 1]))
-				ltLines[ltLines.Count - 1] = strText;
-			else if (strText.Length > 0)
-				ltLines.Add(strText);
-
-			if (a_strStop != null && strText.StartsWith(a_strStop))
-				return ltLines;
-			if (game.SelectObj.activeSelf)
-				game.m_ltAllocSelectItems[0].GetComponent<Button>().onClick.Invoke();
-			else
-				game.OnNextBtn();
-		}
-		return ltLines;
+		StartServer();
+		Launch();
 	}
 
 	/// <summary>
@@ -140,7 +49,7 @@ public class AlbumTests : IDisposable
 	[Fact]
 	public void Album_OwnedIllustrationsOpen_SecondGroupShowsItsWName()
 	{
-		EnterLobby(1);
+		EnterLobbyThroughPrologue(1);
 		UnlockIllust(10001);
 		UnlockIllust(10013);
 		UIAlbum album = OpenAlbum();
@@ -168,7 +77,7 @@ public class AlbumTests : IDisposable
 	[Fact]
 	public void Album_PlayerPage_CleansOneNameFieldAtATime_ThenSaves()
 	{
-		EnterLobby(1);
+		EnterLobbyThroughPrologue(1);
 		UIAlbum album = OpenAlbum();
 		album.Selecthero(5);
 		Assert.True(album.NameField.gameObject.activeSelf);
@@ -190,7 +99,7 @@ public class AlbumTests : IDisposable
 	[Fact]
 	public void Album_SideStory_RefusedBeforeHappyEnding_ThenBoughtAndPlayed()
 	{
-		EnterLobby(1);
+		EnterLobbyThroughPrologue(1);
 		int nGold = m_appData.user.nUserGold;
 		UIAlbum album = OpenAlbum();
 		album.Selecthero(1);
@@ -208,7 +117,7 @@ public class AlbumTests : IDisposable
 		album.OnBtnSubStory(0);
 		album.OnBtnSubstoryBuy();
 		PressAlertOK();
-		List<string> ltLines = PlayScene(null);
+		List<string> ltLines = PlayScene();
 
 		Assert.True(m_appData.user.HasItem(11001));
 		Assert.Equal(nGold - 200, m_appData.user.nUserGold);
@@ -220,9 +129,9 @@ public class AlbumTests : IDisposable
 	[Fact]
 	public void Album_ReplaysAPlayedScene_WithoutChangingTheStory()
 	{
-		EnterLobby(1);
+		EnterLobbyThroughPrologue(1);
 		StartFirstScene();
-		List<string> ltPlayed = PlayScene(null);
+		List<string> ltPlayed = PlayScene();
 		Assert.True(StandIn.RunUntil(() => UIPopupEnding.current != null, 300));
 		UIPopupEnding.current.OnBtnClose();
 		int nLovePoint = m_appData.game.GetLovePoint(1, false);
@@ -230,7 +139,7 @@ public class AlbumTests : IDisposable
 		UIAlbum album = OpenAlbum();
 		album.ShowStory(3);
 		// The saved answer is taken without asking and its reply shows; the ending follows the replay's own love points.
-		Assert.Equal(new[] { ltPlayed[0], ltPlayed[1], ltPlayed[3], ltPlayed[4] }, PlayScene(null).GetRange(0, 4));
+		Assert.Equal(new[] { ltPlayed[0], ltPlayed[1], ltPlayed[3], ltPlayed[4] }, PlayScene().GetRange(0, 4));
 		Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
 		Assert.Same(album, SuperView.current.GetCurView());
 		Assert.Equal(nLovePoint, m_appData.game.GetLovePoint(1, false));
@@ -241,7 +150,7 @@ public class AlbumTests : IDisposable
 	[Fact]
 	public void PromotionPopup_EventReward_LimitRecordedForThisUserClosesItNextTime()
 	{
-		EnterLobby(1);
+		EnterLobbyThroughPrologue(1);
 		int nGold = m_appData.user.nUserGold;
 		SuperView.current.PushPromotionPopup(2);
 		StandIn.RunFrames(2);
@@ -270,7 +179,7 @@ public class AlbumTests : IDisposable
 	public void StorySkip_AtEndingCheck_TakesTheMatchedRowsEndingLine()
 	{
 		// The second heroine's ending row is the table's third: the row the skip matched is read.
-		EnterLobby(2);
+		EnterLobbyThroughPrologue(2);
 		StartFirstScene();
 
 		PlayScene("노을이 지는 옥상에서");

@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Net.Http;
-using System.Reflection;
-using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -10,42 +7,12 @@ using Xunit;
 /// The news feed, the fan board and the ranking view, opened from the lobby as the game opens
 /// them, for a new guest of the first heroine against the game server stand-in.
 /// </summary>
-public class FeedTests : IDisposable
+public class FeedTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-	private DataManager.AppData m_appData;
-
 	public FeedTests()
 	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "feed-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDir);
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		StandIn.Reset();
-
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
-
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		m_appData = DataManager.shared().appData;
-
-		GameHost.Scene.Build();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Reset();
-		m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	private HPopup Popup { get { return SuperView.current == null ? null : SuperView.current.GetCurPopup(); } }
-
-	private T WaitPopup<T>() where T : HPopup
-	{
-		Assert.True(StandIn.RunUntil(() => Popup is T, 600), "no " + typeof(T).Name + ", top: " + Popup);
-		return (T)Popup;
+		StartServer();
+		Launch();
 	}
 
 	private T WaitView<T>() where T : HView
@@ -65,22 +32,9 @@ public class FeedTests : IDisposable
 	/// A new guest of heroine 1 in the lobby with the first day's popups closed, then at scene
 	/// a_nScene of her story.
 	/// </summary>
-	private void EnterLobby(int a_nScene)
+	private void EnterLobbyAtScene(int a_nScene)
 	{
-		UILogin login = null;
-		Assert.True(StandIn.RunUntil(() => {
-			if (Popup is UIPopupDownload)
-				((UIPopupDownload)Popup).OnBtnOK();
-			login = SuperView.current == null ? null : SuperView.current.GetCurView() as UILogin;
-			return login != null && login.LoginButtons.activeSelf;
-		}, 3000));
-		m_appData.game.bHeroSelected = true;
-		login.OnBtnGuestLogin();
-
-		WaitPopup<UIAttendancePopup>().OnBtnReward();
-		WaitPopup<UIMissionPopup>().OnBtnClose();
-		StandIn.RunFrames(2);
-		Assert.Null(Popup);
+		EnterLobby();
 		m_appData.game.HeroInfos[0].nScene = a_nScene;
 	}
 
@@ -88,7 +42,7 @@ public class FeedTests : IDisposable
 	public void Newsfeed_LikeAndShareRewardOnce_PhotoOpens()
 	{
 		// Scene 3's end unlocks the heroine's photo post (70001) on the server.
-		EnterLobby(3);
+		EnterLobbyAtScene(3);
 		AppManager.current.CheckSceneNewsfeed();
 		Assert.True(StandIn.RunUntil(() => m_appData.user.HasItem(70001), 300));
 		UILobby.current.ShowNewsfeed();
@@ -138,7 +92,7 @@ public class FeedTests : IDisposable
 	public void FanBoard_PostOpensWithRepliesAndIsRead()
 	{
 		// Scene 2 opens the heroine's fan board and moves on to scene 3.
-		EnterLobby(2);
+		EnterLobbyAtScene(2);
 		UILobby.current.OnStart();
 		UIThread board = WaitView<UIThread>();
 		Assert.Equal(3, m_appData.game.HeroInfos[0].nScene);
@@ -175,7 +129,7 @@ public class FeedTests : IDisposable
 	{
 		// Heroine 2 reached her ending scene past the 4th ranking with enough love points, while
 		// the lobby's heroine is still 1.
-		EnterLobby(2);
+		EnterLobbyAtScene(2);
 		m_appData.game.HeroInfos[1].nScene = 20;
 		m_appData.game.AddLovePoint(2, 10);
 		m_appData.game.SetBool("4TH_RANK_OPENED_2", true, true);
@@ -193,7 +147,7 @@ public class FeedTests : IDisposable
 	[Fact]
 	public void Ranking_ShowsRankAndBoard_ClosingRankOneAlerts()
 	{
-		EnterLobby(6);
+		EnterLobbyAtScene(6);
 		UILobby.current.OnStart();
 		UIRankingView ranking = WaitView<UIRankingView>();
 		Assert.Equal(7, m_appData.game.HeroInfos[0].nScene);

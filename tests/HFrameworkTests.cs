@@ -10,24 +10,8 @@ using Xunit;
 /// and the template database) and the reply parsing (HString) that every server answer goes
 /// through.
 /// </summary>
-public class HFrameworkTests : IDisposable
+public class HFrameworkTests : GameTest
 {
-	private string m_strDataPath;
-
-	public HFrameworkTests()
-	{
-		m_strDataPath = Path.Combine(Path.GetTempPath(), "hfw-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDataPath);
-		UnityEngine.StandIn.PersistentDataPath = m_strDataPath;
-		UnityEngine.StandIn.Reset();
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.StandIn.Reset();
-		try { Directory.Delete(m_strDataPath, true); } catch (IOException) { }
-	}
-
 	[Fact]
 	public void LaunchLog_CountsLaunchesPerDay_ReportsThemOnce()
 	{
@@ -35,14 +19,14 @@ public class HFrameworkTests : IDisposable
 
 		// Each start of the game makes a new DBItem; the first one copies the template database.
 		Assert.Equal(1, new DBItem().AppLaunch());
-		Assert.True(File.Exists(Path.Combine(m_strDataPath, "dataDefault.bytes")));
+		Assert.True(File.Exists(Path.Combine(UnityEngine.StandIn.PersistentDataPath, "dataDefault.bytes")));
 		DBItem db = new DBItem();
 		Assert.Equal(2, db.AppLaunch());
 		// A second call on the same instance does not count again.
 		Assert.Equal(2, db.AppLaunch());
 
 		// An unreported launch from an earlier day is reported under its own day, newest first.
-		using (SqliteConnection conn = new SqliteConnection("Data Source=" + Path.Combine(m_strDataPath, "dataDefault.bytes") + ";Pooling=False"))
+		using (SqliteConnection conn = new SqliteConnection("Data Source=" + Path.Combine(UnityEngine.StandIn.PersistentDataPath, "dataDefault.bytes") + ";Pooling=False"))
 		{
 			conn.Open();
 			SqliteCommand cmd = conn.CreateCommand();

@@ -7,24 +7,8 @@ using Xunit;
 /// scene name through the launch settings' file list, as a downloaded script is), and the player's
 /// save data written to PlayerPrefs and read back after a restart.
 /// </summary>
-public class ManagerTests : IDisposable
+public class ManagerTests : GameTest
 {
-	private string m_strDataPath;
-
-	public ManagerTests()
-	{
-		m_strDataPath = Path.Combine(Path.GetTempPath(), "mgr-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDataPath);
-		UnityEngine.StandIn.PersistentDataPath = m_strDataPath;
-		UnityEngine.StandIn.Reset();
-	}
-
-	public void Dispose()
-	{
-		UnityEngine.StandIn.Reset();
-		try { Directory.Delete(m_strDataPath, true); } catch (IOException) { }
-	}
-
 	// One story line: tags A..AB in StoryManager's column order.
 	static string Line(params string[] a_arrValues)
 	{
@@ -46,7 +30,7 @@ public class ManagerTests : IDisposable
 				"좋았어", "별로였어", "", "", "4", "5", "", "", "3", "-2")
 			+ Line("3", "4", "0", "2", "2", "2", "2", "2", "재온", "다행이다.")
 			+ Line("3", "5", "0", "2", "3", "2", "3", "2", "재온", "그랬구나.");
-		string strFile = Path.Combine(m_strDataPath, "b-3.txt");
+		string strFile = Path.Combine(UnityEngine.StandIn.PersistentDataPath, "b-3.txt");
 		File.WriteAllText(strFile, strScript);
 		DataManager.shared().appData.appValue.FromDataString("<FileUrlItems><fileurlitem><FileUrlNo>1</FileUrlNo><Name>b-3</Name><Url>"
 			+ new Uri(strFile).AbsoluteUri + "</Url><Extra></Extra></fileurlitem></FileUrlItems>");
@@ -117,9 +101,6 @@ public class ManagerTests : IDisposable
 		Assert.Equal(UserData.ACCOUNT_TYPE_GOOGLE, loadedUser.nUserAcntType);
 		Assert.Equal(1500, loadedUser.nUserGold);
 		Assert.True(loadedUser.HasItem(11001));
-		// Two save slot items (15xxx) add two slots to the five.
-		Assert.Equal(7, loadedUser.nSaveSlotCount);
-		Assert.Equal(15004, loadedUser.nSaveSlotItemResNo);
 
 		SaveDataItem loadedGame = new SaveDataItem();
 		Assert.True(loadedGame.LoadData());

@@ -1,8 +1,4 @@
-using System;
 using System.IO;
-using System.Net.Http;
-using System.Reflection;
-using GameServerStandIn;
 using NativeStandIn;
 using UnityEngine;
 using Xunit;
@@ -12,87 +8,19 @@ using Xunit;
 /// against the game server stand-in: the option popup, the item share popup after a dress is
 /// bought, the quit popup at the root and the attendance popup's movie-ad claim.
 /// </summary>
-public class OptionTests : IDisposable
+public class OptionTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-	private DataManager.AppData m_appData;
-
 	public OptionTests()
 	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "option-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDir);
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		StandIn.Reset();
-
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
-
-		// A new process's game data
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		m_appData = DataManager.shared().appData;
-
-		GameHost.Scene.Build();
+		StartServer();
+		Launch();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		StandIn.Log = null;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		StandIn.Reset();
-		m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	private HPopup Popup { get { return SuperView.current == null ? null : SuperView.current.GetCurPopup(); } }
-
-	private T WaitPopup<T>() where T : HPopup
-	{
-		Assert.True(StandIn.RunUntil(() => Popup is T, 600), "no " + typeof(T).Name + ", top: " + Popup);
-		return (T)Popup;
-	}
-
-	private void PressAlertOK(string a_strKey, string a_strAmount = "")
-	{
-		UIPopupAlert alert = WaitPopup<UIPopupAlert>();
-		Assert.Contains(Language.GetString(a_strKey).Replace("[AMOUNT]", a_strAmount), alert.AlertMessage);
-		alert.OnBtnOK();
-		StandIn.RunFrames(2);
-	}
-
-	private int ServerGold()
-	{
-		using (HttpClient client = new HttpClient())
-			return HString.ParsingXml(client.GetStringAsync(m_server.Url + "/game/api.php?f=getUserInfo&uno=" + m_appData.user.nUserNo).Result, "ug").ToAtoi();
-	}
-
-	/// <summary>
-	/// A new guest who has picked a hero logs in; the day's attendance popup comes up.
-	/// </summary>
-	private UIAttendancePopup Login()
-	{
-		UILogin login = null;
-		Assert.True(StandIn.RunUntil(() => {
-			if (Popup is UIPopupDownload)
-				((UIPopupDownload)Popup).OnBtnOK();
-			login = SuperView.current == null ? null : SuperView.current.GetCurView() as UILogin;
-			return login != null && login.LoginButtons.activeSelf;
-		}, 3000));
-		m_appData.game.bHeroSelected = true;
-		login.OnBtnGuestLogin();
-		return WaitPopup<UIAttendancePopup>();
-	}
-
-	/// <summary>
-	/// In the lobby with 500 gold, the attendance taken and the mission popup closed.
-	/// </summary>
-	private void EnterLobby()
-	{
-		Login().OnBtnReward();
-		WaitPopup<UIMissionPopup>().OnBtnClose();
-		StandIn.RunFrames(2);
-		Assert.Null(Popup);
+		base.Dispose();
 	}
 
 	[Fact]

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
-using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -9,26 +6,12 @@ using Xunit;
 /// The game's own start-up calls against the game server stand-in: the bootstrap settings and the
 /// launch settings reach AppValues, and the downloaded res-info table reaches ResManager.
 /// </summary>
-public class ServerTests : IDisposable
+public class ServerTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-	private DataManager.AppData m_appData;
-
 	public ServerTests()
 	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "srv-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDir);
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		StandIn.Reset();
-
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
-
-		// A new process's game data: fresh settings, and no launch reported yet.
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		m_appData = DataManager.shared().appData;
+		StartServer();
+		NewGameData();
 
 		// AppManager runs the coroutines of the server calls. Its start screens (SuperView, then the
 		// login screen) would make these calls themselves on the next frame; the test makes them.
@@ -36,14 +19,7 @@ public class ServerTests : IDisposable
 		HProcManager.ClearProc("none");
 	}
 
-	public void Dispose()
-	{
-		StandIn.Reset();
-		m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	private void Launch()
+	private void LoadLaunchSettings()
 	{
 		bool? bResult = null;
 		m_appData.server.InitBcats(a_bResult => bResult = a_bResult);
@@ -54,7 +30,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void BootstrapAndLaunch_SettingsReachAppValues()
 	{
-		Launch();
+		LoadLaunchSettings();
 
 		AppValues values = m_appData.appValue;
 		// bootstrap: the base addresses that fill the [API_URL]-style placeholders, and the copy
@@ -77,7 +53,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void ResInfo_ReachesResManagerItemLists()
 	{
-		Launch();
+		LoadLaunchSettings();
 
 		int nInit = int.MinValue;
 		ResManager.shared().Init((a_nResult, a_obj) => nInit = a_nResult);

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Reflection;
-using GameServerStandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,35 +7,8 @@ using Xunit;
 /// stand-in, the guest login, the prologue and heroine choice, the lobby; a second start logs in
 /// by itself; with no server the game's own network alert shows.
 /// </summary>
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-
-	public StartTests()
-	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		Directory.CreateDirectory(StandIn.PersistentDataPath);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Reset();
-		if (m_server != null)
-			m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	// A new process: the scene's objects and the game's data as at launch.
-	private void Launch()
-	{
-		StandIn.Reset();
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		GameHost.Scene.Build();
-	}
-
 	private static HView TopScreen()
 	{
 		HView popup = SuperView.current == null ? null : SuperView.current.GetCurPopup();
@@ -49,8 +18,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void NewGuest_PlaysPrologue_PicksHeroine_ReachesLobby_ThenAutoLogsIn()
 	{
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
+		StartServer();
 		Launch();
 
 		// First start: the resources are downloaded after asking
@@ -98,8 +66,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void ServerDown_ShowsNetworkAlert()
 	{
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
+		StartServer();
 		m_server.Stop();
 		m_server = null;
 		Launch();

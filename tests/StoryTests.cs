@@ -1,122 +1,25 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using GameServerStandIn;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: a scene played
 /// line by line with a choice and its ending, the love-point view, a side story bought with gold
-/// and played, and the date view's dress for the chosen heroine. Buttons are pressed by calling
-/// the screens' public methods.
+/// and played, the date view's dress for the chosen heroine and the date its dress opens. Buttons
+/// are pressed by calling the screens' public methods.
 /// </summary>
-public class StoryTests : IDisposable
+public class StoryTests : GameTest
 {
-	private string m_strDir;
-	private Server m_server;
-	private DataManager.AppData m_appData;
-	private string m_strSceneTitle;
-
 	public StoryTests()
 	{
-		m_strDir = Path.Combine(Path.GetTempPath(), "story-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_strDir);
-		StandIn.PersistentDataPath = Path.Combine(m_strDir, "persistent");
-		StandIn.Reset();
-
-		m_server = Server.Start(0, Path.Combine(AppContext.BaseDirectory, "data"), Path.Combine(m_strDir, "state"));
-		StandIn.GameServerUrl = m_server.Url;
-
-		// A new process's game data
-		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		DataManager.shared().appData = new DataManager.AppData();
-		m_appData = DataManager.shared().appData;
-
-		GameHost.Scene.Build();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Reset();
-		m_server.Stop();
-		try { Directory.Delete(m_strDir, true); } catch (IOException) { }
-	}
-
-	/// <summary>
-	/// A new guest plays the prologue (answer 0), picks the first heroine and reaches the lobby.
-	/// </summary>
-	private void EnterLobby()
-	{
-		UILogin login = null;
-		Assert.True(StandIn.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupDownload, 3000));
-		((UIPopupDownload)SuperView.current.GetCurPopup()).OnBtnOK();
-		Assert.True(StandIn.RunUntil(() => (login = SuperView.current.GetCurView() as UILogin) != null && login.LoginButtons.activeSelf, 3000));
-		login.OnBtnGuestLogin();
-
-		PlayScene(0);
-		Assert.True(StandIn.RunUntil(() => UISelectHero.current != null && UIGame.current == null, 300));
-		UISelectHero.current.SelectHero();
-		PressAlertOK();
-		Assert.True(StandIn.RunUntil(() => UILobby.current != null && UIGame.current == null, 300));
-
-		// A new day's attendance reward comes first, then the daily missions.
-		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurPopup() is UIAttendancePopup, 300));
-		UIAttendancePopup attendance = (UIAttendancePopup)SuperView.current.GetCurPopup();
-		attendance.OnBtnReward();
-		Assert.True(StandIn.RunUntil(() => attendance == null, 300));
-		((UIMissionPopup)SuperView.current.GetCurPopup()).OnBtnClose();
-		StandIn.RunFrames(30);
-	}
-
-	private void PressAlertOK()
-	{
-		UIPopupAlert alert = SuperView.current.GetCurPopup() as UIPopupAlert;
-		Assert.NotNull(alert);
-		alert.OnBtnOK();
-	}
-
-	/// <summary>
-	/// Taps through the scene on screen until it ends (it closes, or fades out), taking answer
-	/// a_nAnswer at a choice; returns the dialog lines shown, in order, and keeps the scene title.
-	/// </summary>
-	private List<string> PlayScene(int a_nAnswer)
-	{
-		UIGame game = null;
-		Assert.True(StandIn.RunUntil(() => (game = UIGame.current) != null, 300));
-		StandIn.Frame();
-		m_strSceneTitle = game.SceneInfo.GetComponent<SceneInfoManager>().TextTitle.text;
-
-		List<string> ltLines = new List<string>();
-		for (int nTap = 0; game != null && !game.AlphaAniFadeout.gameObject.activeSelf && nTap < 200; nTap++)
-		{
-			StandIn.RunFrames(10);
-			// Taps reach the scene only while it is the screen on top.
-			if (game == null || game.SceneInfo.activeSelf || SuperView.current.GetCurView() != game || SuperView.current.GetCurPopup() != null)
-				continue;
-
-			// A line still typing is kept once, in full.
-			string strText = game.DialogText.text;
-			if (ltLines.Count > 0 && strText.StartsWith(ltLines[ltLines.Count - 1]))
-				ltLines[ltLines.Count - 1] = strText;
-			else if (strText.Length > 0)
-				ltLines.Add(strText);
-
-			if (game.SelectObj.activeSelf)
-				game.m_ltAllocSelectItems[a_nAnswer].GetComponent<Button>().onClick.Invoke();
-			else
-				game.OnNextBtn();
-		}
-		Assert.True(game == null || game.AlphaAniFadeout.gameObject.activeSelf);
-		return ltLines;
+		StartServer();
+		Launch();
 	}
 
 	[Fact]
 	public void StoryScene_PlaysLineByLine_ChoiceAddsLovePoints_EndingPopupShows()
 	{
-		EnterLobby();
+		EnterLobbyThroughPrologue(1);
 		Assert.Equal(10, m_appData.game.GetLovePoint(1, false));
 
 		// Scene 2 opens the fan board; scene 3 is the first story scene of the heroine.
@@ -126,7 +29,7 @@ public class StoryTests : IDisposable
 		Assert.True(StandIn.RunUntil(() => UIThread.current == null, 300));
 		UILobby.current.OnStart();
 
-		List<string> ltLines = PlayScene(0);
+		List<string> ltLines = PlayScene();
 
 		Assert.Equal("1화 - 은하와의 약속", m_strSceneTitle);
 		Assert.Equal(new[] {
@@ -152,7 +55,7 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void SideStory_BoughtWithGold_Plays()
 	{
-		EnterLobby();
+		EnterLobbyThroughPrologue(1);
 		int nGold = m_appData.user.nUserGold;
 
 		UILobby.current.OnHeroBtn();
@@ -169,7 +72,7 @@ public class StoryTests : IDisposable
 		UIHero.current.OnBtnSubStory(0);
 		PressAlertOK();
 
-		List<string> ltLines = PlayScene(0);
+		List<string> ltLines = PlayScene();
 
 		Assert.Equal("은하의 비밀 연습실", m_strSceneTitle);
 		Assert.True(m_appData.user.HasItem(11001));
@@ -188,7 +91,7 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void DateView_SellsAndDressesTheChosenHeroine()
 	{
-		EnterLobby();
+		EnterLobbyThroughPrologue(1);
 		int nGold = m_appData.user.nUserGold;
 
 		UILobby.current.OnDateBtn();
@@ -203,5 +106,38 @@ public class StoryTests : IDisposable
 		Assert.True(m_appData.user.HasItem(32001));
 		Assert.Equal(nGold - 300, m_appData.user.nUserGold);
 		Assert.Equal(32001, m_appData.game.HeroInfos[1].nHeroclothe);
+	}
+
+	[Fact]
+	public void DateView_DressOpensTheThirdDate_ItsScenePlaysAndReturns()
+	{
+		EnterLobbyThroughPrologue(1);
+		int nScene = m_appData.game.HeroInfos[0].nScene;
+
+		UILobby.current.OnDateBtn();
+		Assert.True(StandIn.RunUntil(() => UIDate.current != null, 300));
+		StandIn.RunFrames(2);
+		// The first heroine's dates are locked until her dress (31001) is owned, which opens the third.
+		Assert.False(UIDate.current.DateBtns[2].interactable);
+		UIDate.current.BuyDeress();
+		PressAlertOK();
+		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UIPopupShareEventItem, 300));
+		PressAlertOK("BUY_ITEM_SUCCESS");
+		((UIPopupShareEventItem)SuperView.current.GetCurView()).OnBtnClose();
+		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UIDate, 60));
+		Assert.True(UIDate.current.DateBtns[2].interactable);
+
+		// The third date replays her scene 14.
+		UIDate.current.OnDate3Btn();
+		List<string> ltLines = PlayScene();
+
+		Assert.Equal(new[] {
+			"주말 오후, 은하와 강변 공원에서 만나기로 했다.",
+			"네가 골라 준 옷 입고 왔어. 어때, 잘 어울려?",
+			"오늘은 무대 생각 말고 너랑 천천히 걷고 싶어." }, ltLines);
+		Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
+		Assert.Same(UILobby.current, SuperView.current.GetCurView());
+		Assert.False(m_appData.game.isReplay);
+		Assert.Equal(nScene, m_appData.game.HeroInfos[0].nScene);
 	}
 }
