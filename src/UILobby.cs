@@ -963,9 +963,6 @@ public class UILobby : HView
 
     public void UnShowHintPopup()
     {
-        // Closing the hint popup steps the hero back one scene and saves at once.
-        m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].nScene -= 1;
-        m_appData.game.SaveData(false);
         HintPopup.SetActive(false);
     }
 

@@ -53,6 +53,19 @@ public class StoryTests : GameTest
 	}
 
 	[Fact]
+	public void LobbyTips_ClosingKeepsTheStoryScene()
+	{
+		EnterLobby();
+		int nScene = m_appData.game.HeroInfos[0].nScene;
+
+		UILobby.current.OnTipBtn();
+		UILobby.current.UnShowHintPopup();
+
+		Assert.False(UILobby.current.HintPopup.activeSelf);
+		Assert.Equal(nScene, m_appData.game.HeroInfos[0].nScene);
+	}
+
+	[Fact]
 	public void SideStory_BoughtWithGold_Plays()
 	{
 		EnterLobbyThroughPrologue(1);
