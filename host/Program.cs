@@ -24,11 +24,7 @@ namespace GameHost
 			GameServerStandIn.Server server = null;
 			if (Array.IndexOf(a_args, "--server") >= 0)
 			{
-				string strPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-				string strStateDir = Environment.GetEnvironmentVariable("GAME_SERVER_STATE");
-				server = GameServerStandIn.Server.Start(string.IsNullOrEmpty(strPort) ? 8787 : int.Parse(strPort),
-					Path.Combine(AppContext.BaseDirectory, "data"),
-					string.IsNullOrEmpty(strStateDir) ? Path.Combine(AppContext.BaseDirectory, "state") : strStateDir);
+				server = GameServerStandIn.Program.StartFromSettings();
 				StandIn.GameServerUrl = server.Url;
 				Console.WriteLine("[server] " + server.Url);
 			}

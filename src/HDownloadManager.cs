@@ -53,7 +53,7 @@ public class HDownloadManager : MonoBehaviour
 	/// </summary>
 	public static void DownloadImageFromURL(string a_strUrl, CallbackFunc a_cb, int a_nRetry, bool a_bOverwrite, string a_strCacheFileName, string a_strDirName, int a_nTimeout, object a_objArg)
 	{
-		m_instance.StartCoroutine(m_instance.OnDownload(a_strUrl, a_bOverwrite, a_strCacheFileName, a_strDirName, null, a_cb));
+		DownloadFileFromURL(a_strUrl, a_cb, a_nRetry, a_bOverwrite, a_strCacheFileName, a_strDirName);
 	}
 
 	/// <summary>
@@ -80,7 +80,7 @@ public class HDownloadManager : MonoBehaviour
 		item.strDownloadURL = a_strUrl;
 		if (string.IsNullOrEmpty(a_strCacheFileName))
 			a_strCacheFileName = HUtil.MD5(a_strUrl);
-		item.strFileCachePath = Path.Combine(Application.persistentDataPath, a_strDirName ?? string.Empty, a_strCacheFileName);
+		item.strFileCachePath = Path.Combine(Application.persistentDataPath, a_strDirName, a_strCacheFileName);
 
 		if (!a_bOverwrite && File.Exists(item.strFileCachePath))
 		{

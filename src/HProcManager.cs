@@ -20,7 +20,7 @@ public class HProcManager : MonoBehaviour
 		public object objArg;
 		public float fDelay;
 		public int nFrames;
-		public string strTag;
+		public string strTag = string.Empty;
 		public bool bThread;
 		public bool bStamped;
 		public float fRunTime;
@@ -107,9 +107,6 @@ public class HProcManager : MonoBehaviour
 
 	static void AddProc(ProcItem a_item)
 	{
-		if (a_item.strTag == null)
-			a_item.strTag = string.Empty;
-
 		// Time can only be read on the main thread; calls from other threads are timed by the
 		// runner when it first sees them.
 		if (Thread.CurrentThread.ManagedThreadId == m_nMainThreadId)

@@ -94,8 +94,6 @@ public class HString
 	public static List<SearchXmlItem> SearchXmlAllNodes(string a_strSrc, string a_strTagPrefix)
 	{
 		List<SearchXmlItem> ltResult = new List<SearchXmlItem>();
-		if (a_strSrc == null)
-			return ltResult;
 
 		string strOpen = "<" + a_strTagPrefix;
 		int nPos = 0;

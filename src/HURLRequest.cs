@@ -52,11 +52,7 @@ public class HURLRequest
 
 	public IEnumerator RequestPost(CallbackFunc a_cb)
 	{
-		WWW www = new WWW(m_strUrl, m_form);
-		yield return www;
-
-		if (a_cb != null)
-			a_cb(www);
+		return RequestPost(delegate(WWW a_response, object a_objArg) { a_cb(a_response); }, null);
 	}
 
 	public IEnumerator RequestPost(CallbackFuncArg a_cb, object a_objArg)

@@ -46,6 +46,17 @@ public class HView : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Destroys every child of a_tran, e.g. a list's rows before they are built again.
+	/// </summary>
+	protected void DestroyChildren(Transform a_tran)
+	{
+		for (int i = a_tran.childCount - 1; i >= 0; i--)
+		{
+			Destroy(a_tran.GetChild(i).gameObject);
+		}
+	}
+
+	/// <summary>
 	/// Sets this object and its children active or inactive; with a_bRecursive every descendant,
 	/// otherwise only the direct children.
 	/// </summary>

@@ -61,14 +61,8 @@ public class UIBuyGoldPopup : HPopup
 	{
 		TextGold.text = HString.ToItoa( m_appData.user.nUserGold );
 
-		for( int i = InAppList.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( InAppList.GetChild( i ).gameObject );
-		}
-		for( int i = EventList.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( EventList.GetChild( i ).gameObject );
-		}
+		DestroyChildren( InAppList );
+		DestroyChildren( EventList );
 
 		List<IabInfoItem> ltIabItems = m_appData.resManager.GetIabInfoItems( IAB_CATEGORY );
 		for( int i = 0; i < ltIabItems.Count; i++ )

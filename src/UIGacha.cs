@@ -34,10 +34,7 @@ public class UIGacha : HView
 	{
 		TextGold.text = HString.ToItoa( m_appData.user.nUserGold );
 
-		for( int i = List.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( List.GetChild( i ).gameObject );
-		}
+		DestroyChildren( List );
 
 		AppValues.GachaDataItem gacha = m_appData.appValue.GetGachaItem( GachaNo );
 		if( gacha == null )

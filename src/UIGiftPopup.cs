@@ -31,10 +31,7 @@ public class UIGiftPopup : HPopup
 	/// </summary>
 	void SetGiftList( List<GiftItem> a_ltGifts )
 	{
-		for( int i = List.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( List.GetChild( i ).gameObject );
-		}
+		DestroyChildren( List );
 
 		for( int i = 0; i < a_ltGifts.Count; i++ )
 		{

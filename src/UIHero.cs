@@ -8,7 +8,6 @@ using UnityEngine.UI;
 /// </summary>
 public class UIHero : HView
 {
-	public static UIHero current = null;
 
 	// 0 opens the hero of the saved game.
 	public int StartHeroIndex = 0;
@@ -26,21 +25,12 @@ public class UIHero : HView
 	void Awake()
 	{
 		m_appData = DataManager.shared().appData;
-		current = this;
 		InitCanvas();
 	}
 
 	void Start()
 	{
 		SelectHero(StartHeroIndex > 0 ? StartHeroIndex : m_appData.game.nHeroIndex);
-	}
-
-	void OnDestroy()
-	{
-		if( current == this )
-		{
-			current = null;
-		}
 	}
 
 	public override void OnViewVisible()

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class UILovePoint : HView
 {
-	public static UILovePoint current = null;
 
 	public Text[] TextLovePoints;
 	public Text[] TextEndPoints;
@@ -17,21 +16,12 @@ public class UILovePoint : HView
 	void Awake()
 	{
 		m_appData = DataManager.shared().appData;
-		current = this;
 		InitCanvas();
 	}
 
 	void Start()
 	{
 		UpdateView();
-	}
-
-	void OnDestroy()
-	{
-		if( current == this )
-		{
-			current = null;
-		}
 	}
 
 	public override void OnViewVisible()

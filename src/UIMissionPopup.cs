@@ -26,10 +26,7 @@ public class UIMissionPopup : HPopup
 
 	void UpdateView()
 	{
-		for( int i = List.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( List.GetChild( i ).gameObject );
-		}
+		DestroyChildren( List );
 
 		List<AppValues.EventItem> ltMissionItems = m_appData.appValue.GetMissionItems();
 		for( int i = 0; i < ltMissionItems.Count; i++ )
@@ -43,9 +40,10 @@ public class UIMissionPopup : HPopup
 			objItem.transform.localScale = Vector3.one;
 			objItem.transform.Find( "Name" ).GetComponent<Text>().text = item.strName;
 			objItem.transform.Find( "Count" ).GetComponent<Text>().text = Mathf.Min( nCurCount, nMaxCount ) + "/" + nMaxCount;
-			objItem.transform.Find( "Reward" ).GetComponent<Text>().text = m_appData.user.HasEvent( item.nEventNo ) ? Language.GetString( "DONE" ) : "+" + item.nRewardGold + "별";
+			Transform tranReward = objItem.transform.Find( "Reward" );
+			tranReward.GetComponent<Text>().text = m_appData.user.HasEvent( item.nEventNo ) ? Language.GetString( "DONE" ) : "+" + item.nRewardGold + "별";
 
-			Button btnReward = objItem.transform.Find( "Reward" ).GetComponent<Button>();
+			Button btnReward = tranReward.GetComponent<Button>();
 			btnReward.interactable = IsClaimable( item );
 			btnReward.onClick.AddListener( () => OnBtnReward( item.nEventNo ) );
 		}

@@ -47,10 +47,7 @@ public class UIPackagePopup : HPopup
 	/// </summary>
 	public void UpdateView()
 	{
-		for( int i = List.childCount - 1; i >= 0; i-- )
-		{
-			Destroy( List.GetChild( i ).gameObject );
-		}
+		DestroyChildren( List );
 
 		List<AppValues.PackageItem> ltPackageItems = m_appData.appValue.GetPackageItems( TAB_CATEGORIES[m_nTabIndex] );
 		for( int i = 0; i < ltPackageItems.Count; i++ )

@@ -46,10 +46,11 @@ public class StoryTests : GameTest
 
 		UIPopupEnding.current.OnBtnClose();
 		UILobby.current.ShowLovePointView();
-		Assert.True(StandIn.RunUntil(() => UILovePoint.current != null, 300));
+		UILovePoint lovePoint = null;
+		Assert.True(StandIn.RunUntil(() => (lovePoint = SuperView.current.GetCurView() as UILovePoint) != null, 300));
 		StandIn.RunFrames(2);
-		Assert.Equal("20", UILovePoint.current.TextLovePoints[0].text);
-		Assert.Equal("0 / 10", UILovePoint.current.TextEndPoints[0].text);
+		Assert.Equal("20", lovePoint.TextLovePoints[0].text);
+		Assert.Equal("0 / 10", lovePoint.TextEndPoints[0].text);
 	}
 
 	[Fact]
@@ -72,17 +73,18 @@ public class StoryTests : GameTest
 		int nGold = m_appData.user.nUserGold;
 
 		UILobby.current.OnHeroBtn();
-		Assert.True(StandIn.RunUntil(() => UIHero.current != null, 300));
+		UIHero hero = null;
+		Assert.True(StandIn.RunUntil(() => (hero = SuperView.current.GetCurView() as UIHero) != null, 300));
 		StandIn.RunFrames(2);
 		// Holding a side story's row previews it
 		StoryItem row = new GameObject("SubStory_1").AddComponent<StoryItem>();
 		row.OnPointerDown(null);
-		Assert.Equal("연습이 끝난 밤, 은하가 털어놓은 이야기", UIHero.current.TextPreview.text);
-		Assert.True(UIHero.current.Preview.activeSelf);
+		Assert.Equal("연습이 끝난 밤, 은하가 털어놓은 이야기", hero.TextPreview.text);
+		Assert.True(hero.Preview.activeSelf);
 		row.OnPointerUp(null);
-		Assert.False(UIHero.current.Preview.activeSelf);
+		Assert.False(hero.Preview.activeSelf);
 
-		UIHero.current.OnBtnSubStory(0);
+		hero.OnBtnSubStory(0);
 		PressAlertOK();
 
 		List<string> ltLines = PlayScene();
@@ -97,7 +99,7 @@ public class StoryTests : GameTest
 
 		// The scene fades out back to the side stories; the saved game is the main story again.
 		Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
-		Assert.Same(UIHero.current, SuperView.current.GetCurView());
+		Assert.Same(hero, SuperView.current.GetCurView());
 		Assert.Null(m_appData.game.subStoryItem);
 	}
 

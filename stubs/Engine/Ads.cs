@@ -53,7 +53,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type = "reward";
 		public double Amount = 1;
 	}
 

@@ -53,9 +53,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		internal string m_strLastState;
-
-		public void Play(string a_strStateName) { m_strLastState = a_strStateName; }
+		public void Play(string a_strStateName) { }
 	}
 
 	public class AudioSource : Behaviour

@@ -45,11 +45,11 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException ex)
 			{
-				StandIn.Report(ex.InnerException ?? ex);
+				Debug.LogException(ex.InnerException ?? ex);
 			}
 			catch (Exception ex)
 			{
-				StandIn.Report(ex);
+				Debug.LogException(ex);
 			}
 			return null;
 		}
@@ -124,14 +124,7 @@ namespace UnityEngine
 				}
 			}
 			else
-			{
-				if (mb.m_bEnableCalled)
-				{
-					mb.m_bEnableCalled = false;
-					Messages.Call(mb, "OnDisable");
-				}
-				Coroutines.StopAll(mb);
-			}
+				Disable(mb);
 		}
 
 		internal static void RefreshTree(GameObject a_go)
@@ -185,6 +178,7 @@ namespace UnityEngine
 			a_obj.m_bDestroyed = true;
 		}
 
+		// Out of play: OnDisable (once after OnEnable), and its coroutines stop.
 		static void Disable(Component a_comp)
 		{
 			if (a_comp.m_bEnableCalled)
@@ -235,8 +229,6 @@ namespace UnityEngine
 		internal static void Fill(Component a_comp)
 		{
 			Assembly asmEngine = typeof(Object).Assembly;
-			if (a_comp.GetType().Assembly == asmEngine)
-				return;
 			s_ltFilling.Add(a_comp);
 			try
 			{
@@ -291,10 +283,7 @@ namespace UnityEngine
 				}
 				if (a_owner != null && !StandIn.PlaceholderIsPrefab(a_type))
 					return NewChild(a_strName, a_owner.transform).AddComponent(a_type);
-				GameObject go = new GameObject(a_type.Name);
-				go.m_bPrefab = true;
-				go.m_bPlaceholder = true;
-				return go.AddComponent(a_type);
+				return NewPrefab(a_type.Name).AddComponent(a_type);
 			}
 			if (a_type == typeof(Sprite))
 				return Sprite.Blank(a_strName);
@@ -309,6 +298,13 @@ namespace UnityEngine
 			return null;
 		}
 
+		static GameObject NewPrefab(string a_strName)
+		{
+			GameObject go = StandIn.NewPrefab(a_strName);
+			go.m_bPlaceholder = true;
+			return go;
+		}
+
 		internal static GameObject NewChild(string a_strName, Transform a_parent)
 		{
 			GameObject go = new GameObject(a_strName);
@@ -321,12 +317,7 @@ namespace UnityEngine
 		internal static Object Asset(Type a_type, string a_strName)
 		{
 			if (a_type == typeof(GameObject) || a_type == typeof(Object))
-			{
-				GameObject go = new GameObject(a_strName);
-				go.m_bPrefab = true;
-				go.m_bPlaceholder = true;
-				return go;
-			}
+				return NewPrefab(a_strName);
 			return Make(a_type, null, a_strName) as Object;
 		}
 	}

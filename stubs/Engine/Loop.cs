@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool QuitRequested;
 		public static string PersistentDataPath;
 		public static string GameServerUrl;
-		public static string LastOpenedUrl;
 		public static Func<FieldInfo, int> PlaceholderArrayLength = a_field => 4;
 		// Whether a component field's placeholder is a prefab (another asset) or a live child of its owner (part of its tree).
 		public static Func<Type, bool> PlaceholderIsPrefab = a_type => true;
@@ -114,16 +113,10 @@ namespace UnityEngine
 			Time.Reset();
 			s_nFrame = 0;
 			QuitRequested = false;
-			LastOpenedUrl = null;
 			KeysDown.Clear();
 			// The ad SDKs start fresh too, as in a new process.
 			Advertisements.Advertisement.isInitialized = false;
 			GoogleMobileAds.Api.RewardBasedVideoAd.s_instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
-		}
-
-		internal static void Report(Exception a_ex)
-		{
-			Debug.LogException(a_ex);
 		}
 
 		internal static void ScheduleDestroy(Object a_obj, float a_fDelay)
@@ -167,7 +160,7 @@ namespace UnityEngine
 			List<MonoBehaviour> lt = new List<MonoBehaviour>();
 			foreach (GameObject go in s_ltObjects)
 			{
-				if (go.m_bDestroyed || !go.activeInHierarchy || !go.isLive)
+				if (!go.activeInHierarchy || !go.isLive)
 					continue;
 				foreach (Component comp in go.m_ltComponents)
 				{
@@ -215,29 +208,23 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static float s_fTimeScale = 1f;
-
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get { return StandIn.s_nFrame; } }
 
-		public static float timeScale
-		{
-			get { return s_fTimeScale; }
-			set { s_fTimeScale = value; }
-		}
+		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float a_fSeconds)
 		{
-			deltaTime = a_fSeconds * s_fTimeScale;
+			deltaTime = a_fSeconds * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += a_fSeconds;
 		}
 
 		internal static void Reset()
 		{
-			s_fTimeScale = 1f;
+			timeScale = 1f;
 			deltaTime = time = realtimeSinceStartup = 0f;
 		}
 	}
@@ -295,7 +282,7 @@ namespace UnityEngine
 				}
 				catch (Exception ex)
 				{
-					StandIn.Report(ex);
+					Debug.LogException(ex);
 					a_co.m_bDone = true;
 					return;
 				}

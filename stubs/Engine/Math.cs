@@ -79,8 +79,6 @@ namespace UnityEngine
 
 		public static Quaternion Euler(Vector3 a_v) { return Euler(a_v.x, a_v.y, a_v.z); }
 
-		internal static Quaternion Inverse(Quaternion a_q) { return new Quaternion(-a_q.x, -a_q.y, -a_q.z, a_q.w); }
-
 		public Vector3 eulerAngles
 		{
 			get

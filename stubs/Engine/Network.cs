@@ -52,7 +52,7 @@ namespace UnityEngine
 		volatile bool m_bDone;
 		byte[] m_bytes = new byte[0];
 		string m_strError;
-		string m_strCacheKey;
+		string m_strCachePath;
 		AssetBundle m_assetBundle;
 
 		public WWW(string a_strUrl) : this(a_strUrl, (WWWForm)null) { }
@@ -76,11 +76,11 @@ namespace UnityEngine
 		// Downloads (the Caching folder keeps what was fetched for the url and hash).
 		public static WWW LoadFromCacheOrDownload(string a_strUrl, Hash128 a_hash)
 		{
-			string strKey = a_strUrl + "#" + a_hash;
-			if (File.Exists(Caching.CachePath(strKey)))
-				return new WWW(a_strUrl, File.ReadAllBytes(Caching.CachePath(strKey)));
+			string strPath = Caching.CachePath(a_strUrl, a_hash);
+			if (File.Exists(strPath))
+				return new WWW(a_strUrl, File.ReadAllBytes(strPath));
 			WWW www = new WWW(a_strUrl);
-			www.m_strCacheKey = strKey;
+			www.m_strCachePath = strPath;
 			return www;
 		}
 
@@ -98,10 +98,10 @@ namespace UnityEngine
 				if (m_assetBundle == null && m_bDone && m_strError == null)
 				{
 					m_assetBundle = AssetBundle.FromBytes(m_bytes, Path.GetFileName(new Uri(m_strUrl).AbsolutePath));
-					if (m_assetBundle != null && m_strCacheKey != null)
+					if (m_assetBundle != null && m_strCachePath != null)
 					{
-						Directory.CreateDirectory(Path.GetDirectoryName(Caching.CachePath(m_strCacheKey)));
-						File.WriteAllBytes(Caching.CachePath(m_strCacheKey), m_bytes);
+						Directory.CreateDirectory(Path.GetDirectoryName(m_strCachePath));
+						File.WriteAllBytes(m_strCachePath, m_bytes);
 					}
 				}
 				return m_assetBundle;
@@ -136,7 +136,6 @@ namespace UnityEngine
 			catch (Exception ex)
 			{
 				m_strError = ex.InnerException != null ? ex.InnerException.Message : ex.Message;
-				m_bytes = new byte[0];
 			}
 			finally
 			{

@@ -132,9 +132,7 @@ namespace UnityEngine
 				if (a_type.IsInstanceOfType(m_ltComponents[i]) && !m_ltComponents[i].m_bDestroyed)
 					return m_ltComponents[i];
 			}
-			if (m_bPlaceholder && Placeholders.CanAdd(a_type))
-				return AddComponent(a_type);
-			return null;
+			return AddIfPlaceholder(a_type);
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -144,12 +142,18 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool a_bIncludeInactive)
 		{
 			List<T> lt = new List<T>();
-			Collect(lt, true, a_bIncludeInactive);
+			Collect(lt, a_bIncludeInactive);
 			if (lt.Count > 0)
 				return lt[0];
-			if (m_bPlaceholder && Placeholders.CanAdd(typeof(T)))
-				return (T)(object)AddComponent(typeof(T));
-			return default(T);
+			return (T)(object)AddIfPlaceholder(typeof(T));
+		}
+
+		// A placeholder is lenient: a missing component is added; elsewhere there is none.
+		Component AddIfPlaceholder(Type a_type)
+		{
+			if (m_bPlaceholder && Placeholders.CanAdd(a_type))
+				return AddComponent(a_type);
+			return null;
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -157,11 +161,11 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool a_bIncludeInactive)
 		{
 			List<T> lt = new List<T>();
-			Collect(lt, true, a_bIncludeInactive);
+			Collect(lt, a_bIncludeInactive);
 			return lt.ToArray();
 		}
 
-		void Collect<T>(List<T> a_lt, bool a_bChildren, bool a_bIncludeInactive)
+		void Collect<T>(List<T> a_lt, bool a_bIncludeInactive)
 		{
 			if (!a_bIncludeInactive && !activeInHierarchy)
 				return;
@@ -170,10 +174,8 @@ namespace UnityEngine
 				if (m_ltComponents[i] is T && !m_ltComponents[i].m_bDestroyed)
 					a_lt.Add((T)(object)m_ltComponents[i]);
 			}
-			if (!a_bChildren)
-				return;
 			for (int i = 0; i < m_transform.m_ltChildren.Count; i++)
-				m_transform.m_ltChildren[i].m_gameObject.Collect(a_lt, true, a_bIncludeInactive);
+				m_transform.m_ltChildren[i].m_gameObject.Collect(a_lt, a_bIncludeInactive);
 		}
 
 		// Calls the named method (any access, 0 or 1 parameter) on every MonoBehaviour of this object.
@@ -196,7 +198,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in StandIn.s_ltObjects)
 			{
-				if (go.name == a_strName && !go.m_bDestroyed && go.activeInHierarchy && go.isLive)
+				if (go.name == a_strName && go.activeInHierarchy && go.isLive)
 					return go;
 			}
 			return null;
@@ -260,7 +262,6 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
-			set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
 		public int childCount { get { return m_ltChildren.Count; } }

@@ -35,8 +35,8 @@ namespace UnityEngine
 			}
 		}
 
-		// Records the address (StandIn.LastOpenedUrl); no browser is opened.
-		public static void OpenURL(string a_strUrl) { StandIn.LastOpenedUrl = a_strUrl; }
+		// No browser is opened.
+		public static void OpenURL(string a_strUrl) { }
 
 		public static void Quit() { StandIn.Quit(); }
 	}

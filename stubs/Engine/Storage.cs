@@ -98,7 +98,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] TEXT_EXTENSIONS = { ".txt", ".xml", ".bytes", ".json" };
+		internal static readonly string[] TEXT_EXTENSIONS = { ".txt", ".xml", ".bytes", ".json" };
 
 		// Text files under <program>/Resources load as TextAsset; other types come as blank placeholders.
 		public static Object Load(string a_strPath) { return Load(a_strPath, typeof(Object)); }
@@ -183,7 +183,6 @@ namespace UnityEngine
 	// Stand-in bundle format: a ZIP archive; each entry is one asset named "<asset name><extension>".
 	public class AssetBundle : Object
 	{
-		static readonly string[] TEXT_EXTENSIONS = { ".txt", ".bytes", ".xml", ".json" };
 		readonly Dictionary<string, KeyValuePair<string, byte[]>> m_dicAssets = new Dictionary<string, KeyValuePair<string, byte[]>>(StringComparer.OrdinalIgnoreCase);
 
 		internal static AssetBundle FromBytes(byte[] a_bytes, string a_strName)
@@ -224,11 +223,11 @@ namespace UnityEngine
 			if (a_type == typeof(AssetBundleManifest))
 				return new AssetBundleManifest(new TextAsset(asset.Value).text) { name = a_strName };
 			string strExt = Path.GetExtension(asset.Key).ToLowerInvariant();
-			if ((a_type == typeof(TextAsset) || a_type == typeof(Object)) && Array.IndexOf(TEXT_EXTENSIONS, strExt) >= 0)
+			if ((a_type == typeof(TextAsset) || a_type == typeof(Object)) && Array.IndexOf(Resources.TEXT_EXTENSIONS, strExt) >= 0)
 				return new TextAsset(asset.Value) { name = a_strName };
 			if (a_type == typeof(TextAsset))
 				return null;
-			return Placeholders.Asset(a_type == typeof(Object) ? typeof(GameObject) : a_type, a_strName);
+			return Placeholders.Asset(a_type, a_strName);
 		}
 
 		public AssetBundleRequest LoadAssetAsync<T>(string a_strName) where T : Object
@@ -248,11 +247,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static bool IsVersionCached(string a_strUrl, Hash128 a_hash) { return File.Exists(CachePath(a_strUrl + "#" + a_hash)); }
+		public static bool IsVersionCached(string a_strUrl, Hash128 a_hash) { return File.Exists(CachePath(a_strUrl, a_hash)); }
 
-		internal static string CachePath(string a_strKey)
+		internal static string CachePath(string a_strUrl, Hash128 a_hash)
 		{
-			byte[] hash = System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(a_strKey));
+			byte[] hash = System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(a_strUrl + "#" + a_hash));
 			return Path.Combine(Application.persistentDataPath, "Caching", Convert.ToHexString(hash));
 		}
 	}
@@ -388,15 +387,13 @@ namespace UnityEngine
 	{
 		Texture2D m_texture;
 		Rect m_rect;
-		Vector2 m_pivot;
 
 		public Texture2D texture { get { return m_texture; } }
 		public Rect rect { get { return m_rect; } }
-		public Vector2 pivot { get { return m_pivot; } }
 
 		public static Sprite Create(Texture2D a_texture, Rect a_rect, Vector2 a_pivot)
 		{
-			return new Sprite { m_texture = a_texture, m_rect = a_rect, m_pivot = a_pivot };
+			return new Sprite { m_texture = a_texture, m_rect = a_rect };
 		}
 
 		internal static Sprite Blank(string a_strName)

@@ -49,17 +49,14 @@ namespace UnityEngine.EventSystems
 		public bool IsDestroyed() { return m_bDestroyed; }
 	}
 
-	public class BaseEventData { }
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
 	}
 
-	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData a_eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData a_eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData a_eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData a_eventData); }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData a_eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData a_eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData a_eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData a_eventData); }
 }
 
 namespace UnityEngine.UI
@@ -94,14 +91,9 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		Image m_image;
 
 		// The button's own Image (as the target graphic is in the game's prefabs).
-		public Image image
-		{
-			get { return m_image != null ? m_image : (m_image = GetComponent<Image>()); }
-			set { m_image = value; }
-		}
+		public Image image { get { return GetComponent<Image>(); } }
 	}
 
 	public class Button : Selectable
@@ -150,13 +142,9 @@ namespace UnityEngine.UI
 		public RectOffset padding = new RectOffset();
 	}
 
-	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
-	{
-	}
+	public class HorizontalLayoutGroup : LayoutGroup { }
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class VerticalLayoutGroup : LayoutGroup { }
 
 	public class ContentSizeFitter : UIBehaviour
 	{

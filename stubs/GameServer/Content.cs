@@ -18,37 +18,72 @@ namespace GameServerStandIn
 		private string m_strLaunchValues = string.Empty;
 		private string m_strServerConfig = string.Empty;
 		private string m_strResInfo = string.Empty;
-		private string m_strResInfoPath = string.Empty;
-		private string m_strAppInfoPath = string.Empty;
-		private byte[] m_appInfoDB = null;
+		private Dictionary<string, byte[]> m_dicFiles = new Dictionary<string, byte[]>();		// path -> res-info, app-info DB, cdn files
 		private Dictionary<string, byte[]> m_dicBundles = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
 		private Dictionary<int, int> m_dicPrices = new Dictionary<int, int>();
-		private string m_strDataDir = string.Empty;
+		private Dictionary<int, string> m_dicPackages = null;
+		private Dictionary<int, string> m_dicEvents = null;
+		private Dictionary<int, string> m_dicGachas = null;
+		private Dictionary<string, string> m_dicIabProducts = new Dictionary<string, string>();
+		private List<string> m_ltAttendanceDays = null;
 
 		public string strBootstrapValues { get { return m_strBootstrapValues; } }
 		public string strServerConfig { get { return m_strServerConfig; } }
 		public string strLaunchValues { get { return m_strLaunchValues; } }
+		public List<string> ltAttendanceDays { get { return m_ltAttendanceDays; } }
 
 		public Content(string a_strDataDir, string a_strUrl)
 		{
-			m_strDataDir = a_strDataDir;
 			m_strResInfo = File.ReadAllText(Path.Combine(a_strDataDir, "resinfo.txt"));
-			// The client caches the res-info and app-info files by their URL, so the URL carries a
-			// hash of the content and changes with it.
-			m_strResInfoPath = "/res/resinfo-" + Hash(Encoding.UTF8.GetBytes(m_strResInfo)).Substring(0, 8) + ".txt";
-			string strAppInfoRows = File.ReadAllText(Path.Combine(a_strDataDir, "appinfo.txt"));
-			m_strAppInfoPath = "/res/appinfo-" + Hash(Encoding.UTF8.GetBytes(strAppInfoRows)).Substring(0, 8) + ".db";
-			m_appInfoDB = BuildAppInfoDB(strAppInfoRows);
+			string strResInfoPath = AddFile("/res/resinfo-", ".txt", Encoding.UTF8.GetBytes(m_strResInfo));
+			string strAppInfoPath = AddFile("/res/appinfo-", ".db", BuildAppInfoDB(File.ReadAllText(Path.Combine(a_strDataDir, "appinfo.txt"))));
+			// <APP_CDN_URL>/...: the share images in data/cdn.
+			string strCdnDir = Path.Combine(a_strDataDir, "cdn");
+			foreach (string strFile in Directory.GetFiles(strCdnDir, "*", SearchOption.AllDirectories))
+				m_dicFiles["/cdn/" + Path.GetRelativePath(strCdnDir, strFile).Replace(Path.DirectorySeparatorChar, '/')] = File.ReadAllBytes(strFile);
 
 			m_strBootstrapValues = File.ReadAllText(Path.Combine(a_strDataDir, "bootstrap.txt")).Replace("{SERVER}", a_strUrl);
 			m_strLaunchValues = File.ReadAllText(Path.Combine(a_strDataDir, "launch.txt"))
-				.Replace("{RES_INFO_URL}", a_strUrl + m_strResInfoPath)
-				.Replace("{APP_INFO_URL}", a_strUrl + m_strAppInfoPath)
+				.Replace("{RES_INFO_URL}", a_strUrl + strResInfoPath)
+				.Replace("{APP_INFO_URL}", a_strUrl + strAppInfoPath)
 				.Replace("{SERVER}", a_strUrl);
 			m_strServerConfig = File.ReadAllText(Path.Combine(a_strDataDir, "server.txt"));
 
+			m_dicPackages = Index("PkgItems", "pkgitem", "BuyItemNo");
+			m_dicEvents = Index("EventItems", "eventitem", "EventNo");
+			m_dicGachas = Index("GachaListItems", "gachalistitem", "GachaNo");
+			foreach (string strRes in Tags.Nodes(Tags.Get(m_strLaunchValues, "ResItems"), "resitem"))
+			{
+				string strParams = Tags.Get(strRes, "Params");
+				if (Tags.Get(strRes, "Category") == "Iab")
+					m_dicIabProducts.TryAdd(Tags.Get(strParams, "PID"), strParams);
+			}
+			m_ltAttendanceDays = Tags.Nodes(Tags.Get(m_strServerConfig, "attendance"), "item");
+
 			BuildBundles(Path.Combine(a_strDataDir, "bundles"));
 			BuildPrices();
+		}
+
+		/// <summary>
+		/// Serves a_data at a path that carries a hash of it: the client caches the res-info and app-info
+		/// files by their URL, so the URL changes with the content.
+		/// </summary>
+		private string AddFile(string a_strPrefix, string a_strExt, byte[] a_data)
+		{
+			string strPath = a_strPrefix + Hash(a_data).Substring(0, 8) + a_strExt;
+			m_dicFiles[strPath] = a_data;
+			return strPath;
+		}
+
+		/// <summary>
+		/// The launch section's rows by their number; the first row of a number counts.
+		/// </summary>
+		private Dictionary<int, string> Index(string a_strSection, string a_strNode, string a_strKey)
+		{
+			Dictionary<int, string> dic = new Dictionary<int, string>();
+			foreach (string strRow in Tags.Nodes(Tags.Get(m_strLaunchValues, a_strSection), a_strNode))
+				dic.TryAdd(Tags.GetInt(strRow, a_strKey, 0), strRow);
+			return dic;
 		}
 
 		/// <summary>
@@ -56,19 +91,13 @@ namespace GameServerStandIn
 		/// </summary>
 		public byte[] GetFile(string a_strPath)
 		{
-			if (a_strPath == m_strResInfoPath)
-				return Encoding.UTF8.GetBytes(m_strResInfo);
-			if (a_strPath == m_strAppInfoPath)
-				return m_appInfoDB;
+			if (m_dicFiles.ContainsKey(a_strPath))
+				return m_dicFiles[a_strPath];
 
 			// <ASSET_BUNDLE_URL>/<resolution>/<bundle>: every resolution gets the same bundles.
 			string[] arrPath = a_strPath.Trim('/').Split('/');
 			if (arrPath.Length == 3 && arrPath[0] == "bundles" && m_dicBundles.ContainsKey(arrPath[2]))
 				return m_dicBundles[arrPath[2]];
-			// <APP_CDN_URL>/...: the share images in data/cdn.
-			string strCdnFile = Path.Combine(m_strDataDir, Path.Combine(arrPath));
-			if (arrPath[0] == "cdn" && File.Exists(strCdnFile))
-				return File.ReadAllBytes(strCdnFile);
 			return null;
 		}
 
@@ -89,32 +118,17 @@ namespace GameServerStandIn
 		/// </summary>
 		public string GetPackage(int a_nBuyItemNo)
 		{
-			foreach (string strPkg in Tags.Nodes(Tags.Get(m_strLaunchValues, "PkgItems"), "pkgitem"))
-			{
-				if (Tags.GetInt(strPkg, "BuyItemNo", 0) == a_nBuyItemNo)
-					return strPkg;
-			}
-			return string.Empty;
+			return m_dicPackages.GetValueOrDefault(a_nBuyItemNo, string.Empty);
 		}
 
 		public string GetEvent(int a_nEventNo)
 		{
-			foreach (string strEvent in Tags.Nodes(Tags.Get(m_strLaunchValues, "EventItems"), "eventitem"))
-			{
-				if (Tags.GetInt(strEvent, "EventNo", 0) == a_nEventNo)
-					return strEvent;
-			}
-			return string.Empty;
+			return m_dicEvents.GetValueOrDefault(a_nEventNo, string.Empty);
 		}
 
 		public string GetGacha(int a_nGachaNo)
 		{
-			foreach (string strGacha in Tags.Nodes(Tags.Get(m_strLaunchValues, "GachaListItems"), "gachalistitem"))
-			{
-				if (Tags.GetInt(strGacha, "GachaNo", 0) == a_nGachaNo)
-					return strGacha;
-			}
-			return string.Empty;
+			return m_dicGachas.GetValueOrDefault(a_nGachaNo, string.Empty);
 		}
 
 		/// <summary>
@@ -122,13 +136,7 @@ namespace GameServerStandIn
 		/// </summary>
 		public string GetIabProduct(string a_strPID)
 		{
-			foreach (string strRes in Tags.Nodes(Tags.Get(m_strLaunchValues, "ResItems"), "resitem"))
-			{
-				string strParams = Tags.Get(strRes, "Params");
-				if (Tags.Get(strRes, "Category") == "Iab" && Tags.Get(strParams, "PID") == a_strPID)
-					return strParams;
-			}
-			return string.Empty;
+			return m_dicIabProducts.GetValueOrDefault(a_strPID, string.Empty);
 		}
 
 		public int GetLaunchInt(string a_strKey, int a_nDefault)
@@ -143,8 +151,8 @@ namespace GameServerStandIn
 			AddPrices("hintitems", 5);
 			AddPrices("substory", 5);
 			AddPrices("illuansweritems", 6);
-			foreach (string strPkg in Tags.Nodes(Tags.Get(m_strLaunchValues, "PkgItems"), "pkgitem"))
-				m_dicPrices[Tags.GetInt(strPkg, "BuyItemNo", 0)] = Tags.GetInt(strPkg, "GoldPrice", 0);
+			foreach (KeyValuePair<int, string> kv in m_dicPackages)
+				m_dicPrices[kv.Key] = Tags.GetInt(kv.Value, "GoldPrice", 0);
 			foreach (string strItem in Tags.Nodes(Tags.Get(m_strServerConfig, "prices"), "item"))
 			{
 				string[] arrValue = strItem.Split('`');
@@ -196,8 +204,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// One ZIP bundle per folder, entries named after the files; the manifest bundles "Android"
-		/// and "iOS" list "<bundle> <hash>" per line.
+		/// One ZIP bundle per folder, entries named after the files; the manifest bundle "Android"
+		/// lists "<bundle> <hash>" per line.
 		/// </summary>
 		private void BuildBundles(string a_strDir)
 		{
@@ -225,9 +233,7 @@ namespace GameServerStandIn
 
 			Dictionary<string, byte[]> dicManifest = new Dictionary<string, byte[]>();
 			dicManifest["AssetBundleManifest.txt"] = Encoding.UTF8.GetBytes(sbManifest.ToString());
-			byte[] manifest = Zip(dicManifest);
-			m_dicBundles["Android"] = manifest;
-			m_dicBundles["iOS"] = manifest;
+			m_dicBundles["Android"] = Zip(dicManifest);
 		}
 
 		private static byte[] Zip(Dictionary<string, byte[]> a_dicEntries)

@@ -45,7 +45,7 @@ namespace GameServerStandIn
 				case "getAppData":
 					return a_args.ContainsKey("pn") ? GetBootstrapValues(a_args) : AppData(a_args);
 				case "reportStatistics":
-					return a_args.ContainsKey("rn") ? Statistics(Arg(a_args, "rn") + "." + Arg(a_args, "tp"), a_args) : Statistics("platform." + Arg(a_args, "n") + "." + Arg(a_args, "t"), a_args);
+					return Statistics(a_args.ContainsKey("rn") ? Arg(a_args, "rn") + "." + Arg(a_args, "tp") : "platform." + Arg(a_args, "n") + "." + Arg(a_args, "t"), a_args);
 				case "verify_android_iab":
 					return VerifyIAB(a_args);
 				// game API
@@ -135,12 +135,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private string UserData(Account a_user)
 		{
-			int nGiftCount = 0;
-			foreach (Gift gift in m_state.ltGifts)
-			{
-				if (gift.nUserNo == a_user.nUserNo && IsOpen(gift))
-					nGiftCount++;
-			}
+			int nGiftCount = OpenGifts(a_user).Count;
 			return "<usdt><ug>" + a_user.nGold + "</ug><ug2>" + a_user.nCur2 + "</ug2><ug3>" + a_user.nCur3 + "</ug3>"
 				+ "<bo>" + (a_user.bBannerOff ? 1 : 0) + "</bo><gc>" + nGiftCount + "</gc>"
 				+ "<uis>" + string.Join("`", a_user.ltItems) + "</uis><ues>" + string.Join("`", a_user.ltEvents) + "</ues>"
@@ -209,13 +204,19 @@ namespace GameServerStandIn
 			return !a_gift.bClaimed && string.CompareOrdinal(a_gift.strEndDt, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) > 0;
 		}
 
+		/// <summary>
+		/// The user's gifts not yet claimed nor expired.
+		/// </summary>
+		private List<Gift> OpenGifts(Account a_user)
+		{
+			return m_state.ltGifts.FindAll(a_gift => a_gift.nUserNo == a_user.nUserNo && IsOpen(a_gift));
+		}
+
 		private string GiftsBlock(Account a_user)
 		{
 			StringBuilder sb = new StringBuilder("<gifts>");
-			foreach (Gift gift in m_state.ltGifts)
+			foreach (Gift gift in OpenGifts(a_user))
 			{
-				if (gift.nUserNo != a_user.nUserNo || !IsOpen(gift))
-					continue;
 				sb.Append("<gift><UserGiftNo>" + gift.nGiftNo + "</UserGiftNo><Sender>" + gift.strSender + "</Sender><Message>" + gift.strMessage + "</Message>"
 					+ "<RewardType>" + gift.nRewardType + "</RewardType><RewardData>" + gift.strRewardData + "</RewardData>"
 					+ "<RewardExtra>" + gift.strRewardExtra + "</RewardExtra><RewardNo>" + gift.nRewardNo + "</RewardNo><EndDt>" + gift.strEndDt + "</EndDt></gift>");
@@ -243,10 +244,15 @@ namespace GameServerStandIn
 
 		private string Statistics(string a_strKey, Dictionary<string, string> a_args)
 		{
+			AddStat(a_strKey, Math.Max(1, ArgInt(a_args, "ia")));
+			return "<rc>1</rc>";
+		}
+
+		private void AddStat(string a_strKey, long a_lCount)
+		{
 			long lCount = 0;
 			m_state.dicStats.TryGetValue(a_strKey, out lCount);
-			m_state.dicStats[a_strKey] = lCount + Math.Max(1, ArgInt(a_args, "ia"));
-			return "<rc>1</rc>";
+			m_state.dicStats[a_strKey] = lCount + a_lCount;
 		}
 
 		/// <summary>
@@ -260,14 +266,12 @@ namespace GameServerStandIn
 			foreach (string strDay in strLaunches.Split(','))
 			{
 				string[] arrValue = strDay.Split('`');
-				long lCount = 0;
-				m_state.dicStats.TryGetValue("launch." + arrValue[0], out lCount);
-				m_state.dicStats["launch." + arrValue[0]] = lCount + (arrValue.Length > 1 ? long.Parse(arrValue[1]) : 1);
+				AddStat("launch." + arrValue[0], arrValue.Length > 1 ? long.Parse(arrValue[1]) : 1);
 			}
 			if (Arg(a_args, "fly") == "1")
-				Statistics("launch.firstyear." + DateTime.Now.ToString("yyyy"), new Dictionary<string, string>());
+				AddStat("launch.firstyear." + DateTime.Now.ToString("yyyy"), 1);
 			if (Arg(a_args, "flm") == "1")
-				Statistics("launch.firstmonth." + DateTime.Now.ToString("yyyyMM"), new Dictionary<string, string>());
+				AddStat("launch.firstmonth." + DateTime.Now.ToString("yyyyMM"), 1);
 
 			// The news feed counters that plusAppData raises reach the client in <AppData>.
 			StringBuilder sbAppData = new StringBuilder();
@@ -351,12 +355,10 @@ namespace GameServerStandIn
 			{
 				// The client takes every <item> of this reply as an attendance day, so nothing else
 				// here holds an <item>.
-				List<string> ltDays = Tags.Nodes(Tags.Get(m_content.strServerConfig, "attendance"), "item");
-				int nDay = user.nAttCount + 1;
 				sb.Append("<att>");
-				foreach (string strDay in ltDays)
+				foreach (string strDay in m_content.ltAttendanceDays)
 					sb.Append("<item>" + strDay + "</item>");
-				sb.Append("<AttRewardInfo>" + ltDays[nDay - 1] + "</AttRewardInfo></att>");
+				sb.Append("<AttRewardInfo>" + m_content.ltAttendanceDays[user.nAttCount] + "</AttRewardInfo></att>");
 			}
 			sb.Append(GiftsBlock(user));
 			return sb.ToString();
@@ -382,8 +384,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private void CheckAttendanceCycle(Account a_user)
 		{
-			int nDays = Tags.Nodes(Tags.Get(m_content.strServerConfig, "attendance"), "item").Count;
-			if (a_user.nAttCount >= nDays && a_user.strAttLastDate != Today())
+			if (a_user.nAttCount >= m_content.ltAttendanceDays.Count && a_user.strAttLastDate != Today())
 				a_user.nAttCount = 0;
 		}
 
@@ -425,8 +426,7 @@ namespace GameServerStandIn
 			if (user.strAttLastDate == Today())
 				return "<rc>102</rc>";
 
-			List<string> ltDays = Tags.Nodes(Tags.Get(m_content.strServerConfig, "attendance"), "item");
-			string strDay = ltDays[user.nAttCount];
+			string strDay = m_content.ltAttendanceDays[user.nAttCount];
 			int nType = Tags.GetInt(strDay, "RewardType", 0);
 			string strData = Tags.Get(strDay, "RewardData");
 			string strToast = Tags.Get(Tags.Get(strDay, "RewardExtra"), "text2");
@@ -729,10 +729,8 @@ namespace GameServerStandIn
 			if (user == null)
 				return "<Result>100</Result>";
 			StringBuilder sb = new StringBuilder();
-			foreach (Gift gift in m_state.ltGifts)
+			foreach (Gift gift in OpenGifts(user))
 			{
-				if (gift.nUserNo != user.nUserNo || !IsOpen(gift))
-					continue;
 				ApplyGift(user, gift);
 				sb.Append("<item><RewardExtra>" + gift.strRewardExtra + "</RewardExtra></item>");
 			}

@@ -35,7 +35,7 @@ namespace GameServerStandIn
 			Server server = new Server();
 			server.m_strUrl = "http://127.0.0.1:" + a_nPort;
 			server.m_content = new Content(a_strDataDir, server.m_strUrl);
-			server.m_api = new GameApi(server.m_content, new ServerState(a_strStateDir));
+			server.m_api = new GameApi(server.m_content, ServerState.Load(a_strStateDir));
 			server.m_listener = new HttpListener();
 			server.m_listener.Prefixes.Add(server.m_strUrl + "/");
 			// also reached by the name, as GAME_SERVER_URL may give it

@@ -85,30 +85,16 @@ namespace GameServerStandIn
 		private string m_strFile = string.Empty;
 		private static JsonSerializerOptions s_options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
-		public ServerState()
-		{
-		}
-
-		public ServerState(string a_strStateDir)
+		/// <summary>
+		/// The state saved in the folder, or a new one when none is saved yet.
+		/// </summary>
+		public static ServerState Load(string a_strStateDir)
 		{
 			Directory.CreateDirectory(a_strStateDir);
-			m_strFile = Path.Combine(a_strStateDir, "state.json");
-			if (File.Exists(m_strFile))
-			{
-				ServerState loaded = JsonSerializer.Deserialize<ServerState>(File.ReadAllText(m_strFile), s_options);
-				nLastUserNo = loaded.nLastUserNo;
-				nLastGiftNo = loaded.nLastGiftNo;
-				nLastMessageNo = loaded.nLastMessageNo;
-				nLastMsgUserNo = loaded.nLastMsgUserNo;
-				dicUsers = loaded.dicUsers;
-				ltGifts = loaded.ltGifts;
-				ltMessages = loaded.ltMessages;
-				dicMsgUsers = loaded.dicMsgUsers;
-				dicAppData = loaded.dicAppData;
-				dicStats = loaded.dicStats;
-				ltVerifiedOrders = loaded.ltVerifiedOrders;
-				ltLogs = loaded.ltLogs;
-			}
+			string strFile = Path.Combine(a_strStateDir, "state.json");
+			ServerState state = File.Exists(strFile) ? JsonSerializer.Deserialize<ServerState>(File.ReadAllText(strFile), s_options) : new ServerState();
+			state.m_strFile = strFile;
+			return state;
 		}
 
 		public string strStateDir { get { return Path.GetDirectoryName(m_strFile); } }
