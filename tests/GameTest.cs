@@ -109,7 +109,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>
 	/// A new guest's login screen, once the resources are downloaded after asking.
 	/// </summary>
-	private UILogin WaitLogin()
+	protected UILogin WaitLogin()
 	{
 		UILogin login = null;
 		Assert.True(StandIn.RunUntil(() => Popup is UIPopupDownload, 3000));

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The story jobs as a new player meets them, against the game server stand-in: a scene played
-/// line by line with a choice and its ending, the love-point view, a side story bought with gold
-/// and played, the date view's dress for the chosen heroine and the date its dress opens. Buttons
-/// are pressed by calling the screens' public methods.
+/// The story jobs as a new player meets them, against the game server stand-in: the prologue's
+/// chat view, a message a tap; a scene played line by line with a choice and its ending, the
+/// love-point view, a side story bought with gold and played, the date view's dress for the chosen
+/// heroine and the date its dress opens. Buttons are pressed by calling the screens' public methods.
 /// </summary>
 public class StoryTests : GameTest
 {
@@ -14,6 +15,33 @@ public class StoryTests : GameTest
 	{
 		StartServer();
 		Launch();
+	}
+
+	[Fact]
+	public void PrologueChat_ShowsOneMessagePerTap_InOrder()
+	{
+		WaitLogin().OnBtnGuestLogin();
+		PlayScene("숙소로 돌아온 밤");
+		UIGame game = UIGame.current;
+		// The narration before the chat is finished and tapped past.
+		for (int nTap = 0; nTap < 3 && !game.KatalkObj.activeSelf; nTap++)
+		{
+			game.OnNextBtn();
+			StandIn.RunFrames(10);
+		}
+		IdoleTalkManager talk = game.KatalkObj.GetComponent<IdoleTalkManager>();
+
+		// Lines 7 to 16 are the chat's messages 0 to 9: each tap shows the next one and the next line.
+		for (int i = 0; i < 10; i++)
+		{
+			Assert.True(game.KatalkObj.activeSelf);
+			Assert.Equal(7 + i, game.CurLineNum);
+			Assert.Equal(Enumerable.Range(0, i + 1), Enumerable.Range(0, talk.Talkmsgs.Length).Where(n => talk.Talkmsgs[n].activeSelf));
+			game.OnNextBtn();
+			StandIn.RunFrames(10);
+		}
+		Assert.False(game.KatalkObj.activeSelf);
+		Assert.Equal(17, game.CurLineNum);
 	}
 
 	[Fact]
