@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace GameHost
 {
 	/// <summary>
 	/// Runs the game as Unity would: builds the start scene, then one frame every StandIn.FrameTime
 	/// seconds until the game quits. A line typed on the console is a button press: the name of a
-	/// public method of the screen on top (e.g. OnBtnGuestLogin), with an optional int argument.
+	/// method of the screen on top (e.g. OnBtnGuestLogin, SelectAnswer), with an optional int argument.
+	/// After each frame it prints the texts of the screen on top that settled (unchanged over a frame)
+	/// on a value not printed yet, as a player would read them.
 	/// With --server it first starts the game server stand-in (port GAME_SERVER_PORT, default 8787;
 	/// state in GAME_SERVER_STATE, default state/ beside the program) and points the game at it.
 	/// </summary>
@@ -41,6 +45,8 @@ namespace GameHost
 			Scene.Build();
 
 			string strLastScreen = string.Empty;
+			Dictionary<Text, string> dicLastFrame = new Dictionary<Text, string>();
+			Dictionary<Text, string> dicPrinted = new Dictionary<Text, string>();
 			Stopwatch sw = new Stopwatch();
 			while (!StandIn.QuitRequested)
 			{
@@ -51,10 +57,11 @@ namespace GameHost
 				string strScreen = screen == null ? string.Empty : screen.gameObject.name;
 				if (strScreen != strLastScreen)
 				{
-					UIPopupAlert alert = screen as UIPopupAlert;
-					Console.WriteLine("[screen] " + strScreen + (alert != null ? ": " + alert.AlertMessage : string.Empty));
+					Console.WriteLine("[screen] " + strScreen);
 					strLastScreen = strScreen;
 				}
+				if (screen != null)
+					dicLastFrame = PrintTexts(screen, dicLastFrame, dicPrinted);
 
 				string strInput;
 				if (screen != null && queInput.TryDequeue(out strInput) && strInput.Length > 0)
@@ -76,6 +83,28 @@ namespace GameHost
 				return null;
 			HView popup = SuperView.current.GetCurPopup();
 			return popup != null ? popup : SuperView.current.GetCurView();
+		}
+
+		static Dictionary<Text, string> PrintTexts(HView a_screen, Dictionary<Text, string> a_dicLastFrame, Dictionary<Text, string> a_dicPrinted)
+		{
+			Dictionary<Text, string> dicFrame = new Dictionary<Text, string>();
+			foreach (Text text in a_screen.GetComponentsInChildren<Text>())
+			{
+				string strLast, strPrinted;
+				if (text.text.Length > 0 && a_dicLastFrame.TryGetValue(text, out strLast) && strLast == text.text
+					&& (!a_dicPrinted.TryGetValue(text, out strPrinted) || strPrinted != text.text))
+				{
+					Console.WriteLine("[text] " + text.gameObject.name + ": " + text.text.Replace("\n", " "));
+					a_dicPrinted[text] = text.text;
+				}
+				dicFrame[text] = text.text;
+			}
+
+			// A text no longer shown prints again when it comes back.
+			foreach (Text text in new List<Text>(a_dicPrinted.Keys))
+				if (!dicFrame.ContainsKey(text))
+					a_dicPrinted.Remove(text);
+			return dicFrame;
 		}
 
 		static void Press(HView a_screen, string a_strInput)
