@@ -62,6 +62,17 @@ namespace GameHost
 			superView.m_objGift.gameObject.name = "UIPopupGift";
 			// The game screen's fade-out overlay shows only at a scene's end
 			superView.m_objViewGame.AlphaAniFadeout.gameObject.SetActive(false);
+			// The game screen's backlog prefab, by the name its close button destroys
+			superView.m_objViewGame.BackLogPopup.name = "BacklogPopup";
+			// The lobby's panels and the feed's capture view start hidden
+			UILobby lobby = superView.m_objViewLobby;
+			foreach (GameObject obj in new[] { lobby.NoticePopup, lobby.EndingPopup, lobby.BackstagePopup, lobby.HintPopup, lobby.SideMenuCloseArea, superView.m_objViewNewsfeed.CaptureParent.gameObject })
+				obj.SetActive(false);
+			// The side menu starts closed at its origin x; its clips open it at x 0 and close it at the origin again
+			lobby.SideMenu.transform.localPosition = new Vector3(410f, 0f, 0f);
+			Animator animSideMenu = lobby.SideMenu.GetComponent<Animator>();
+			animSideMenu.clipEnds["LobbyMenuAnim"] = Vector3.zero;
+			animSideMenu.clipEnds["LobbyMenuAnim_"] = lobby.SideMenu.transform.localPosition;
 			// The album's story list sits in a scroll view's viewport
 			superView.m_objViewAlbum.StoryScroll.transform.SetParent(superView.m_objViewAlbum.StoryObj.transform.Find("ScrollView/Viewport"));
 

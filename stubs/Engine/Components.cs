@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's built-in scene components: Camera, Canvas, Renderer, SpriteRenderer,
-// ParticleSystem, Animator, AudioSource. Plain data; nothing is drawn or played.
+// ParticleSystem, Animator, AudioSource. Plain data; nothing is drawn or played (an Animator's Play puts its
+// object where the clip ends).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -53,7 +55,15 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public void Play(string a_strStateName) { }
+		// The controller's clips by state name: the local position each leaves its object at (the scene sets them).
+		public Dictionary<string, Vector3> clipEnds = new Dictionary<string, Vector3>();
+
+		public void Play(string a_strStateName)
+		{
+			Vector3 vtEnd;
+			if (clipEnds.TryGetValue(a_strStateName, out vtEnd))
+				transform.localPosition = vtEnd;
+		}
 	}
 
 	public class AudioSource : Behaviour

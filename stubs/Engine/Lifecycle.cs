@@ -432,6 +432,10 @@ namespace UnityEngine
 				Object mapped;
 				return a_dicMap.TryGetValue(obj, out mapped) ? mapped : obj;
 			}
+			// A layout's padding is a serialized class: each copy gets its own, as in Unity.
+			RectOffset offset = a_value as RectOffset;
+			if (offset != null)
+				return new RectOffset(offset.left, offset.right, offset.top, offset.bottom);
 			Array arr = a_value as Array;
 			if (arr != null && arr.Rank == 1)
 			{
