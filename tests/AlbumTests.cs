@@ -50,7 +50,7 @@ public class AlbumTests : GameTest
 	public void Album_OwnedIllustrationsOpen_SecondGroupShowsItsWName()
 	{
 		EnterLobbyThroughPrologue(1);
-		UnlockIllust(10001);
+		UnlockIllust(60001);
 		UnlockIllust(10013);
 		UIAlbum album = OpenAlbum();
 		album.Selecthero(1);

@@ -181,29 +181,34 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Mission_FinishedMissionIsClaimedOnce()
+	public void Mission_AdWatchedInTheShopIsClaimedOnce()
 	{
 		TakeAttendance(Login());
 		UIMissionPopup popup = WaitPopup<UIMissionPopup>();
-		// "first story" (5001) and "use the free charge" (15001); neither is done yet
-		Assert.Equal(2, popup.List.childCount);
-		popup.OnBtnReward(15001);
+		// an ad watched, an outfit, the happy ending, the free charge; none is done yet
+		Assert.Equal(4, popup.List.childCount);
+		popup.OnBtnReward(15002);
 		StandIn.RunFrames(30);
 		Assert.Same(popup, Popup);
 		Assert.Equal(500, ServerGold());
-
-		// the free charge counts the mission, as AppManager does after a free charge
-		m_appData.user.PlusMissionCount(UserData.MISSION_FREE_CHARGE);
 		popup.OnBtnClose();
+
+		// the player watches the gold shop's ad (30 gold), then claims the mission
+		UILobby.current.OnGoldBtn();
+		UIBuyGoldPopup shop = WaitPopup<UIBuyGoldPopup>();
+		StandIn.RunFrames(2);
+		shop.EventList.GetChild(1).GetComponent<EventBtnItem>().OnBtnItem();
+		PressAlertOK("MOVIE_AD_REWARD_MESSAGE", "30");
+		shop.OnBtnClose();
 		UILobby.current.ShowMissionPopup();
 		popup = WaitPopup<UIMissionPopup>();
-		popup.OnBtnReward(15001);
+		popup.OnBtnReward(15002);
 		AssertAlert("EVENT_REWARD_MESSAGE", "50");
-		Assert.Equal(550, ServerGold());
+		Assert.Equal(580, ServerGold());
 		PressAlertOK();
 		// a claimed mission leaves the list
-		Assert.Equal(1, popup.List.childCount);
-		Assert.Equal(550, m_appData.user.nUserGold);
+		Assert.Equal(3, popup.List.childCount);
+		Assert.Equal(580, m_appData.user.nUserGold);
 	}
 
 	[Fact]
