@@ -44,11 +44,12 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// A new process's game data: fresh settings, and no launch reported yet.
+	/// A new process's game data: fresh settings, no launch reported yet and no Back pressed yet.
 	/// </summary>
 	protected void NewGameData()
 	{
 		typeof(ServerData).GetField("m_bAppLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		HUtil.SetLastEscapedTime(0f);
 		DataManager.shared().appData = new DataManager.AppData();
 		m_appData = DataManager.shared().appData;
 	}
