@@ -2454,319 +2454,123 @@ public class UIGame : HView
             StorydataItem backLog = (StorydataItem)m_curScene.Get(i);
             
             if((backLog != null && backLog.strDialog != string.Empty) || 
-               (m_curLineItem.strDevComment == string.Empty || m_curLineItem.strDevComment == "연출11" && m_curLineItem.strDevComment != string.Empty))
+               (backLog.strDevComment == string.Empty || backLog.strDevComment == "연출11" && backLog.strDevComment != string.Empty))
             {
-                if(backLog.nTalkType != 0)
+                bool isSelect = false;
+                for(int j = 0; j < isSelestNums.Count; j++)
                 {
-                    for(int j = 0; j < isSelestNums.Count; j++)
+                    if(int.Parse(isSelestNums[j].Split(',')[1]) == i)
                     {
-                        if(int.Parse(isSelestNums[j].Split(',')[0]) == i)
-                        {
-                            // After a choice the loop jumps to the chosen target line.
-                            i = int.Parse(isSelestNums[j].Split(',')[1]);
-                            backLog = (StorydataItem)m_curScene.Get(i);
-                            break;
-                        }
-                    }
-
-                    if(isSelestNums.Count > 0)
-                    {
-                        if(int.Parse(isSelestNums[isSelestNums.Count - 1].Split(',')[1]) == i)
-                        {
-                            GameObject item = Instantiate(BackLogSelectItem) as GameObject;
-                            item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
-                            item.transform.localScale = Vector3.one;
-                            item.transform.localPosition = Vector3.zero;
-                            Destroy(item.transform.Find("Name").gameObject);
-                            item.transform.Find("GameObject").Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
-                            if(backLog.nVoiceNum == string.Empty)
-                            {
-                                Destroy(item.transform.Find("Name").GetChild(1).gameObject);
-                            }
-                            else
-                            {
-                                if(heroInfo.nScene <= 3)
-                                {
-                                }
-                                else
-                                {
-                                    if(DataManager.shared().appData.user.HasItem(14001))
-                                    {
-                                    }
-                                    else if (backLog.nActor[0] == 1 && DataManager.shared().appData.user.HasItem(10001))
-                                    {
-                                    }
-                                    else if(backLog.nActor[0] == 2 && DataManager.shared().appData.user.HasItem(10002))
-                                    {
-                                    }
-                                    else if(backLog.nActor[0] == 3 && DataManager.shared().appData.user.HasItem(10003))
-                                    {
-                                    }
-                                    else if(backLog.nActor[0] == 4 && DataManager.shared().appData.user.HasItem(10004))
-                                    {
-                                    }
-                                    else if(backLog.nActor[0] == 5 && DataManager.shared().appData.user.HasItem(10005))
-                                    {
-                                    }
-                                    else
-                                    {
-                                        item.transform.Find("Name").GetChild(1).GetComponent<Button>().image.sprite = Icons[1];
-                                    }
-                                }
-
-                                item.transform.Find("Name").GetChild(1).GetComponent<Button>().onClick.AddListener(delegate
-                                {
-                                    PlayVoice(backLog);
-                                });
-                            }
-
-                            if(backLog.strName == string.Empty && backLog.nVoiceNum == string.Empty)
-                            {
-                                Destroy(item.transform.Find("Name").gameObject);
-                            }
-                            
-                            Transform message = item.transform.Find("GameObject").Find("Message");
-                            yield return new WaitForEndOfFrame();
-                            if( message.gameObject.GetComponent<RectTransform>().sizeDelta.y <= 26)
-                            {
-                                Debug.Log("message.gameObject.GetComponent<RectTransform>().sizeDelta.y : " + message.gameObject.GetComponent<RectTransform>().sizeDelta.y);
-                                message.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                                message.transform.parent.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                                Debug.Log((int)message.transform.parent.GetComponent<RectTransform>().rect.width);
-                                message.transform.parent.parent.GetComponent<VerticalLayoutGroup>().padding = new RectOffset(53,0,0,0);
-                                
-                            }
-							item.SetActive(false);
-							item.SetActive(true);
-                        }
-                    }
-                    else
-                    {
-                        bool isSelect = false;
-                        for(int j = 0; j < isSelestNums.Count; j++)
-                        {
-                            if(int.Parse(isSelestNums[j].Split(',')[1]) == i)
-                            {
-                                isSelect = true;
-                            }
-                        }
-
-                        GameObject item;
-                        if(isSelect)
-                        {
-                            item = Instantiate(BackLogSelectItem) as GameObject;
-                            item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
-                            item.transform.localScale = Vector3.one;
-                            item.transform.localPosition = Vector3.zero;
-                            item.transform.Find("Name").GetComponentInChildren<Text>().text = string.Empty;
-                            item.transform.Find("GameObject").Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
-                            
-                            Transform message = item.transform.Find("GameObject").Find("Message");
-                            yield return new WaitForEndOfFrame();
-                            if( message.gameObject.GetComponent<RectTransform>().sizeDelta.y <= 26)
-                            {
-                                message.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                                message.transform.parent.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                                Debug.Log((int)message.transform.parent.GetComponent<RectTransform>().rect.width);
-                                message.transform.parent.parent.GetComponent<VerticalLayoutGroup>().padding = new RectOffset(53,0,0,0);
-                            }
-                        }
-                        else
-                        {
-                            item = Instantiate(BackLogItem) as GameObject;
-                            item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
-                            item.transform.localScale = Vector3.one;
-                            item.transform.localPosition = Vector3.zero;
-                            item.transform.Find("Name").GetComponentInChildren<Text>().text = backLog.strName.Replace("주인공이름", gameData.strPlayerName);
-                            item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = false;
-                            item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = true;
-                            item.transform.Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
-                        }
-                        
-                        if(backLog.nVoiceNum == string.Empty)
-                        {
-                            Destroy(item.transform.Find("Name").GetChild(1).gameObject);
-                        }
-                        else
-                        {
-                            item.transform.Find("Name").GetChild(1).GetComponent<Button>().onClick.AddListener(delegate
-                            {
-                                PlayVoice(backLog);
-                            });
-                        }
-
-                        if(backLog.strName == string.Empty && backLog.nVoiceNum == string.Empty)
-                        {
-                            Destroy(item.transform.Find("Name").gameObject);
-                            item.transform.Find("Message").GetComponent<Text>().color = new Color32(50, 54, 58, 255);
-                        }
+                        isSelect = true;
                     }
                 }
-                else if(m_curLineItem.strDevComment != "연출11" && m_curLineItem.strDevComment != string.Empty)
+
+                GameObject item;
+                if(isSelect)
                 {
-                    if(m_curLineItem.strDevComment.Contains("커플룩"))
+                    item = Instantiate(BackLogSelectItem) as GameObject;
+                    item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
+                    item.transform.localScale = Vector3.one;
+                    item.transform.localPosition = Vector3.zero;
+                    item.transform.Find("Name").GetComponentInChildren<Text>().text = string.Empty;
+                    item.transform.Find("GameObject").Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
+                    
+                    Transform message = item.transform.Find("GameObject").Find("Message");
+                    yield return new WaitForEndOfFrame();
+                    if( message.gameObject.GetComponent<RectTransform>().sizeDelta.y <= 26)
                     {
-                        string[] temp = m_curLineItem.strDevComment.Split('`');
-                        Debug.Log("DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000) : " + DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000));
-                        if(DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000))
-                        {
-                            i = int.Parse(temp[2]);
-                        }
-                        else
-                        {
-                            i = int.Parse(temp[3]);
-                        }
-                    }
-                    else if(m_curLineItem.strDevComment.Contains("테스트"))
-                    {
-                        string[] temp = m_curLineItem.strDevComment.Split('`');
-                        if(gameData.GetAtrractionPoint(true) >= int.Parse(temp[1]))
-                        {
-                            i = int.Parse(temp[2]);
-                        }
-                        else
-                        {
-                            i = int.Parse(temp[3]);
-                        }
-                    }
-                    else if(m_curLineItem.strDevComment.Contains("엔딩"))
-                    {
-                        string[] temp = m_curLineItem.strDevComment.Split('`');
-                        if(gameData.isReplay == true)
-                        {
-                            if(gameData.nReLovePoint >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
-                            {
-                                i = int.Parse(temp[2]);
-                            }
-                            else
-                            {
-                                i = int.Parse(temp[3]);
-                            }
-                        }
-                        else
-                        {
-                            if(heroInfo.GetLovePoint(true) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
-                            {
-                                i = int.Parse(temp[2]);
-                            }
-                            else
-                            {
-                                i = int.Parse(temp[3]);
-                            }
-                        }
+                        message.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+                        message.transform.parent.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+                        Debug.Log((int)message.transform.parent.GetComponent<RectTransform>().rect.width);
+                        message.transform.parent.parent.GetComponent<VerticalLayoutGroup>().padding = new RectOffset(53,0,0,0);
                     }
                 }
                 else
                 {
-                    bool isSelect = false;
-                    for(int j = 0; j < isSelestNums.Count; j++)
-                    {
-                        if(int.Parse(isSelestNums[j].Split(',')[1]) == i)
-                        {
-                            isSelect = true;
-                        }
-                    }
+                    item = Instantiate(BackLogItem) as GameObject;
+                    item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
+                    item.transform.localScale = Vector3.one;
+                    item.transform.localPosition = Vector3.zero;
+                    item.transform.Find("Name").GetComponentInChildren<Text>().text = backLog.strName.Replace("주인공이름", gameData.strPlayerName);
+                    item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = false;
+                    item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = true;
+                    item.transform.Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
+                }
+                    
+				if(backLog.nVoiceNum == string.Empty)
+                {
+                    Destroy(item.transform.Find("Name").GetChild(1).gameObject);
+                }
+                else
+                {
+					item.transform.Find("Name").GetChild(1).GetComponent<Button>().onClick.AddListener(delegate
+					{
+                        PlayVoice(backLog);
+					});
+                }
 
-                    GameObject item;
-                    if(isSelect)
-                    {
-                        item = Instantiate(BackLogSelectItem) as GameObject;
-                        item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
-                        item.transform.localScale = Vector3.one;
-                        item.transform.localPosition = Vector3.zero;
-                        item.transform.Find("Name").GetComponentInChildren<Text>().text = string.Empty;
-                        item.transform.Find("GameObject").Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
-                        
-                        Transform message = item.transform.Find("GameObject").Find("Message");
-                        yield return new WaitForEndOfFrame();
-                        if( message.gameObject.GetComponent<RectTransform>().sizeDelta.y <= 26)
-                        {
-                            message.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                            message.transform.parent.GetComponent<ContentSizeFitter>().horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
-                            Debug.Log((int)message.transform.parent.GetComponent<RectTransform>().rect.width);
-                            message.transform.parent.parent.GetComponent<VerticalLayoutGroup>().padding = new RectOffset(53,0,0,0);
-                        }
-                    }
-                    else
-                    {
-                        item = Instantiate(BackLogItem) as GameObject;
-                        item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
-                        item.transform.localScale = Vector3.one;
-                        item.transform.localPosition = Vector3.zero;
-                        item.transform.Find("Name").GetComponentInChildren<Text>().text = backLog.strName.Replace("주인공이름", gameData.strPlayerName);
-                        item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = false;
-                        item.transform.Find("Name").GetComponent<HorizontalLayoutGroup>().enabled = true;
-                        item.transform.Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
-                    }
-                        
-					if(backLog.nVoiceNum == string.Empty)
-                    {
-                        Destroy(item.transform.Find("Name").GetChild(1).gameObject);
-                    }
-                    else
-                    {
-						item.transform.Find("Name").GetChild(1).GetComponent<Button>().onClick.AddListener(delegate
-						{
-                            PlayVoice(backLog);
-						});
-                    }
-
-                    if(backLog.strName == string.Empty && backLog.nVoiceNum == string.Empty)
-                    {
-                        Destroy(item.transform.Find("Name").gameObject);
-                        item.transform.Find("Message").GetComponent<Text>().color = new Color32(50, 54, 58, 255);
-                    }
+                if(backLog.strName == string.Empty && backLog.nVoiceNum == string.Empty)
+                {
+                    Destroy(item.transform.Find("Name").gameObject);
+                    item.transform.Find("Message").GetComponent<Text>().color = new Color32(50, 54, 58, 255);
                 }
             }
             
-            // Following a jump: i is set one less because of the i++ at the end of the loop.
+            // Following the choice made or a jump: i is set one less because of the loop's i++.
+            for(int j = 0; j < isSelestNums.Count; j++)
+            {
+                if(int.Parse(isSelestNums[j].Split(',')[0]) == i)
+                {
+                    i = int.Parse(isSelestNums[j].Split(',')[1]) - 1;
+                    break;
+                }
+            }
             if(backLog.nNextDialog > 0)
             {
                 i = backLog.nNextDialog - 1;
             }
-            if(m_curLineItem.strDevComment != string.Empty)
+            if(backLog.strDevComment != string.Empty)
             {
-                if(m_curLineItem.strDevComment.Contains("커플룩"))
+                if(backLog.strDevComment.Contains("커플룩"))
                 {
-                    string[] temp = m_curLineItem.strDevComment.Split('`');
+                    string[] temp = backLog.strDevComment.Split('`');
 
 					Debug.Log("DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000) : " + DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000));
                     if(DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000))
                     {
-                        i = int.Parse(temp[2]);
+                        i = int.Parse(temp[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]);
+                        i = int.Parse(temp[3]) - 1;
                     }
                 }
-                else if(m_curLineItem.strDevComment.Contains("테스트"))
+                else if(backLog.strDevComment.Contains("테스트"))
                 {
-                    string[] temp = m_curLineItem.strDevComment.Split('`');
+                    string[] temp = backLog.strDevComment.Split('`');
                     
                     if(gameData.GetAtrractionPoint(true) >= int.Parse(temp[1]))
                     {
-                        i = int.Parse(temp[2]);
+                        i = int.Parse(temp[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]);
+                        i = int.Parse(temp[3]) - 1;
                     }
                 }
-                else if(m_curLineItem.strDevComment.Contains("엔딩"))
+                else if(backLog.strDevComment.Contains("엔딩"))
                 {
-                    string[] temp = m_curLineItem.strDevComment.Split('`');
+                    string[] temp = backLog.strDevComment.Split('`');
                     if(heroInfo.GetLovePoint(true) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
                     {
-                        i = int.Parse(temp[2]);
+                        i = int.Parse(temp[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]);
+                        i = int.Parse(temp[3]) - 1;
                     }
                 }
             }
-            i++;
         }
         
 		yield return new WaitForEndOfFrame();

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: the prologue's
-/// chat view, a message a tap; a scene played line by line with a choice and its ending, the
+/// chat view, a message a tap; a scene played line by line with a choice, its backlog and its ending, the
 /// love-point view, a side story bought with gold and played, the date view's dress for the chosen
 /// heroine and the date its dress opens. Buttons are pressed by calling the screens' public methods.
 /// </summary>
@@ -57,16 +58,24 @@ public class StoryTests : GameTest
 		Assert.True(StandIn.RunUntil(() => UIThread.current == null, 300));
 		UILobby.current.OnStart();
 
-		List<string> ltLines = PlayScene();
-
-		Assert.Equal("1화 - 은하와의 약속", m_strSceneTitle);
-		Assert.Equal(new[] {
+		List<string> ltLines = PlayScene("앞으로도");
+		string[] strShown = {
 			"쇼케이스가 끝난 다음 날, 은하에게서 연락이 왔다.",
 			"잠깐 시간 돼? 옥상에서 기다릴게.",
 			"어제 무대, 솔직하게 말해줘. 어땠어?",
 			"...그 말 듣고 싶었어. 고마워.",
 			"노을이 지는 옥상에서 우리는 한참 동안 말이 없었다.",
-			"앞으로도 내 옆에 있어 줄 거지?" }, ltLines);
+			"앞으로도 내 옆에 있어 줄 거지?" };
+		// At the last line the backlog lists every line shown, along the choice and the jumps.
+		UIGame.current.ShowBacklog();
+		StandIn.RunFrames(30);
+		Transform backlog = UIGame.current.GetComponentInChildren<Canvas>().transform.Find("BackLogPopup(Clone)/Scroll View");
+		Assert.Equal(strShown, backlog.GetChild(0).GetChild(0).GetComponentsInChildren<Text>().Where(t => t.name == "Message").Select(t => t.text));
+		ltLines.RemoveAt(ltLines.Count - 1);
+		ltLines.AddRange(PlayScene());
+
+		Assert.Equal("1화 - 은하와의 약속", m_strSceneTitle);
+		Assert.Equal(strShown, ltLines);
 		Assert.Equal(20, m_appData.game.GetLovePoint(1, false));
 		Assert.Equal(4, m_appData.game.HeroInfos[0].nScene);
 		Assert.True(StandIn.RunUntil(() => UIPopupEnding.current != null, 300));
