@@ -1861,6 +1861,7 @@ public class UIGame : HView
 				}
             } // End if
             
+            isTyping = 0;
             ShowDialog(nextSkipTarget);
         }
         else

@@ -183,6 +183,8 @@ public class AlbumTests : GameTest
 		StartFirstScene();
 
 		PlayScene("노을이 지는 옥상에서");
+		// The line is read to its end first: the line skipped to is typed all the same.
+		StandIn.RunFrames(60);
 		UIGame.current.OnSkipBtn();
 		StandIn.RunFrames(60);
 		// Her saved love points (0) are below the happy point (10): the bad ending's line, as tapping would reach.
