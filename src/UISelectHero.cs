@@ -187,7 +187,7 @@ public class UISelectHero : HView
     }
     public void OnBuyPopupResult()
     {
-        AppManager.current.BuyItem(41001, OnBuyItemResponse, true, false);
+        AppManager.current.BuyItem(41000 + n_selectNum, OnBuyItemResponse, true, false);
         UnShowalerPopup();
     }
     void OnBuyItemResponse(int a_nRcode, string a_strData)

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The shop and reward screens, opened where the game opens them, for a new guest in the lobby
-/// against the game server stand-in (500 gold at the start, a welcome gift of 200).
+/// The shop and reward screens and the heroine change, opened where the game opens them, for a
+/// new guest in the lobby against the game server stand-in (500 gold at the start, a welcome gift
+/// of 200).
 /// </summary>
 public class ShopTests : GameTest
 {
@@ -80,6 +81,30 @@ public class ShopTests : GameTest
 		popup.List.GetChild(0).GetComponent<PackageItem>().OnBtnItem();
 		AssertAlert("ALREADY_HAVE_ITEM_POPUP_MESSAGE");
 		Assert.Equal(0, ServerGold());
+	}
+
+	[Fact]
+	public void HeroineChange_IsBoughtForTheHeroineChosen()
+	{
+		EnterLobby();
+		UILobby.current.ChangeChara();
+		StandIn.RunFrames(5);
+		UISelectHero.current.SetHero(3);
+		UISelectHero.current.SelectHero();
+		Assert.True(UISelectHero.current.AlertPopup.activeSelf);
+		UISelectHero.current.OnBuyPopupResult();
+		PressAlertOK("CHANGE_HERO_SUCCESS");
+		Assert.True(ServerHasItem(41003));
+		Assert.Equal(400, ServerGold());
+		Assert.Equal(3, m_appData.game.nHeroIndex);
+
+		// Another heroine never bought asks to be bought in her turn.
+		Assert.True(StandIn.RunUntil(() => UILobby.current != null && UISelectHero.current == null, 60));
+		UILobby.current.ChangeChara();
+		StandIn.RunFrames(5);
+		UISelectHero.current.SetHero(2);
+		UISelectHero.current.SelectHero();
+		Assert.True(UISelectHero.current.AlertPopup.activeSelf);
 	}
 
 	[Fact]
