@@ -72,12 +72,11 @@ public class UIDate : HView
 	}
 
 	/// <summary>
-	/// a_num is 0-based here, while nHeroIndex stores it 1-based.
+	/// a_num is 0-based here; the lobby's heroine (nHeroIndex) stays as it is.
 	/// </summary>
 	public void SetHero(int a_num)
 	{
 		n_selectHero = a_num;
-		m_appData.game.nHeroIndex = a_num+1;
 		for (int i = 0; i < items.Length; i++)
 		{
 			// The hero's dress id is 31001 + hero index * 1000, so hero index 1 uses 32001. If no item
@@ -240,6 +239,7 @@ public class UIDate : HView
 		// Replay episodes 4, 9 and 14 match the three date buttons; the game view is pushed before
 		// this view is popped.
 		m_appData.game.nReplay = 4;
+		m_appData.game.nReHeroIndex = n_selectHero + 1;
 		m_appData.game.SaveData(false);
 		SuperView.current.PushGameView();
 		SuperView.current.PopView(this);
@@ -251,6 +251,7 @@ public class UIDate : HView
 
 		m_appData.game.isReplay = true;
 		m_appData.game.nReplay = 9;
+		m_appData.game.nReHeroIndex = n_selectHero + 1;
 		m_appData.game.SaveData(false);
 		SuperView.current.PushGameView();
 		SuperView.current.PopView(this);
@@ -262,6 +263,7 @@ public class UIDate : HView
 
 		m_appData.game.isReplay = true;
 		m_appData.game.nReplay = 14;
+		m_appData.game.nReHeroIndex = n_selectHero + 1;
 		m_appData.game.SaveData(false);
 		SuperView.current.PushGameView();
 		SuperView.current.PopView(this);

@@ -163,8 +163,9 @@ public class StoryTests : GameTest
 	[Fact]
 	public void DateView_DressOpensTheThirdDate_ItsScenePlaysAndReturns()
 	{
-		EnterLobbyThroughPrologue(1);
-		int nScene = m_appData.game.HeroInfos[0].nScene;
+		// The player's heroine is the second; the date view opens on the first.
+		EnterLobbyThroughPrologue(2);
+		int nScene = m_appData.game.HeroInfos[1].nScene;
 
 		UILobby.current.OnDateBtn();
 		Assert.True(StandIn.RunUntil(() => UIDate.current != null, 300));
@@ -179,7 +180,7 @@ public class StoryTests : GameTest
 		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UIDate, 60));
 		Assert.True(UIDate.current.DateBtns[2].interactable);
 
-		// The third date replays her scene 14.
+		// The third date replays her scene 14; the player's heroine stays.
 		UIDate.current.OnDate3Btn();
 		List<string> ltLines = PlayScene();
 
@@ -190,6 +191,7 @@ public class StoryTests : GameTest
 		Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
 		Assert.Same(UILobby.current, SuperView.current.GetCurView());
 		Assert.False(m_appData.game.isReplay);
-		Assert.Equal(nScene, m_appData.game.HeroInfos[0].nScene);
+		Assert.Equal(2, m_appData.game.nHeroIndex);
+		Assert.Equal(nScene, m_appData.game.HeroInfos[1].nScene);
 	}
 }
