@@ -241,7 +241,7 @@ public class UINewsfeed : HView
     {
         if (m_captureItem != null)
         {
-            GameObject.Destroy(m_captureItem.gameObject);
+            m_captureItem.transform.SetParent(Scroll.transform);
             m_captureItem = null;
         }
         CaptureParent.gameObject.SetActive(false);

@@ -84,6 +84,13 @@ public class FeedTests : GameTest
 		StandIn.RunFrames(2);
 		Assert.Same(photo, Popup);
 		photo.OnBtnClose();
+
+		// The post shown in the capture view is back in the list when the view closes.
+		feed.OnCaptureItem(post);
+		StandIn.RunFrames(10);
+		feed.OnCloseCaptureView();
+		StandIn.RunFrames(2);
+		Assert.Same(post.transform, feed.Scroll.transform.GetChild(1));
 		feed.CloseBtn();
 		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UILobby, 300));
 	}
