@@ -158,11 +158,12 @@ public class UIPopupOption : HPopup
 		{
 			DataManager.SetBool("PUSH_ON",true);
 		}
-		m_appData.option.bPushEnable = a_bOn;
 
 		// Reads the stored flag back so the native push state always matches what UpdateView
-		// shows.
+		// shows. The native layer's push info then brings the change to AppManager.OnPushInfo,
+		// which sends it to the server and keeps it in the options saved when the popup closes.
 		NativeManager.CallSetPushEnable(DataManager.GetBool("PUSH_ON",true));
+		NativeManager.CallGetPushInfo();
 		UpdateView();
 	}
 	

@@ -1,4 +1,5 @@
 using System.IO;
+using GameServerStandIn;
 using NativeStandIn;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,8 @@ public class OptionTests : GameTest
 		Assert.Null(Popup);
 		Assert.False(DataManager.GetBool("PUSH_ON", true));
 		Assert.Equal(0.2f, DataManager.GetFloat("BGM_VOLUME", 0.5f));
+		// The server has the push choice too.
+		Assert.True(StandIn.RunUntil(() => ServerState.Load(Path.Combine(m_strDir, "state")).GetUser(m_appData.user.nUserNo).nPushYn == 0, 300));
 	}
 
 	[Fact]
