@@ -140,9 +140,10 @@ public class UILogin : HView
 		SuperView.current.PushPopupAlert(Language.GetString("CHECK_INTERNET"), OnNetworkAlertResult, Language.GetString("POPUP_OK"));
 	}
 
-	// 확인: 다시 시도
+	// OK quits, as the download popup's cancel does: ServerData counts the launch once a process
+	// (m_bAppLaunched) and asks no more in it, so the next start tries again.
 	void OnNetworkAlertResult(int a_nButtonIndex, object a_objArg)
 	{
-		OnInit();
+		Application.Quit();
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The start as a player meets it: the host's scene, the settings and content from the server
 /// stand-in, the guest login, the prologue and heroine choice, the lobby; a second start logs in
-/// by itself; with no server the game's own network alert shows.
+/// by itself; with no server the game's own network alert shows, and its OK quits.
 /// </summary>
 public class StartTests : GameTest
 {
@@ -64,7 +64,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void ServerDown_ShowsNetworkAlert()
+	public void ServerDown_NetworkAlertOKQuits_NextStartGoesOn()
 	{
 		StartServer();
 		m_server.Stop();
@@ -74,5 +74,12 @@ public class StartTests : GameTest
 		Assert.True(StandIn.RunUntil(() => TopScreen() is UIPopupAlert, 3000));
 		Assert.Equal(Language.GetString("CHECK_INTERNET"), ((UIPopupAlert)TopScreen()).AlertMessage);
 		Assert.IsType<UILogin>(SuperView.current.GetCurView());
+
+		// OK quits, as the download popup's cancel does; with the server back the next start goes on.
+		((UIPopupAlert)TopScreen()).OnBtnOK();
+		Assert.True(StandIn.QuitRequested);
+		StartServer();
+		Launch();
+		WaitLogin();
 	}
 }
