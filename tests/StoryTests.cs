@@ -6,9 +6,10 @@ using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: the prologue's
-/// chat view, a message a tap; a scene played line by line with a choice, its backlog and its ending, the
-/// love-point view, a side story bought with gold and played, the date view's dress for the chosen
-/// heroine and the date its dress opens. Buttons are pressed by calling the screens' public methods.
+/// chat view, a message a tap; a scene played line by line with a choice, its backlog and its
+/// ending, the love-point view, a side story bought with gold and played, the date view's dress for
+/// the chosen heroine and the date its dress opens. Buttons are pressed by calling the screens'
+/// public methods.
 /// </summary>
 public class StoryTests : GameTest
 {
