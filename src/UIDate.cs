@@ -117,8 +117,8 @@ public class UIDate : HView
 		}
 		for (int i = 0; i < DateBtns.Length; i++)
 		{
-			// Date item ids are 60001 + hero index * 5 + date; hero index 1 starts at 60006.
-			if (DataManager.shared().appData.user.HasItem(60001 + n_selectHero * 5 + i))
+			// Date item ids are 60001 + hero index * 3 + date; hero index 1 starts at 60004.
+			if (DataManager.shared().appData.user.HasItem(60001 + n_selectHero * 3 + i))
 			{
 				// Six sprites per date row: index 0 is the locked image and 1 to 5 are per hero,
 				// so date 2 for hero index 1 uses 14.

@@ -2562,7 +2562,7 @@ public class UIGame : HView
                 else if(backLog.strDevComment.Contains("엔딩"))
                 {
                     string[] temp = backLog.strDevComment.Split('`');
-                    if(heroInfo.GetLovePoint(true) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
+                    if((gameData.isReplay ? gameData.nReLovePoint : heroInfo.GetLovePoint(true)) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
                     {
                         i = int.Parse(temp[2]) - 1;
                     }

@@ -70,7 +70,7 @@ public class StoryTests : GameTest
 		// At the last line the backlog lists every line shown, along the choice and the jumps.
 		UIGame.current.ShowBacklog();
 		StandIn.RunFrames(30);
-		Transform backlog = UIGame.current.GetComponentInChildren<Canvas>().transform.Find("BackLogPopup(Clone)/Scroll View");
+		Transform backlog = UIGame.current.GetComponentInChildren<Canvas>().transform.Find("BacklogPopup(Clone)/Scroll View");
 		Assert.Equal(strShown, backlog.GetChild(0).GetChild(0).GetComponentsInChildren<Text>().Where(t => t.name == "Message").Select(t => t.text));
 		ltLines.RemoveAt(ltLines.Count - 1);
 		ltLines.AddRange(PlayScene());
@@ -146,11 +146,16 @@ public class StoryTests : GameTest
 	{
 		EnterLobbyThroughPrologue(1);
 		int nGold = m_appData.user.nUserGold;
+		// Her first ending's picture (60001 + hero index * 3) opens her first date.
+		AppManager.current.AddIllust(60004);
+		StandIn.RunFrames(30);
 
 		UILobby.current.OnDateBtn();
 		Assert.True(StandIn.RunUntil(() => UIDate.current != null, 300));
 		StandIn.RunFrames(2);
 		UIDate.current.SetHero(1);
+		Assert.True(UIDate.current.DateBtns[0].interactable);
+		Assert.False(UIDate.current.DateBtns[1].interactable);
 		UIDate.current.BuyDeress();
 		PressAlertOK();
 		Assert.True(StandIn.RunUntil(() => m_appData.user.nUserGold != nGold, 300));

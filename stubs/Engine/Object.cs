@@ -18,11 +18,11 @@ namespace UnityEngine
 		public string name
 		{
 			get { return GetName(); }
-			set { SetName(value); }
+			set { SetObjectName(value); }
 		}
 
 		internal virtual string GetName() { return m_strName; }
-		internal virtual void SetName(string a_strName) { m_strName = a_strName; }
+		internal virtual void SetObjectName(string a_strName) { m_strName = a_strName; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -216,7 +216,7 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.m_transform; } }
 
 		internal override string GetName() { return m_gameObject.name; }
-		internal override void SetName(string a_strName) { if (m_gameObject != null) m_gameObject.name = a_strName; }
+		internal override void SetObjectName(string a_strName) { if (m_gameObject != null) m_gameObject.name = a_strName; }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type a_type) { return m_gameObject.GetComponent(a_type); }
