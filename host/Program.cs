@@ -13,8 +13,8 @@ namespace GameHost
 	/// Runs the game as Unity would: builds the start scene, then one frame every StandIn.FrameTime
 	/// seconds until the game quits. A line typed on the console is a button press: the name of a
 	/// method of the screen on top (e.g. OnBtnGuestLogin, SelectAnswer), with an optional int argument.
-	/// After each frame it prints the texts of the screen on top that settled (unchanged over a frame)
-	/// on a value not printed yet, as a player would read them.
+	/// After each frame it prints the texts and input boxes of the screen on top that settled (unchanged
+	/// over a frame) on a value not printed yet, as a player would read them.
 	/// With --server it first starts the game server stand-in (port GAME_SERVER_PORT, default 8787;
 	/// state in GAME_SERVER_STATE, default state/ beside the program) and points the game at it.
 	/// </summary>
@@ -45,8 +45,8 @@ namespace GameHost
 			Scene.Build();
 
 			string strLastScreen = string.Empty;
-			Dictionary<Text, string> dicLastFrame = new Dictionary<Text, string>();
-			Dictionary<Text, string> dicPrinted = new Dictionary<Text, string>();
+			Dictionary<Component, string> dicLastFrame = new Dictionary<Component, string>();
+			Dictionary<Component, string> dicPrinted = new Dictionary<Component, string>();
 			Stopwatch sw = new Stopwatch();
 			while (!StandIn.QuitRequested)
 			{
@@ -85,25 +85,30 @@ namespace GameHost
 			return popup != null ? popup : SuperView.current.GetCurView();
 		}
 
-		static Dictionary<Text, string> PrintTexts(HView a_screen, Dictionary<Text, string> a_dicLastFrame, Dictionary<Text, string> a_dicPrinted)
+		static Dictionary<Component, string> PrintTexts(HView a_screen, Dictionary<Component, string> a_dicLastFrame, Dictionary<Component, string> a_dicPrinted)
 		{
-			Dictionary<Text, string> dicFrame = new Dictionary<Text, string>();
+			Dictionary<Component, string> dicFrame = new Dictionary<Component, string>();
 			foreach (Text text in a_screen.GetComponentsInChildren<Text>())
+				if (text.text.Length > 0)
+					dicFrame[text] = "[text] " + text.gameObject.name + ": " + text.text.Replace("\n", " ");
+			// An input box shows even when empty, as the place to type in.
+			foreach (InputField input in a_screen.GetComponentsInChildren<InputField>())
+				dicFrame[input] = "[input] " + input.gameObject.name + ": " + input.text;
+
+			foreach (KeyValuePair<Component, string> pair in dicFrame)
 			{
 				string strLast, strPrinted;
-				if (text.text.Length > 0 && a_dicLastFrame.TryGetValue(text, out strLast) && strLast == text.text
-					&& (!a_dicPrinted.TryGetValue(text, out strPrinted) || strPrinted != text.text))
+				if (a_dicLastFrame.TryGetValue(pair.Key, out strLast) && strLast == pair.Value
+					&& (!a_dicPrinted.TryGetValue(pair.Key, out strPrinted) || strPrinted != pair.Value))
 				{
-					Console.WriteLine("[text] " + text.gameObject.name + ": " + text.text.Replace("\n", " "));
-					a_dicPrinted[text] = text.text;
+					Console.WriteLine(pair.Value);
+					a_dicPrinted[pair.Key] = pair.Value;
 				}
-				dicFrame[text] = text.text;
 			}
-
 			// A text no longer shown prints again when it comes back.
-			foreach (Text text in new List<Text>(a_dicPrinted.Keys))
-				if (!dicFrame.ContainsKey(text))
-					a_dicPrinted.Remove(text);
+			foreach (Component ui in new List<Component>(a_dicPrinted.Keys))
+				if (!dicFrame.ContainsKey(ui))
+					a_dicPrinted.Remove(ui);
 			return dicFrame;
 		}
 

@@ -62,6 +62,10 @@ namespace GameHost
 			superView.m_objGift.gameObject.name = "UIPopupGift";
 			// The game screen's fade-out overlay shows only at a scene's end
 			superView.m_objViewGame.AlphaAniFadeout.gameObject.SetActive(false);
+			// The game screen's name boxes sit in its name popup, which shows only at its line
+			superView.m_objViewGame.NamePopup.SetActive(false);
+			superView.m_objViewGame.NameBox.transform.SetParent(superView.m_objViewGame.NamePopup.transform);
+			superView.m_objViewGame.LastNameBox.transform.SetParent(superView.m_objViewGame.NamePopup.transform);
 			// The game screen's backlog prefab, by the name its close button destroys
 			superView.m_objViewGame.BackLogPopup.name = "BacklogPopup";
 			// The lobby's panels and the feed's capture view start hidden
