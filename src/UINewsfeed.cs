@@ -17,6 +17,7 @@ public class UINewsfeed : HView
 
     public Transform CaptureParent;
     private NewsFeedItem m_captureItem = null;
+    private int m_nCaptureIndex = 0;
 
     void Awake()
     {
@@ -230,6 +231,7 @@ public class UINewsfeed : HView
     public void OnCaptureItem(NewsFeedItem a_item)
     {
         m_captureItem = a_item;
+        m_nCaptureIndex = a_item.transform.GetSiblingIndex();
 
         a_item.transform.SetParent(CaptureParent);
         a_item.transform.SetAsLastSibling();
@@ -242,6 +244,7 @@ public class UINewsfeed : HView
         if (m_captureItem != null)
         {
             m_captureItem.transform.SetParent(Scroll.transform);
+            m_captureItem.transform.SetSiblingIndex(m_nCaptureIndex);
             m_captureItem = null;
         }
         CaptureParent.gameObject.SetActive(false);

@@ -85,12 +85,12 @@ public class FeedTests : GameTest
 		Assert.Same(photo, Popup);
 		photo.OnBtnClose();
 
-		// The post shown in the capture view is back in the list when the view closes.
-		feed.OnCaptureItem(post);
+		// The post shown in the capture view is back in its place in the list when the view closes.
+		feed.OnCaptureItem(photoPost);
 		StandIn.RunFrames(10);
 		feed.OnCloseCaptureView();
 		StandIn.RunFrames(2);
-		Assert.Same(post.transform, feed.Scroll.transform.GetChild(1));
+		Assert.Same(photoPost.transform, feed.Scroll.transform.GetChild(0));
 		feed.CloseBtn();
 		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UILobby, 300));
 	}

@@ -315,10 +315,17 @@ namespace UnityEngine
 
 		public void SetAsLastSibling()
 		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_ltChildren.IndexOf(this); }
+
+		public void SetSiblingIndex(int a_nIndex)
+		{
 			if (m_parent == null)
 				return;
 			m_parent.m_ltChildren.Remove(this);
-			m_parent.m_ltChildren.Add(this);
+			m_parent.m_ltChildren.Insert(Math.Min(Math.Max(a_nIndex, 0), m_parent.m_ltChildren.Count), this);
 		}
 	}
 
