@@ -210,8 +210,8 @@ public class ShopTests : GameTest
 	{
 		TakeAttendance(Login());
 		UIMissionPopup popup = WaitPopup<UIMissionPopup>();
-		// an ad watched, an outfit, the happy ending, the free charge; none is done yet
-		Assert.Equal(4, popup.List.childCount);
+		// an ad watched, a feed photo, an outfit, the happy ending, the free charge; none is done yet
+		Assert.Equal(5, popup.List.childCount);
 		popup.OnBtnReward(15002);
 		StandIn.RunFrames(30);
 		Assert.Same(popup, Popup);
@@ -232,7 +232,7 @@ public class ShopTests : GameTest
 		Assert.Equal(580, ServerGold());
 		PressAlertOK();
 		// a claimed mission leaves the list
-		Assert.Equal(3, popup.List.childCount);
+		Assert.Equal(4, popup.List.childCount);
 		Assert.Equal(580, m_appData.user.nUserGold);
 	}
 
