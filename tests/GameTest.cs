@@ -94,6 +94,20 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// Back (the Escape key) pressed every 10 frames until the condition holds.
+	/// </summary>
+	protected void PressBackUntil(Func<bool> a_cond, int a_nFrames = 300)
+	{
+		Assert.True(StandIn.RunUntil(() => {
+			StandIn.KeysDown.Clear();
+			if (StandIn.frameCount % 10 == 0)
+				StandIn.KeysDown.Add(KeyCode.Escape);
+			return a_cond();
+		}, a_nFrames));
+		StandIn.KeysDown.Clear();
+	}
+
+	/// <summary>
 	/// The user as the server has it.
 	/// </summary>
 	protected string ServerUser()

@@ -137,13 +137,7 @@ public class OptionTests : GameTest
 		EnterLobby();
 		// launch settings without the quit ad: back at the root opens the plain quit popup
 		m_appData.appValue.bUseQuitPopup = false;
-		Assert.True(StandIn.RunUntil(() => {
-			StandIn.KeysDown.Clear();
-			if (StandIn.frameCount % 10 == 0)
-				StandIn.KeysDown.Add(KeyCode.Escape);
-			return Popup is UIPopupQuit;
-		}, 300));
-		StandIn.KeysDown.Clear();
+		PressBackUntil(() => Popup is UIPopupQuit);
 		UIPopupQuit popup = (UIPopupQuit)Popup;
 
 		popup.OnBtnKakaoLink();

@@ -18,17 +18,6 @@ public class RouteTests : GameTest
 		Launch();
 	}
 
-	private void PressBackUntil(Func<bool> a_cond)
-	{
-		Assert.True(StandIn.RunUntil(() => {
-			StandIn.KeysDown.Clear();
-			if (StandIn.frameCount % 10 == 0)
-				StandIn.KeysDown.Add(KeyCode.Escape);
-			return a_cond();
-		}, 600));
-		StandIn.KeysDown.Clear();
-	}
-
 	/// <summary>
 	/// The scene and what is on top: a board with its newest post, an ending popup with its picture.
 	/// </summary>
@@ -57,7 +46,7 @@ public class RouteTests : GameTest
 			if (UIGame.current == null && SuperView.current.GetCurView() != lobby)
 			{
 				ltStops.Add(Stop(nScene));
-				PressBackUntil(() => Popup == null && SuperView.current.GetCurView() == lobby);
+				PressBackUntil(() => Popup == null && SuperView.current.GetCurView() == lobby, 600);
 				continue;
 			}
 			if (UIGame.current == null && lobby.BackstagePopup.activeSelf)
@@ -89,13 +78,13 @@ public class RouteTests : GameTest
 				((UIRankingView)SuperView.current.GetCurView()).ShowBoard();
 				StandIn.RunFrames(5);
 				ltStops.Add(Stop(nScene));
-				PressBackUntil(() => SuperView.current.GetCurView() is UIGame);
+				PressBackUntil(() => SuperView.current.GetCurView() is UIGame, 600);
 			}
 			PlayScene();
 			Assert.True(StandIn.RunUntil(() => UIGame.current == null, 300));
 			StandIn.RunFrames(5);
 			ltStops.Add(Stop(nScene));
-			PressBackUntil(() => Popup == null && SuperView.current.GetCurView() == lobby);
+			PressBackUntil(() => Popup == null && SuperView.current.GetCurView() == lobby, 600);
 		}
 
 		Assert.Equal(new[] {

@@ -252,13 +252,7 @@ public class ShopTests : GameTest
 	{
 		EnterLobby();
 		// back from the lobby to the root view, then once more at the root
-		Assert.True(StandIn.RunUntil(() => {
-			StandIn.KeysDown.Clear();
-			if (StandIn.frameCount % 10 == 0)
-				StandIn.KeysDown.Add(KeyCode.Escape);
-			return Popup is UIQuitAdPopup;
-		}, 300));
-		StandIn.KeysDown.Clear();
+		PressBackUntil(() => Popup is UIQuitAdPopup);
 
 		((UIQuitAdPopup)Popup).OnBtnClose();
 		StandIn.RunFrames(2);
