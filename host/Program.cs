@@ -2,7 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,9 +14,11 @@ namespace GameHost
 	/// <summary>
 	/// Runs the game as Unity would: builds the start scene, then one frame every StandIn.FrameTime
 	/// seconds until the game quits. A line typed on the console is a button press: the name of a
-	/// method of the screen on top (e.g. OnBtnGuestLogin, SelectAnswer), with an optional int argument.
-	/// After each frame it prints the texts and input boxes of the screen on top that settled (unchanged
-	/// over a frame) on a value not printed yet, as a player would read them.
+	/// method of the screen on top (e.g. OnBtnGuestLogin, SelectAnswer), or else of SuperView (e.g.
+	/// PushAlbumView), with an optional int argument (0 or not for a bool); Back presses the Back key;
+	/// NAME=VALUE types into the screen's input box of that name, or moves its slider.
+	/// After each frame it prints the texts, input boxes and sliders of the screen on top that settled
+	/// (unchanged over a frame) on a value not printed yet, as a player would read them.
 	/// With --server it first starts the game server stand-in (port GAME_SERVER_PORT, default 8787;
 	/// state in GAME_SERVER_STATE, default state/ beside the program) and points the game at it.
 	/// </summary>
@@ -94,6 +98,8 @@ namespace GameHost
 			// An input box shows even when empty, as the place to type in.
 			foreach (InputField input in a_screen.GetComponentsInChildren<InputField>())
 				dicFrame[input] = "[input] " + input.gameObject.name + ": " + input.text;
+			foreach (Slider slider in a_screen.GetComponentsInChildren<Slider>())
+				dicFrame[slider] = "[slider] " + slider.gameObject.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture);
 
 			foreach (KeyValuePair<Component, string> pair in dicFrame)
 			{
@@ -114,12 +120,69 @@ namespace GameHost
 
 		static void Press(HView a_screen, string a_strInput)
 		{
+			// The phone's Back key, down for the next frame
+			if (a_strInput == "Back")
+			{
+				StandIn.KeysDown.Add(KeyCode.Escape);
+				return;
+			}
+			int nEquals = a_strInput.IndexOf('=');
+			if (nEquals > 0)
+			{
+				SetValue(a_screen, a_strInput.Substring(0, nEquals).Trim(), a_strInput.Substring(nEquals + 1).Trim());
+				return;
+			}
+
 			string[] strParts = a_strInput.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			// A button wired to SuperView reaches it when the screen has no such method
+			MonoBehaviour target = a_screen;
+			MethodInfo method = FindMethod(target, strParts[0]);
+			if (method == null && SuperView.current != null)
+			{
+				target = SuperView.current;
+				method = FindMethod(target, strParts[0]);
+			}
 			int nArg;
 			if (strParts.Length > 1 && int.TryParse(strParts[1], out nArg))
-				a_screen.gameObject.SendMessage(strParts[0], nArg);
+			{
+				// An on/off button passes a bool
+				if (method != null && method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType == typeof(bool))
+					target.gameObject.SendMessage(strParts[0], nArg != 0);
+				else
+					target.gameObject.SendMessage(strParts[0], nArg);
+			}
 			else
-				a_screen.gameObject.SendMessage(strParts[0]);
+				target.gameObject.SendMessage(strParts[0]);
+		}
+
+		// The target's method of that name with at most one parameter, one with a parameter first.
+		static MethodInfo FindMethod(MonoBehaviour a_target, string a_strMethod)
+		{
+			MethodInfo found = null;
+			foreach (MethodInfo method in a_target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (method.Name == a_strMethod && method.GetParameters().Length <= 1 && (found == null || method.GetParameters().Length == 1))
+					found = method;
+			}
+			return found;
+		}
+
+		// Types the text into the screen's active input box of that name, or moves its slider to the number.
+		static void SetValue(HView a_screen, string a_strName, string a_strValue)
+		{
+			foreach (InputField input in a_screen.GetComponentsInChildren<InputField>())
+			{
+				if (input.gameObject.name == a_strName)
+					input.text = a_strValue;
+			}
+			float fValue;
+			if (!float.TryParse(a_strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+				return;
+			foreach (Slider slider in a_screen.GetComponentsInChildren<Slider>())
+			{
+				if (slider.gameObject.name == a_strName)
+					slider.value = fValue;
+			}
 		}
 	}
 }

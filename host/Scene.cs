@@ -68,9 +68,9 @@ namespace GameHost
 			superView.m_objViewGame.LastNameBox.transform.SetParent(superView.m_objViewGame.NamePopup.transform);
 			// The game screen's backlog prefab, by the name its close button destroys
 			superView.m_objViewGame.BackLogPopup.name = "BacklogPopup";
-			// The lobby's panels and the feed's capture view start hidden
+			// The lobby's panels, the feed's capture view and the album's side-story popup start hidden
 			UILobby lobby = superView.m_objViewLobby;
-			foreach (GameObject obj in new[] { lobby.NoticePopup, lobby.EndingPopup, lobby.BackstagePopup, lobby.HintPopup, lobby.SideMenuCloseArea, superView.m_objViewNewsfeed.CaptureParent.gameObject })
+			foreach (GameObject obj in new[] { lobby.NoticePopup, lobby.EndingPopup, lobby.BackstagePopup, lobby.HintPopup, lobby.SideMenuCloseArea, superView.m_objViewNewsfeed.CaptureParent.gameObject, superView.m_objViewAlbum.PopupSubStory })
 				obj.SetActive(false);
 			// The side menu starts closed at its origin x; its clips open it at x 0 and close it at the origin again
 			lobby.SideMenu.transform.localPosition = new Vector3(410f, 0f, 0f);

@@ -47,6 +47,27 @@ public class StoryTests : GameTest
 	}
 
 	[Fact]
+	public void PrologueName_WithASignIsRefused_EmptyLastNameTakesTheDefault()
+	{
+		WaitLogin().OnBtnGuestLogin();
+		PlayScene("숙소로 돌아온 밤");
+		UIGame game = UIGame.current;
+		Assert.True(game.NamePopup.activeSelf);
+
+		game.NameBox.text = "민준!";
+		game.SetName();
+		PressAlertOK("NAME_POPUP_INVALID_MESSAGE");
+		Assert.True(game.NamePopup.activeSelf);
+
+		game.NameBox.text = "민준";
+		game.LastNameBox.text = string.Empty;
+		game.SetName();
+		Assert.False(game.NamePopup.activeSelf);
+		Assert.Equal("민준", m_appData.game.strPlayerName);
+		Assert.Equal(Language.GetString("HEROIN_DEFAULT_LAST_NAME"), m_appData.game.strPlayerLastName);
+	}
+
+	[Fact]
 	public void StoryScene_PlaysLineByLine_ChoiceAddsLovePoints_EndingPopupShows()
 	{
 		EnterLobbyThroughPrologue(1);

@@ -12,7 +12,8 @@ namespace NativeStandIn
 	{
 		static string m_strReceiver = string.Empty;
 		static string m_strPackageName = string.Empty;
-		static bool m_bPushEnable = true;
+		// The phone keeps the push setting across launches, as the plugin's own preferences do.
+		const string PUSH_ENABLE_KEY = "NATIVE_PUSH_ENABLE";
 		static bool m_bPayNext = false;
 		static List<string> m_ltPurchases = new List<string>();
 
@@ -58,12 +59,12 @@ namespace NativeStandIn
 		public static void GetPushInfo()
 		{
 			string strDeviceId = SystemInfo.deviceUniqueIdentifier;
-			Answer("OnReceivePushInfo", "<pe>" + (m_bPushEnable ? 1 : 0) + "</pe><pk>push-" + strDeviceId + "</pk><uuid>" + strDeviceId + "</uuid>");
+			Answer("OnReceivePushInfo", "<pe>" + PlayerPrefs.GetInt(PUSH_ENABLE_KEY, 1) + "</pe><pk>push-" + strDeviceId + "</pk><uuid>" + strDeviceId + "</uuid>");
 		}
 
 		public static void SetPushEnable(bool a_bEnable)
 		{
-			m_bPushEnable = a_bEnable;
+			PlayerPrefs.SetInt(PUSH_ENABLE_KEY, a_bEnable ? 1 : 0);
 		}
 
 		// rc: 0 paid, 1 cancelled (not paid), 7777 restored
