@@ -191,6 +191,13 @@ public class AdManager : MonoBehaviour
         RewardBasedVideoAd.Instance.OnAdFailedToLoad += (sender, args) =>
         {
             print(((GoogleMobileAds.Api.AdFailedToLoadEventArgs)args).Message);
+            // A show that waited for this load reports -1 (no video), as Unity Ads does when none
+            // is ready, and is no longer pending.
+            if(m_bPlayAfterLoadAdmobVideoAd)
+            {
+                m_bPlayAfterLoadAdmobVideoAd = false;
+                if(null != MovieAdCallback) MovieAdCallback(-1);
+            }
         };
         // Called when an ad is shown.
         RewardBasedVideoAd.Instance.OnAdOpening += (sender, args) =>

@@ -295,7 +295,7 @@ public class ResManager : MonoBehaviour
 				m_ltNewsFeeds[i] = new List<NewsFeedDataItem>();
 			}
 			
-			string strText = LoadText("newsfeed");
+			string strText = LoadText("newsfeed") ?? string.Empty;
 			strText = strText.Replace("&lt;", "<");
 			strText = strText.Replace("&gt;", ">");
 			strText = strText.Replace("&amp;", "&");
@@ -342,7 +342,7 @@ public class ResManager : MonoBehaviour
 		{
 			m_ltDocuments[nHeroNo] = new List<DocumentDataItem>();
 			
-			string strText = LoadText("board-" + (nHeroNo + 1));
+			string strText = LoadText("board-" + (nHeroNo + 1)) ?? string.Empty;
 			strText = strText.Replace("&lt;", "<");
 			strText = strText.Replace("&gt;", ">");
 			strText = strText.Replace("&amp;", "&");
@@ -903,7 +903,7 @@ public class ResManager : MonoBehaviour
 			item = (LoadSpriteItem)OnDownloadLoadItem(item);
 
 			Texture2D texBG = new Texture2D(2, 2, TextureFormat.RGBA32, false);
-			if(texBG.LoadImage(item.bytes))
+			if(item.bytes != null && texBG.LoadImage(item.bytes))
 			{
 				texBG.wrapMode = TextureWrapMode.Clamp;
 				item.sprite = UnityEngine.Sprite.Create(texBG, new Rect(0.0f, 0.0f, texBG.width, texBG.height), new Vector2(0.5f, 0.5f));
@@ -1968,10 +1968,8 @@ public class ResManager : MonoBehaviour
 				}
 				else
 				{
+					// The saved database is of no use: it is downloaded again below, whose result is reported.
 					Debug.Log("ResManager - AppInfo Init Failed : ");
-
-					if(m_cbInit != null)
-						m_cbInit(-2, null);
 				}
 			}
 			

@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using GoogleMobileAds.Api;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The game's managers through its own code: a story script read by StoryManager (reached by its
 /// scene name through the launch settings' file list, as a downloaded script is), and the player's
-/// save data written to PlayerPrefs and read back after a restart.
+/// save data written to PlayerPrefs and read back after a restart; the news feed and fan board texts
+/// when they can't be had; the ad manager's rewarded video when it fails to load; a saved app-info
+/// database that has gone empty at the next start.
 /// </summary>
 public class ManagerTests : GameTest
 {
@@ -110,5 +115,54 @@ public class ManagerTests : GameTest
 		Assert.Equal(25, loadedGame.GetLovePoint(3, false));
 		Assert.True(loadedGame.GetBool("FEED_LIKE_COUNT_3_70001-1"));
 		Assert.Equal(DateTime.Now.ToString("yyyy.MM.dd"), loadedGame.strDate);
+	}
+
+	[Fact]
+	public void FeedAndBoardTexts_DownloadFails_GiveEmptyLists()
+	{
+		string strMissing = new Uri(Path.Combine(StandIn.PersistentDataPath, "missing.txt")).AbsoluteUri;
+		DataManager.shared().appData.appValue.FromDataString("<FileUrlItems><fileurlitem><FileUrlNo>1</FileUrlNo><Name>newsfeed</Name><Url>"
+			+ strMissing + "</Url><Extra></Extra></fileurlitem><fileurlitem><FileUrlNo>2</FileUrlNo><Name>board-1</Name><Url>"
+			+ strMissing + "</Url><Extra></Extra></fileurlitem></FileUrlItems>");
+
+		Assert.Empty(ResManager.shared().AllNewsFeedItems);
+		Assert.Empty(ResManager.shared().NewsFeedItems[0]);
+		Assert.Empty(ResManager.shared().GetDocumentItems(1));
+	}
+
+	[Fact]
+	public void AdmobVideo_ShowWaitingForAFailedLoad_ReportsIt_NextPreloadShowsNothing()
+	{
+		AdManager ads = new GameObject("AdManager").AddComponent<AdManager>();
+		List<int> ltResults = new List<int>();
+		RewardBasedVideoAd.Instance.LoadFailure = "No fill";
+		ads.InitAdmobMovieAd("video-unit");
+
+		// No video yet: the show waits for the load, which fails.
+		Assert.True(ads.ShowAdmobMovieAd(ltResults.Add));
+		Assert.Equal(new int[] { -1 }, ltResults);
+
+		// The next load succeeds: it is kept for the next show, which is rewarded.
+		RewardBasedVideoAd.Instance.LoadFailure = null;
+		ads.LoadAdmobMovieAd();
+		Assert.Equal(new int[] { -1 }, ltResults);
+		Assert.True(ads.ShowAdmobMovieAd(ltResults.Add));
+		Assert.Equal(new int[] { -1, 1 }, ltResults);
+	}
+
+	[Fact]
+	public void SavedAppInfoDatabaseEmpty_NextStartDownloadsItWithoutNetworkAlert()
+	{
+		StartServer();
+		Launch();
+		WaitLogin();
+		Assert.True(ResManager.shared().AppInfoDB.GetPosDataItemCount() > 0);
+		ResManager.shared().AppInfoDB.dbItem.ExecuteNonQuery("delete from SlicedInfo;");
+
+		Launch();
+		UILogin login = null;
+		Assert.True(StandIn.RunUntil(() => SuperView.current != null && (login = SuperView.current.GetCurView() as UILogin) != null && login.LoginButtons.activeSelf, 3000));
+		Assert.Null(Popup);
+		Assert.True(ResManager.shared().AppInfoDB.GetPosDataItemCount() > 0);
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the ad SDKs the game calls: Unity Ads (UnityEngine.Advertisements) and Google Mobile Ads
-// (GoogleMobileAds.Api). Ads load at once, show nothing, and every show reports as finished (rewarded).
+// (GoogleMobileAds.Api). Ads load at once (a rewarded video fails to load while a test sets LoadFailure), show nothing, and every show reports as finished (rewarded).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -109,8 +109,17 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 		public event EventHandler<Reward> OnAdRewarded;
 
+		// Set by a test: each load fails with this message.
+		public string LoadFailure;
+
 		public void LoadAd(AdRequest a_request, string a_strAdUnitId)
 		{
+			if (LoadFailure != null)
+			{
+				if (OnAdFailedToLoad != null)
+					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = LoadFailure });
+				return;
+			}
 			m_bLoaded = true;
 			if (OnAdLoaded != null)
 				OnAdLoaded(this, EventArgs.Empty);
