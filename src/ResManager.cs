@@ -1574,8 +1574,7 @@ public class ResManager : MonoBehaviour
 			item = (LoadAudioClipItem)OnDownloadLoadItem(item);
 
 			byte[] bytes = item.bytes;
-			item.strResourceName = item.strResourceName.Substring(item.strResourceName.LastIndexOf('/') + 1);
-			AddCustomWebServerSendItem(item.strResourceName, bytes);
+			AddCustomWebServerSendItem(item.strResourceName.Substring(item.strResourceName.LastIndexOf('/') + 1), bytes);
 		}
 		
 		HProcManager.RunOnMainThread(OnLoadAudioClipOnMainThread, item);
@@ -1611,7 +1610,10 @@ public class ResManager : MonoBehaviour
 		item.bytes = a_bytes;
 		item.bRemoveAfterUse = a_bRemoveAfterUse;
 		
-		m_ltCustomWebServerSendItems.Add(item);
+		lock(m_ltCustomWebServerSendItems)
+		{
+			m_ltCustomWebServerSendItems.Add(item);
+		}
 	}
 	
 	void OnCustomWebServerListener (IAsyncResult result)
@@ -1638,12 +1640,15 @@ public class ResManager : MonoBehaviour
 			if (ltVals [0].CompareTo ("name") == 0 && ltVals.Length == 2 && ltVals [1].Length > 0)
 			{
 				string strPath = ltVals [1];
-				for(int j = 0; j < m_ltCustomWebServerSendItems.Count; j++)
+				lock(m_ltCustomWebServerSendItems)
 				{
-					if(m_ltCustomWebServerSendItems[j].strName.CompareTo(strPath) == 0)
+					for(int j = 0; j < m_ltCustomWebServerSendItems.Count; j++)
 					{
-						target = m_ltCustomWebServerSendItems[j];
-						break;
+						if(m_ltCustomWebServerSendItems[j].strName.CompareTo(strPath) == 0)
+						{
+							target = m_ltCustomWebServerSendItems[j];
+							break;
+						}
 					}
 				}
 				if(target != null)
@@ -1656,7 +1661,12 @@ public class ResManager : MonoBehaviour
 		{
 			responseData = target.bytes;
 			if(target.bRemoveAfterUse)
-				m_ltCustomWebServerSendItems.Remove(target);
+			{
+				lock(m_ltCustomWebServerSendItems)
+				{
+					m_ltCustomWebServerSendItems.Remove(target);
+				}
+			}
 		}
 		else
 		{
@@ -1687,6 +1697,10 @@ public class ResManager : MonoBehaviour
 		}
 		else
 		{
+			lock(m_ltPreparingAudioClips)
+			{
+				m_ltPreparingAudioClips.Remove(item);
+			}
 			HProcManager.RunOnMainThread(OnProcLoadAudioClipCallbackOnMainThread, item);
 		}
 	}
@@ -1696,14 +1710,15 @@ public class ResManager : MonoBehaviour
 	IEnumerator OnLoadAudioClipOnCoroutine(LoadAudioClipItem a_item)
 	{
 		WWWForm formWWW = new WWWForm ();
-		formWWW.AddField ("name", a_item.strResourceName);
+		formWWW.AddField ("name", a_item.strResourceName.Substring(a_item.strResourceName.LastIndexOf('/') + 1));
 		
 		WWW www = new WWW (m_strLocalUrl, formWWW);
 		yield return www;
 
 		if(www != null && www.isDone)
 		{
-			a_item.audioClip = www.GetAudioClip(true, true, AudioType.MPEG);
+			if(string.IsNullOrEmpty(www.error))
+				a_item.audioClip = www.GetAudioClip(true, true, AudioType.MPEG);
 			a_item.lFileSize = www.bytes.Length;
 			
 			lock(m_ltPreparingAudioClips)
