@@ -882,7 +882,7 @@ public class AppManager : MonoBehaviour {
 	bool OnCallFreeCharge( int a_nIndex ) {
 		bool bRet = false;
 		
-        if (a_nIndex >= 1 && a_nIndex <= 5)
+        if (a_nIndex >= 1 && a_nIndex <= 4)
         {
             m_bFreeChargeLoading = true;
 
@@ -1402,7 +1402,7 @@ public class AppManager : MonoBehaviour {
 	
 	void OnProcEventLinkResult() {
 		if( !m_appData.user.HasEvent( m_selEventItem.nEventNo ) ) {
-			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current.OnEventRewardedEnd );
+			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current == null ? null : (ServerData.CallbackFuncResponse)UIBuyGoldPopup.current.OnEventRewardedEnd );
 		}
 	}
 	
@@ -1419,7 +1419,7 @@ public class AppManager : MonoBehaviour {
 	
 	void OnProcEventKakaoLinkResult() {
 		if( !m_appData.user.HasEvent( m_selEventItem.nEventNo ) ) {
-			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current.OnEventRewardedEnd );
+			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current == null ? null : (ServerData.CallbackFuncResponse)UIBuyGoldPopup.current.OnEventRewardedEnd );
 		}
 	}
 	
@@ -1468,7 +1468,7 @@ public class AppManager : MonoBehaviour {
 	
 	void OnProcEventKakaoStoryLinkResult() {
 		if( !m_appData.user.HasEvent( m_selEventItem.nEventNo ) ) {
-			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current.OnEventRewardedEnd );
+			current.EventReward( m_selEventItem.nEventNo, UIBuyGoldPopup.current == null ? null : (ServerData.CallbackFuncResponse)UIBuyGoldPopup.current.OnEventRewardedEnd );
 		}
 	}
 	
