@@ -146,13 +146,6 @@ public class HButton : HObject
 					
 					VectorCurTouchArea[i] = vtTemp;
 				}
-
-				// Compares the quaternion's z component, not the angle; this is nonzero exactly
-				// when there is some z rotation.
-				if (this.transform.rotation.z != 0)
-				{
-					m_plTouchArea.Rotate(this.transform.position, this.transform.rotation.eulerAngles.z);
-				}
 			}
 
 			else
@@ -181,8 +174,9 @@ public class HButton : HObject
 				}
 			}
 
-			// Runs for both branches, so a custom area under rotation is rotated a second time
-			// here around the screen point.
+			// Runs for both branches, turning the area around the screen point. Compares the
+			// quaternion's z component, not the angle; this is nonzero exactly when there is some
+			// z rotation.
 			if (this.transform.rotation.z != 0)
 			{
 				m_plTouchArea.Rotate(WorldPosition, this.transform.rotation.eulerAngles.z);
@@ -347,19 +341,19 @@ public class HButton : HObject
 				position.x = ti.position.x;
 				position.y = ti.position.y;
 				
-				if (ti.phase.Equals(TouchPhase.Began))
+				// In touch mode, only a touch that begins inside the area this frame counts as the
+				// down event; a finger beginning elsewhere does not.
+				if (ti.phase.Equals(TouchPhase.Began) && m_plTouchArea.IsContain(position))
 				{
 					bTouchDown = true;
 				}
 				
-				// In touch mode, any touch beginning this frame counts as the down event, even if
-				// a different finger is the one inside the area.
 				if (m_plTouchArea.IsContain(position))
 				{
 					bTouch = true;
 				}
 				
-				if (bTouch)
+				if (bTouchDown)
 				{
 					break;
 				}
@@ -546,11 +540,6 @@ public class HButton : HObject
 						
 						VectorCurTouchArea[i] = vtTemp;
 					}
-
-                    if (this.transform.rotation.z != 0)
-                    {
-                        m_plTouchArea.Rotate(this.transform.position, this.transform.rotation.eulerAngles.z);
-                    }
                 }
 
                 else
@@ -635,7 +624,7 @@ public class HButton : HObject
 				
 				// Touches outside the area leave their phase unread, so a release outside the area
 				// is not seen as a touch-up here.
-				if (bTouch == false)
+				if (m_plTouchArea.IsContain(position) == false)
 					continue;
 
 				if (ti.phase.Equals(TouchPhase.Began))
@@ -672,7 +661,8 @@ public class HButton : HObject
 				bTouchUp = true;
                 m_nCurFingerIndex = -1;
             }
-            m_bButtonDown = false;
+            else
+                m_bButtonDown = false;
 		}
         
 		if (bTouchDown) // touch down

@@ -3,15 +3,101 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Microsoft.Data.Sqlite;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The H framework through the game's own code: the local launch log in DBItem (over HSqliteItem
-/// and the template database) and the reply parsing (HString) that every server answer goes
-/// through.
+/// and the template database), the reply parsing (HString) that every server answer goes
+/// through, and the touch buttons (HButton) as the frame loop drives them.
 /// </summary>
 public class HFrameworkTests : GameTest
 {
+	public override void Dispose()
+	{
+		Input.touches = new Touch[0];
+		HButton.HUIBUTTON_CHECK_MOUSE = true;
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// A touch button at (200, 300) with a 100x20 touch area around its centre, turned a_fAngle
+	/// degrees; screen and world coincide in the stand-in.
+	/// </summary>
+	static HButton NewTouchButton(float a_fAngle, List<string> a_ltEvents)
+	{
+		HButton.HUIBUTTON_CHECK_MOUSE = false;
+		GameObject go = new GameObject("Button");
+		go.transform.position = new Vector3(200, 300, 0);
+		go.transform.localRotation = Quaternion.Euler(0, 0, a_fAngle);
+		HButton btn = go.AddComponent<HButton>();
+		btn.VectorTouchArea = new[] { new Vector2(-50, -10), new Vector2(50, -10), new Vector2(50, 10), new Vector2(-50, 10) };
+		btn.VectorTouchAreaFromCenter = true;
+		btn.SetCallbackFunc(() => a_ltEvents.Add("down"), null, () => a_ltEvents.Add("click"), null);
+		btn.SetTouchUpFunc(() => a_ltEvents.Add("up"));
+		return btn;
+	}
+
+	static void Touches(params Touch[] a_touches)
+	{
+		Input.touches = a_touches;
+		StandIn.RunFrames(1);
+	}
+
+	static Touch At(int a_nFinger, float a_fX, float a_fY, TouchPhase a_phase)
+	{
+		return new Touch { fingerId = a_nFinger, position = new Vector2(a_fX, a_fY), phase = a_phase };
+	}
+
+	[Fact]
+	public void RotatedButton_TouchAreaTurnedOnceWithIt()
+	{
+		List<string> ltEvents = new List<string>();
+		HButton btn = NewTouchButton(45, ltEvents);
+
+		// Turned 45 degrees, the bar runs from lower left to upper right through (200, 300).
+		Touches(At(0, 230, 330, TouchPhase.Began));
+		Touches(At(0, 230, 330, TouchPhase.Ended));
+		Assert.Equal(new[] { "down", "click", "up" }, ltEvents);
+		Touches(At(1, 200, 340, TouchPhase.Began));
+		Touches(At(1, 200, 340, TouchPhase.Ended));
+		Touches();
+		Assert.Equal(3, ltEvents.Count);
+
+		// The selection check builds the same area.
+		btn.UpdateTouchRect();
+		Input.touches = new[] { At(0, 170, 270, TouchPhase.Stationary) };
+		Assert.True(btn.IsButtonSelected());
+		Input.touches = new[] { At(0, 200, 340, TouchPhase.Stationary) };
+		Assert.False(btn.IsButtonSelected());
+	}
+
+	[Fact]
+	public void HeldButton_OtherFingerAndDragOut_DoNotBreakThePress()
+	{
+		List<string> ltEvents = new List<string>();
+		HButton btn = NewTouchButton(0, ltEvents);
+
+		// A second finger that begins and lifts outside while the first holds: no click.
+		Touches(At(0, 200, 300, TouchPhase.Began));
+		Touches(At(0, 200, 300, TouchPhase.Stationary), At(1, 400, 700, TouchPhase.Began));
+		Input.touches = new[] { At(1, 400, 700, TouchPhase.Began), At(0, 200, 300, TouchPhase.Stationary) };
+		Assert.False(btn.IsButtonDown());
+		Touches(At(0, 200, 300, TouchPhase.Stationary), At(1, 400, 700, TouchPhase.Ended));
+		Assert.Equal(new[] { "down" }, ltEvents);
+		Touches(At(0, 200, 300, TouchPhase.Ended));
+		Touches();
+		Assert.Equal(new[] { "down", "click", "up" }, ltEvents);
+
+		// Pressed, dragged outside and released there: no click, but the press ends.
+		ltEvents.Clear();
+		Touches(At(2, 200, 300, TouchPhase.Began));
+		Touches(At(2, 200, 400, TouchPhase.Moved));
+		Touches(At(2, 200, 400, TouchPhase.Ended));
+		Touches();
+		Assert.Equal(new[] { "down", "up" }, ltEvents);
+	}
+
 	[Fact]
 	public void LaunchLog_CountsLaunchesPerDay_ReportsThemOnce()
 	{
