@@ -39,8 +39,9 @@ public class HGauge : HSprite
 				{
 					float fGauge = 0;
 					// Pixel width over 100, an assumed 100 pixels per unit, times the fill; for
-					// example, 200 pixels at 0.5 gives local x = 1.
-					fGauge = SpriteGauge.texture.width / 100f * CurrentGauge;
+					// example, 200 pixels at 0.5 gives local x = 1, or -1 when inverse, at the
+					// bar's left end.
+					fGauge = SpriteGauge.texture.width / 100f * CurrentGauge * (IsInverse == false ? 1f : -1f);
 					ObjectCursor.transform.localPosition = new Vector3(fGauge, ObjectCursor.transform.localPosition.y, ObjectCursor.transform.localPosition.z);
 				}
 			}

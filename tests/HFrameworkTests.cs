@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The H framework through the game's own code: the local launch log in DBItem (over HSqliteItem
 /// and the template database), the reply parsing (HString) that every server answer goes
-/// through, and the touch buttons (HButton) as the frame loop drives them.
+/// through, and the touch controls (HButton, HGauge) as the frame loop drives them.
 /// </summary>
 public class HFrameworkTests : GameTest
 {
@@ -98,6 +98,21 @@ public class HFrameworkTests : GameTest
 		Assert.Equal(new[] { "down", "up" }, ltEvents);
 	}
 
+	[Fact]
+	public void InverseGauge_CursorAtTheBarsEnd()
+	{
+		HGauge gauge = new GameObject("Gauge").AddComponent<HGauge>();
+		gauge.SpriteGauge = Sprite.Create(new Texture2D(200, 20), new Rect(0, 0, 200, 20), new Vector2(0.5f, 0.5f));
+		gauge.CurrentGauge = 0.5f;
+		StandIn.RunFrames(1);
+		Assert.Equal(1f, gauge.ObjectCursor.transform.localPosition.x, 3);
+
+		// Growing leftward from its right edge, the bar ends left of the pivot.
+		gauge.IsInverse = true;
+		gauge.CurrentGauge = 0.25f;
+		StandIn.RunFrames(1);
+		Assert.Equal(-0.5f, gauge.ObjectCursor.transform.localPosition.x, 3);
+	}
 	[Fact]
 	public void LaunchLog_CountsLaunchesPerDay_ReportsThemOnce()
 	{
