@@ -93,12 +93,12 @@ public class SuperView : HSuperView
 			for (int i=0; i<Input.touchCount; i++)
 			{
 				if (Input.GetTouch(i).phase.Equals(TouchPhase.Began))
-					OnTouchParticle(GetInputPos());
+					OnTouchParticle(GetInputPos(Input.GetTouch(i).position));
 			}
 		}
 		else if (Input.GetMouseButtonDown(0))
 		{
-			OnTouchParticle(GetInputPos());
+			OnTouchParticle(GetInputPos(Input.mousePosition));
 		}
 
 		bool isShowingAd = IsShowOtherPopup();
@@ -130,16 +130,16 @@ public class SuperView : HSuperView
 	}
 
 	// 실제 입력된 Position을 구한다.
-	public Vector2 GetInputPos()
+	public Vector2 GetInputPos(Vector2 a_vtScreenPos)
 	{
 		Vector2 vtResult = Vector2.zero;
-		// Converts the pointer from screen pixels to world units on a 450x800 design canvas with
-		// 100 pixels per unit, measured from the screen centre. Example: 900x1600 screen, click at
-		// (900,800) gives x = (900-450)/100*0.5 = 2.25.
+		// Converts a pointer position from screen pixels to world units on a 450x800 design canvas
+		// with 100 pixels per unit, measured from the screen centre. Example: 900x1600 screen, click
+		// at (900,800) gives x = (900-450)/100*0.5 = 2.25.
 		Vector2 vtScale = GetScreenScale();
 		
-		vtResult.x = (Input.mousePosition.x - Screen.width / 2f) / 100f * vtScale.x;
-		vtResult.y = (Input.mousePosition.y - Screen.height / 2f) / 100f * vtScale.y;
+		vtResult.x = (a_vtScreenPos.x - Screen.width / 2f) / 100f * vtScale.x;
+		vtResult.y = (a_vtScreenPos.y - Screen.height / 2f) / 100f * vtScale.y;
 
 		return vtResult;
 	}
