@@ -122,6 +122,7 @@ public class UIAttendancePopup : HPopup
 		}
 		else
 		{
+			OnCursorStart();
 			if (DataManager.bIsAndroid == true)
 				NativeManager.CallToast(Language.GetString("MOVIE_AD_FAILED_MESSAGE"));
 			else
@@ -139,6 +140,8 @@ public class UIAttendancePopup : HPopup
 		// Offline (-2) the ad manager also returns false, and OnBtnMovieAd shows the message.
 		else if (a_nRcode != -2)
 		{
+			SuperView.current.HidePopupLoading();
+			OnCursorStart();
 			if (DataManager.bIsAndroid == true)
 				NativeManager.CallToast(Language.GetString("MOVIE_AD_FAILED_MESSAGE"));
 			else
@@ -148,7 +151,8 @@ public class UIAttendancePopup : HPopup
 	void OnRewardResponse(string a_strResponse, object a_obj)
 	{
 
-		// Any rc other than 1 leaves the loading popup shown and the popup open.
+		// Any rc other than 1 hides the loading popup and keeps the popup open, so the reward can be
+		// asked for again.
 		int nRcode = HString.ParsingXml(a_strResponse, "rc").ToAtoi();
 		if (nRcode == 1)
 		{
@@ -166,6 +170,12 @@ public class UIAttendancePopup : HPopup
 			StartCoroutine("GetReward");
             
         }
+		else
+		{
+			SuperView.current.HidePopupLoading();
+			OnCursorStart();
+			SuperView.current.PushPopupAlert(Language.GetString("EVENT_NO_REWARD_MESSAGE"), null, "확인", string.Empty, null);
+		}
 	}
 
 	void OnPopView()

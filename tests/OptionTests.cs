@@ -175,4 +175,25 @@ public class OptionTests : GameTest
 		Assert.Equal(2, m_appData.user.nUserGiftCount);
 		Assert.Contains("<RewardData>20</RewardData>", m_appData.user.strUserGiftItems);
 	}
+
+	[Fact]
+	public void Attendance_NoAdOrAFailedClaim_LeavesThePopupToTryAgain()
+	{
+		UIAttendancePopup popup = Login();
+		StandIn.RunFrames(2);
+
+		// no ad is ready: after the ad manager's retries the popup is on top again, its cursor blinking
+		UnityEngine.Advertisements.Advertisement.isInitialized = false;
+		popup.OnBtnMovieAd();
+		Assert.True(StandIn.RunUntil(() => Popup == popup, 600), "top: " + Popup);
+		Assert.True(popup.Cursor.gameObject.activeSelf);
+
+		// the claim fails offline: the popup says so and the claim can be made again
+		Application.internetReachability = NetworkReachability.NotReachable;
+		popup.OnBtnReward();
+		PressAlertOK("EVENT_NO_REWARD_MESSAGE");
+		Assert.Same(popup, Popup);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		TakeAttendance(popup);
+	}
 }

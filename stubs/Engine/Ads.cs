@@ -14,7 +14,8 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get; internal set; }
+		// A test may set it false after the game's init: no ad is ready then.
+		public static bool isInitialized { get; set; }
 		public static bool isShowing { get { return false; } }
 
 		public static void Initialize(string a_strGameId, bool a_bTestMode) { isInitialized = true; }
