@@ -21,6 +21,8 @@ public class UIAlbum : HView
 
 		illus = ResManager.shared().IllustItems;
 		SetStory();
+		// The extra picture's own thumbnail, put back when it unlocks after being shown locked.
+		m_sprExtraCG = CGBtns[7].image.sprite;
 		// Shows the hero saved in game data; Selecthero expects a 1-based number, and 5 is the
 		// player's own page.
 		Selecthero(m_appData.game.nHeroIndex);
@@ -74,6 +76,7 @@ public class UIAlbum : HView
 	
 	public Button[] CGBtns;
 	int m_nSelHeroNo;
+	Sprite m_sprExtraCG;
 
 
 	public static bool DEBUG_MODE = false;
@@ -120,6 +123,8 @@ public class UIAlbum : HView
 				if (DataManager.shared().appData.user.HasItem(60003) && DataManager.shared().appData.user.HasItem(60006) && DataManager.shared().appData.user.HasItem(60009) && DataManager.shared().appData.user.HasItem(60012))
 				{
 				CGBtns[7].onClick.AddListener(() => { ShowImage(new IllustItem() { strResName = "illust14" }); });
+				CGBtns[7].image.sprite = m_sprExtraCG;
+				CGBtns[7].enabled = true;
 				}
 				else 
 				{

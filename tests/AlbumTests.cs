@@ -97,6 +97,25 @@ public class AlbumTests : GameTest
 	}
 
 	[Fact]
+	public void Album_PlayerPage_ExtraPictureOpensOnceTheFourHappyEndingsAreOwned()
+	{
+		EnterLobbyThroughPrologue(1);
+		UIAlbum album = OpenAlbum();
+		album.Selecthero(5);
+		Assert.False(album.CGBtns[7].enabled);
+		Assert.Same(album.AlbumSumnailLock[25], album.CGBtns[7].image.sprite);
+
+		UnlockIllust(60003);
+		UnlockIllust(60006);
+		UnlockIllust(60009);
+		UnlockIllust(60012);
+		album.Selecthero(1);
+		album.Selecthero(5);
+		Assert.True(album.CGBtns[7].enabled);
+		Assert.NotSame(album.AlbumSumnailLock[25], album.CGBtns[7].image.sprite);
+	}
+
+	[Fact]
 	public void Album_SideStory_RefusedBeforeHappyEnding_ThenBoughtAndPlayed()
 	{
 		EnterLobbyThroughPrologue(1);
