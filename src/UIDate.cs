@@ -152,9 +152,10 @@ public class UIDate : HView
 			ResManager.LoadSpriteItem temp = i==0 ? ResManager.shared().LoadSprite("a_body" + (4 + n_selectHero), 0) : ResManager.shared().LoadSprite(s +"_body1", 0);
 			if (temp != null)
 			{
-				// Keeps the sprite being replaced so UnPreviewItem can restore it; if it never
-				// ran, originalItem entries are null.
-				originalItem[i] = ResManager.shared().LoadSprite(Previews[i].GetComponent<SpriteRenderer>().sprite.name, 0);
+				// Keeps the sprite being replaced so UnPreviewItem can restore it, unless the preview
+				// is already shown; if it never ran, originalItem entries are null.
+				if (originalItem[i] == null || Previews[i].GetComponent<SpriteRenderer>().sprite != temp.sprite)
+					originalItem[i] = ResManager.shared().LoadSprite(Previews[i].GetComponent<SpriteRenderer>().sprite.name, 0);
 				Previews[i].transform.GetComponent<SpriteRenderer>().sprite = temp.sprite;
 				Previews[i].transform.localScale = new Vector3(m_appData.appValue.fSprRenScaleActor, m_appData.appValue.fSprRenScaleActor, m_appData.appValue.fSprRenScaleActor);
 				// Sprite positions are divided by 100 to get local units.
@@ -217,7 +218,8 @@ public class UIDate : HView
 	{
 		if (a_nRcode == 1 || a_nRcode == 102)
 		{
-			// A successful buy, code 1 or 102, puts the dress on at once.
+			// A successful buy, code 1 or 102, puts the bought dress on at once, on its own hero.
+			SetHero((selectItem.nResNo - 31001) / 1000);
 			UseDress();
 			SuperView.current.PushShareEventItemPopup(currentItem.nResNo);
 			SetHero(n_selectHero);
