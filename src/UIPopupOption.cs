@@ -227,14 +227,14 @@ public class UIPopupOption : HPopup
 	{
 		string _param = string.Empty;
 		// An email is sent only for account type 1; every other type sends an empty email value.
-		_param += "?email=" + (m_appData.user.nUserAcntType == 1 ? m_appData.user.strUserAcntID : string.Empty);
-		_param += "&appname=" + Language.GetString( "APP_NAME" );
+		_param += "?email=" + System.Uri.EscapeDataString(m_appData.user.nUserAcntType == 1 ? m_appData.user.strUserAcntID : string.Empty);
+		_param += "&appname=" + System.Uri.EscapeDataString( Language.GetString( "APP_NAME" ) );
 		_param += "&appver=" + m_appData.appValue.strAppVer;
 		// System type 10 maps to Android, 20 to iOS, and anything else to ETC.
 		_param += "&ostype=" + (DataManager.nSystemType == 10 ? "Android" : DataManager.nSystemType == 20 ? "iOS" : "ETC");
 		_param += "&userno=" + m_appData.user.nUserNo;
 
-		_param += "&device=" + SystemInfo.deviceName + " / " + SystemInfo.deviceType + " / " + SystemInfo.deviceModel;
+		_param += "&device=" + System.Uri.EscapeDataString( SystemInfo.deviceName + " / " + SystemInfo.deviceType + " / " + SystemInfo.deviceModel );
 		string url = "http://files.example/bcats/cs/cs_support.php" + _param;
 		Application.OpenURL (url);
 
