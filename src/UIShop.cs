@@ -59,15 +59,17 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
 
         if (_currentIndex != currentIndex)
         {
-            // Moves only one item per frame, so a jump of several items in one frame recycles just
-            // one item.
+            // Moves one item for each index passed, so a jump of several items in one frame
+            // recycles as many items.
             if (_currentIndex - currentIndex > 0)
             {
-                SetRightPosition();
+                for (int n = currentIndex; n < _currentIndex; n++)
+                    SetRightPosition();
             }
             else if (_currentIndex - currentIndex < 0)
             {
-                SetLeftPosition();
+                for (int n = _currentIndex; n < currentIndex; n++)
+                    SetLeftPosition();
 			}
 
 			currentIndex = _currentIndex;
