@@ -174,7 +174,9 @@ public class UIPopupDatePicker : HPopup
 
     public override bool OnBtnEscape()
     {
-        return true;
+        // Back is Cancel, so the caller gets its result as from the Cancel button.
+        OnBtnCancel();
+        return false;
     }
     
     void CheckMonthLastDay()

@@ -46,7 +46,9 @@ public class UIPopupInputText : HPopup
 
     public override bool OnBtnEscape()
     {
-        return true;
+        // Back is Cancel, so the caller gets its result as from the Cancel button.
+        OnBtnCancel();
+        return false;
     }
 
 

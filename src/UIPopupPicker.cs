@@ -98,7 +98,9 @@ public class UIPopupPicker : HPopup
 
     public override bool OnBtnEscape()
     {
-        return true;
+        // Back is Cancel, so the caller gets its result as from the Cancel button.
+        OnBtnCancel();
+        return false;
     }
 
     private void UpdateView()
