@@ -149,12 +149,12 @@ public class UILobby : HView
                 }
                 else
                 {
-                    // FAD_TIME holds DateTime.Now as text at second precision, so this comparison
-                    // is almost always unequal and FAD_OFF is cleared on nearly every lobby start
-                    // once a time is stored.
-                    if (DataManager.GetString("FAD_TIME", string.Empty).CompareTo(System.DateTime.Now.ToString()) != 0)
+                    // FAD_TIME holds DateTime.Now as text; FAD_OFF is cleared once its day has
+                    // passed, and the time moves on to today.
+                    if (System.DateTime.Parse(DataManager.GetString("FAD_TIME", string.Empty)).Date != System.DateTime.Now.Date)
                     {
                         DataManager.SetBool("FAD_OFF", false);
+                        DataManager.SetString("FAD_TIME", System.DateTime.Now.ToString());
                     }
                 }
                 Debug.Log(DataManager.GetBool("FAD_OFF", false));
