@@ -218,11 +218,13 @@ public class UIDate : HView
 	{
 		if (a_nRcode == 1 || a_nRcode == 102)
 		{
-			// A successful buy, code 1 or 102, puts the bought dress on at once, on its own hero.
+			// A successful buy, code 1 or 102, puts the bought dress on at once, on its own hero;
+			// the hero shown stays the one chosen.
+			int nSelectHero = n_selectHero;
 			SetHero((selectItem.nResNo - 31001) / 1000);
 			UseDress();
 			SuperView.current.PushShareEventItemPopup(currentItem.nResNo);
-			SetHero(n_selectHero);
+			SetHero(nSelectHero);
 		}
 	}
 
