@@ -453,10 +453,10 @@ public class AppValues
 	/// <summary>
 	/// These are null until FromDataString has run with non-empty data.
 	/// </summary>
-	public string strCardEventUrlList { get { return strCardEventUrlLists[nResFileType]; } }						// 캐릭터 이벤트 카드 리소스 URL
-	public string strCardEventSaveImgUrlList { get { return strCardEventSaveImgUrlLists[nResFileType]; } }			// 캐릭터 이벤트 카드 갤러리 대체 섬네일 이미지 URL
-	public string strCardEventUrlListType2 { get { return strCardEventUrlListsType2[nResFileType]; } }				// 캐릭터 이벤트 카드 리소스 URL(타입2)
-	public string strCardEventSaveImgUrlListType2 { get { return strCardEventSaveImgUrlListsType2[nResFileType]; } }	// 캐릭터 이벤트 카드 갤러리 대체 섬네일 이미지 URL(타입2)
+	public string strCardEventUrlList { get { return strCardEventUrlLists[Mathf.Min(nResFileType, strCardEventUrlLists.Length - 1)]; } }						// 캐릭터 이벤트 카드 리소스 URL
+	public string strCardEventSaveImgUrlList { get { return strCardEventSaveImgUrlLists[Mathf.Min(nResFileType, strCardEventSaveImgUrlLists.Length - 1)]; } }			// 캐릭터 이벤트 카드 갤러리 대체 섬네일 이미지 URL
+	public string strCardEventUrlListType2 { get { return strCardEventUrlListsType2[Mathf.Min(nResFileType, strCardEventUrlListsType2.Length - 1)]; } }				// 캐릭터 이벤트 카드 리소스 URL(타입2)
+	public string strCardEventSaveImgUrlListType2 { get { return strCardEventSaveImgUrlListsType2[Mathf.Min(nResFileType, strCardEventSaveImgUrlListsType2.Length - 1)]; } }	// 캐릭터 이벤트 카드 갤러리 대체 섬네일 이미지 URL(타입2)
 
 	public string strResInfoUrl { get { return ConvertUrl(m_strResInfoUrl); } }						// 리소스 인포 URL
 	public string strAppInfoUrl { get { return ConvertUrl(m_strAppInfoUrl); } }						// 앱 인포 URL
@@ -740,10 +740,10 @@ public class AppValues
 		strUrl = strUrl.Replace("[FILE_URL]", m_strRenletoFileBaseURL);
 		strUrl = strUrl.Replace("[PKG_NAME]", strAppPackageName);
 		// The [RESOLUTION] text comes from this fixed three-entry table, not from
-		// nResFileResolution. So nResFileType must be 0, 1 or 2 here even if the server sends more
-		// presets.
+		// nResFileResolution. A preset index past it (the server sent more presets) takes its
+		// last entry.
 		string[] strRes = { "450", "720", "900" };
-		string strReplaceRes = strRes[this.nResFileType];
+		string strReplaceRes = strRes[Mathf.Min(this.nResFileType, strRes.Length - 1)];
 		strUrl = strUrl.Replace("[RESOLUTION]", strReplaceRes);
 		return strUrl;
 	}
@@ -851,8 +851,8 @@ public class AppValues
 			// 캐릭터 이벤트 리소스 및 갤러리 이미지 저장
 			strCardEventUrlLists = new string[nResFileResolutionDev.Length];
 			// These arrays are sized by nResFileResolutionDev, and the keys are suffixed with its
-			// values. They are read back by nResFileType, so the preset index must stay below this
-			// length.
+			// values. They are read back by nResFileType; a preset index past them takes the last
+			// entry.
 			strCardEventSaveImgUrlLists = new string[nResFileResolutionDev.Length];
 			for (int ii = 0; ii < strCardEventUrlLists.Length; ++ii)
 			{
@@ -876,9 +876,9 @@ public class AppValues
 			strCardEventVoiceUrlListType2 = HString.ParsingXml(a_strData, "CARD_EVENT_URLS_VOICE_TYPE2", 0, -1, string.Empty).ToString();
 
 			// The same fixed three-entry table as in ConvertUrl. With nResFileType 1 the bundle
-			// URL becomes ASSET_BUNDLE_URL + "/720/".
+			// URL becomes ASSET_BUNDLE_URL + "/720/"; an index past the table takes "/900/".
 			string[] strFileRes = { "450", "720", "900" };
-			string strCurFileRes = strFileRes[nResFileType];
+			string strCurFileRes = strFileRes[Mathf.Min(nResFileType, strFileRes.Length - 1)];
 			m_strAssetbundleURL = HString.ParsingXml(a_strData, "ASSET_BUNDLE_URL", 0, -1, string.Empty).ToString() + "/" + strCurFileRes + "/";
 
 			m_strAppInfoUrl = HString.ParsingXml(a_strData, "APP_INFO_URL", 0, -1, string.Empty).ToString();
@@ -964,10 +964,10 @@ public class AppValues
 		string[] arrResFileAudioCacheSize = strSrcResFileAudioCacheSize.Split(',');
 		string[] arrResFilePreloadLineCount = strSrcResFilePreloadLineCount.Split(',');
 
-		// All eight comma lists must have the same number of entries. On any mismatch the method
-		// returns early, and the built-in defaults and the previously chosen nResFileType are
+		// All eight comma lists must have the same number of entries. With no resolution list or on
+		// any mismatch the method returns early, and the built-in defaults and the previously chosen nResFileType are
 		// kept. That return also skips the preset selection at the end.
-		if (arrResFileResolution.Length < 1 || arrResFileResolution.Length != arrResFileScaleBG.Length || arrResFileResolution.Length != arrResFileScaleActor.Length || arrResFileResolution.Length != arrResFileScaleExtra.Length
+		if (strSrcResFileResolution.Length < 1 || arrResFileResolution.Length != arrResFileScaleBG.Length || arrResFileResolution.Length != arrResFileScaleActor.Length || arrResFileResolution.Length != arrResFileScaleExtra.Length
 			|| arrResFileResolution.Length != arrResFileScaleIllust.Length
 			|| arrResFileResolution.Length != arrResFileSpriteCacheSize.Length || arrResFileResolution.Length != arrResFileAudioCacheSize.Length || arrResFileResolution.Length != arrResFilePreloadLineCount.Length)
 		{
@@ -1024,7 +1024,7 @@ public class AppValues
 		{
 			// This picks the first preset whose height is at least the screen height. For example,
 			// with {450, 720, 1080} and Screen.height 800, it picks index 2. A taller screen than
-			// every preset falls through to index 0 below, not to the largest preset.
+			// every preset falls through to the largest preset below.
 			for (int ii = 0; ii < nResFileResolution.Length; ++ii)
 			{
 				if (Screen.height <= nResFileResolution[ii])
@@ -1035,7 +1035,7 @@ public class AppValues
 			}
 			if (nResFileType < 0)
 			{
-				nResFileType = 0;
+				nResFileType = nResFileResolution.Length - 1;
 			}
 			DataManager.SetInt("RES_FILE_TYPE_CUR", nResFileType);
 		}

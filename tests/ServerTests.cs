@@ -40,6 +40,9 @@ public class ServerTests : GameTest
 		Assert.Contains("<API_URL>" + m_server.Url + "</API_URL>", DataManager.GetString("LastBcatsValues", string.Empty));
 		// launch: content addresses on this server, limits, catalogs
 		Assert.StartsWith(m_server.Url + "/bundles/", values.strAssetbundleURL);
+		// the stand-in's screen (1280 high) is taller than every preset: the largest one is taken
+		Assert.EndsWith("/900/", values.strAssetbundleURL);
+		Assert.Equal(1f, values.fSprRenScaleActor);
 		Assert.StartsWith(m_server.Url + "/res/resinfo-", values.strResInfoUrl);
 		Assert.StartsWith(m_server.Url + "/res/appinfo-", values.strAppInfoUrl);
 		Assert.Equal(1, values.nDiceMaxCountPerDay);
@@ -71,5 +74,24 @@ public class ServerTests : GameTest
 		// the in-app products come from the launch settings, the positions from the app-info database
 		Assert.Equal(3, res.IabInfoItems.Count);
 		Assert.True(res.AppInfoDB.GetPosDataItemCount() > 0);
+	}
+
+	[Fact]
+	public void LaunchSettings_PresetListsMissingOrLonger()
+	{
+		AppValues values = m_appData.appValue;
+		// settings without preset lists keep the built-in presets
+		values.FromDataString("<APP_LATEST_VER>1.0</APP_LATEST_VER>");
+		Assert.Equal(2f, values.fSprRenScaleBG);
+		Assert.Equal(10000000, values.lSpriteCacheSize);
+
+		// four presets, the 1280-high screen fits the fourth: addresses name the highest resolution
+		string strData = "<ASSET_BUNDLE_URL>[CDN_URL]/bundles</ASSET_BUNDLE_URL><RES_FILE_RESOLUTION>450,720,1080,1440</RES_FILE_RESOLUTION>";
+		foreach (string strKey in new[] { "SCALE_BG", "SCALE_ACTOR", "SCALE_EXTRA", "SCALE_ILLUST", "SPRITE_CACHE_SIZE", "AUDIO_CACHE_SIZE", "PRELOAD_LINE_COUNT" })
+			strData += "<RES_FILE_" + strKey + ">1,2,3,4</RES_FILE_" + strKey + ">";
+		values.FromDataString(strData);
+		Assert.Equal(4f, values.fSprRenScaleBG);
+		Assert.EndsWith("/bundles/900/", values.strAssetbundleURL);
+		Assert.Equal("900", values.ConvertUrl("[RESOLUTION]"));
 	}
 }
