@@ -30,9 +30,8 @@ public class AlarmInfoItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        // Split never returns an empty array, so this check always passes; a line with fewer than
-        // six fields throws on indexing.
-        if (strValue.Length > 0)
+        // A line with fewer than six fields leaves the item as it is.
+        if (strValue.Length >= 6)
         {
             nResNo             = HString.ToAtoi(strValue[0]);
 			nAlarmNo           = HString.ToAtoi(strValue[1]);

@@ -27,7 +27,7 @@ public class CallInfoItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 5)
         {
             nResNo             = HString.ToAtoi(strValue[0]);
             nCallNo            = HString.ToAtoi(strValue[1]);

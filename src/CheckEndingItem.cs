@@ -19,11 +19,10 @@ public class CheckEndingItem : ResItem
     //임시 프로젝트, 데이터화 시키지 않고 스트링과 배열화 시켜서 처리
     public void FromDataString(string a_strData)
     {
-        // Expects at least eight backtick-separated fields; indexes 0 to 7 are read with no length
-        // check.
+        // Expects at least eight backtick-separated fields; a shorter line leaves the item as it is.
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 8)
         {
             nResNo              = HString.ToAtoi(strValue[0]);
             nCheckEndingItemNo  = HString.ToAtoi(strValue[1]);

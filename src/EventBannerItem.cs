@@ -21,7 +21,7 @@ public class EventBannerItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 5)
         {
             nResNo              = HString.ToAtoi(strValue[0]);
             nEventBannerNo      = HString.ToAtoi(strValue[1]);

@@ -21,7 +21,7 @@ public class GoldEventInfoItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 7)
         {
             nResNo              = HString.ToAtoi(strValue[0]);
             nEventNo            = HString.ToAtoi(strValue[1]);

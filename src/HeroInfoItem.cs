@@ -20,7 +20,7 @@ public class HeroInfoItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 6)
         {
             nResNo              = HString.ToAtoi(strValue[0]);            
 			nHeroNo             = HString.ToAtoi(strValue[1]);

@@ -20,7 +20,7 @@ public class HintItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 6)
         {
             nResNo          = HString.ToAtoi(strValue[0]);
             nHintItemNo     = HString.ToAtoi(strValue[1]);

@@ -29,7 +29,7 @@ public class IabInfoItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 6)
         {
             nResNo         = HString.ToAtoi(strValue[0]);
             nIabDefNo      = HString.ToAtoi(strValue[1]);

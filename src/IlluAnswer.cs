@@ -22,7 +22,7 @@ public class IlluAnswer : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 8)
         {
             nResNo             = HString.ToAtoi(strValue[0]);
             nIlluAnswerNo      = HString.ToAtoi(strValue[1]);

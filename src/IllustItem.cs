@@ -28,7 +28,7 @@ public class IllustItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 8)
         {
 
             nResNo          = HString.ToAtoi(strValue[0]);

@@ -24,7 +24,7 @@ public class InGameCallItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 8)
         {
             nResNo                  = HString.ToAtoi(strValue[0]);
             nIngameCallItemNo       = HString.ToAtoi(strValue[1]);

@@ -30,7 +30,7 @@ public class ItemShopItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 9)
         {           
 			nResNo          = HString.ToAtoi(strValue[0]);
             nShopItemNo     = HString.ToAtoi(strValue[1]);

@@ -30,7 +30,7 @@ public class PromotionPopupItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 6)
         {
             nResNo               = HString.ToAtoi(strValue[0]);
             nPopupNo         = HString.ToAtoi(strValue[1]);

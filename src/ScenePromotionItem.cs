@@ -49,7 +49,7 @@ public class ScenePromotionItem : ResItem
     {
         string[] strValue = a_strData.Split('`');
 
-        if (strValue.Length > 0)
+        if (strValue.Length >= 7)
         {
             // Field 0 is the promotion number here, unlike other items whose field 0 is the res
             // no.

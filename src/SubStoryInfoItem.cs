@@ -31,7 +31,7 @@ public class SubStoryInfoItem : ResItem
 	{
 		string[] strValue = a_strData.Split('`');
 		
-		if (strValue.Length > 0)
+		if (strValue.Length >= 8)
 		{
 			nResNo          = HString.ToAtoi(strValue[0]);
 			nSubStoryNo     = HString.ToAtoi(strValue[1]);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,28 @@ public class ServerTests : GameTest
 		// login screen) would make these calls themselves on the next frame; the test makes them.
 		new GameObject("AppManager").AddComponent<AppManager>();
 		HProcManager.ClearProc("none");
+	}
+
+	/// <summary>
+	/// The server again, on a copy of its content with one text of one file replaced.
+	/// </summary>
+	private void RestartServerWith(string a_strFile, string a_strOld, string a_strNew)
+	{
+		m_server.Stop();
+		string strSrc = Path.Combine(AppContext.BaseDirectory, "data");
+		string strData = Path.Combine(m_strDir, "data");
+		foreach (string strFile in Directory.GetFiles(strSrc, "*", SearchOption.AllDirectories))
+		{
+			string strCopy = Path.Combine(strData, Path.GetRelativePath(strSrc, strFile));
+			Directory.CreateDirectory(Path.GetDirectoryName(strCopy));
+			File.Copy(strFile, strCopy);
+		}
+		string strPath = Path.Combine(strData, a_strFile);
+		string strText = File.ReadAllText(strPath);
+		Assert.Contains(a_strOld, strText);
+		File.WriteAllText(strPath, strText.Replace(a_strOld, a_strNew));
+		m_server = GameServerStandIn.Server.Start(0, strData, Path.Combine(m_strDir, "state"));
+		StandIn.GameServerUrl = m_server.Url;
 	}
 
 	private void LoadLaunchSettings()
@@ -93,5 +116,21 @@ public class ServerTests : GameTest
 		Assert.Equal(4f, values.fSprRenScaleBG);
 		Assert.EndsWith("/bundles/900/", values.strAssetbundleURL);
 		Assert.Equal("900", values.ConvertUrl("[RESOLUTION]"));
+	}
+
+	[Fact]
+	public void ResInfo_RowWithoutItsLastField_LeavesTheRestLoaded()
+	{
+		// the promotion row ends after its action, without the empty extra field
+		RestartServerWith("resinfo.txt", "<item>87001`1`캐주얼 룩 특가`31001`1`</item>", "<item>87001`1`캐주얼 룩 특가`31001`1</item>");
+		LoadLaunchSettings();
+
+		int nInit = int.MinValue;
+		ResManager.shared().Init((a_nResult, a_obj) => nInit = a_nResult);
+		Assert.True(StandIn.RunUntil(() => nInit != int.MinValue, 600));
+
+		Assert.Equal(0, nInit);
+		Assert.Equal(5, ResManager.shared().CheckEndingItems.Length);
+		Assert.Equal("한정 의상 뽑기", ResManager.shared().GetScenePromotionItem(1, 5, false).strName);
 	}
 }
