@@ -2500,16 +2500,15 @@ public class ServerData : ServerDataBase
 					if(otherUser == Avatars[j].msgsEnder)
 					{
 						// Messages for each avatar are kept in local storage under "MSG_" plus the
-						// avatar number and grow by appending; the whole reply text is appended,
-						// not just this message.
+						// avatar number and grow by appending this message.
 						string cur = DataManager.GetString("MSG_"+otherUser,string.Empty);
 
-						DataManager.SetString("MSG_"+otherUser , cur + strResponse.ToString());
+						DataManager.SetString("MSG_"+otherUser , cur + "<message>" + mes.ToString() + "</message>");
 					}
 
 					// 가장 높은 메시지 번호 갱신
 					if(j == Avatars.Count -1)
-						DataManager.SetInt("MSG_ver" , Avatars[Avatars.Count-1].msgNo);
+						DataManager.SetInt("MSG_ver" , mes.ParsingXml("MessageNo",0).ToAtoi());
 				}
 			}
 
@@ -2770,8 +2769,8 @@ public class ServerData : ServerDataBase
 			// avatars.
 			Avatars = new List<MessageItem>();
 
-			// Exactly the first five avatar nodes are read, in reply order.
-			for(int i = 0 ; i < 5; i++)
+			// At most the first five avatar nodes are read, in reply order.
+			for(int i = 0 ; i < 5 && i < avatars.Count; i++)
 			{
 				HString av = avatars[i];
 

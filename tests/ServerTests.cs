@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The game's own start-up calls against the game server stand-in: the bootstrap settings and the
-/// launch settings reach AppValues, and the downloaded res-info table reaches ResManager.
+/// launch settings reach AppValues, and the downloaded res-info table reaches ResManager; the
+/// messenger's avatars and messages.
 /// </summary>
 public class ServerTests : GameTest
 {
@@ -132,5 +133,32 @@ public class ServerTests : GameTest
 		Assert.Equal(0, nInit);
 		Assert.Equal(5, ResManager.shared().CheckEndingItems.Length);
 		Assert.Equal("한정 의상 뽑기", ResManager.shared().GetScenePromotionItem(1, 5, false).strName);
+	}
+
+	[Fact]
+	public void Messenger_FourAvatars_EachMessageStoredOnce()
+	{
+		// the messenger has four avatars
+		RestartServerWith("server.txt", "<avatar><AvatarNo>5</AvatarNo><Name>실장님</Name><cond>0</cond><ver>1</ver><Active>0</Active><Comment>공지 전달용</Comment><ProfileUrl></ProfileUrl></avatar>", string.Empty);
+		LoadLaunchSettings();
+		int nRcode = int.MinValue;
+		m_appData.server.Login("guest", 0, (a_nRcode, a_str) => nRcode = a_nRcode);
+		Assert.True(StandIn.RunUntil(() => nRcode == 1, 600));
+		// the messenger account comes with a greeting from avatar 1 (message 1); the player writes to avatar 2 (message 2)
+		nRcode = int.MinValue;
+		m_appData.server.GetMSGUserInfo((a_nRcode, a_str) => nRcode = a_nRcode);
+		Assert.True(StandIn.RunUntil(() => nRcode == 1, 600));
+		nRcode = int.MinValue;
+		m_appData.server.SetNewMessages(new KaTalkMessage { RecIndex = 2, message = "안녕" }, (a_nRcode, a_str) => nRcode = a_nRcode);
+		Assert.True(StandIn.RunUntil(() => nRcode == 1, 600));
+
+		nRcode = int.MinValue;
+		m_appData.server.GetMSGAvatarInfo((a_nRcode, a_str) => nRcode = a_nRcode);
+		Assert.True(StandIn.RunUntil(() => nRcode != int.MinValue && MessageItem.LoadMSG(2).Count > 0, 600));
+		Assert.Equal(1, nRcode);
+		Assert.Single(MessageItem.LoadMSG(1));
+		Assert.Equal("안녕", Assert.Single(MessageItem.LoadMSG(2)).message);
+		// the next fetch asks only for messages after the last one
+		Assert.Equal(2, DataManager.GetInt("MSG_ver", 0));
 	}
 }
