@@ -421,6 +421,7 @@ public class ServerData : ServerDataBase
 		catch(Exception ex)
 		{
 			Debug.Log( ex.ToString() );
+			m_cbInitBcats( false );
 		}
 	}
 
@@ -570,6 +571,7 @@ public class ServerData : ServerDataBase
 		catch(Exception ex)
 		{
 			Debug.Log( ex.ToString() );
+			m_cbAppLaunch( false );
 		}
 	}
 
