@@ -92,21 +92,23 @@ public class ServerDataBase
 		CallbackFuncObj bCB = (CallbackFuncObj) aObj[1];
 		string strFunc = (string) aObj[2];
 
+		string strResponse = String.Empty;
 		try
 		{
 			HString str = new HString(Encoding.UTF8.GetString(a_response.bytes));
 
 			if (_DEBUG_MODE == true) Debug.Log( strFunc + " => " + str.ToString());
 
-			// An exception in the callback itself is caught below, which invokes the callback a
-			// second time with an empty response.
-			if (bCB != null) bCB.Invoke(str.ToString(), objPass);
+			strResponse = str.ToString();
 		}
 		catch(Exception e)
 		{
 			Debug.Log(e);
-			if (bCB != null) bCB.Invoke(String.Empty, objPass);
 		}
+
+		// The callback runs once, outside the try, so an exception in it is not taken for a
+		// failed reply.
+		if (bCB != null) bCB.Invoke(strResponse, objPass);
 	}
 }
 #endregion
