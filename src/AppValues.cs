@@ -224,7 +224,7 @@ public class AppValues
 		/// </summary>
 		public int nProb = 0;																				// 가중치
 		public string strShopItemNo = string.Empty;															// 상점 아이템 코드 문자열
-		public int[] nShopItemNos = null;																	// 상점 아이템 코드( -, , 로 파싱 함)
+		public int[] nShopItemNos = new int[0];																// 상점 아이템 코드( -, , 로 파싱 함)
 		public string strExtra = string.Empty;                                                              // 기타 정보
 
 		public GachaSubDataItem() {}
@@ -268,8 +268,7 @@ public class AppValues
 						}
 					}
 
-					// nShopItemNos stays null when nothing was parsed, so callers must check for
-					// null rather than for an empty array.
+					// nShopItemNos stays an empty array when nothing was parsed.
 					if (ltShopItemNo.Count > 0)
 					{
 						nShopItemNos = new int[ltShopItemNo.Count];

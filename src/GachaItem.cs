@@ -49,7 +49,7 @@ public class GachaItem : MonoBehaviour
 					((m_selGachaSubDataItem.nShopItemNos.Length < 2) ? string.Empty : "("+nHaveCnt+"/"+(m_selGachaSubDataItem.nShopItemNos.Length)+")");
 
         // 보상 IDX에 맞는 서브스토리만 활성화
-		if (m_selGachaSubDataItem.nShopItemNos[0] >= 11003 && m_selGachaSubDataItem.nShopItemNos[0] <= 11033) {
+		if (m_selGachaSubDataItem.nShopItemNos.Length > 0 && m_selGachaSubDataItem.nShopItemNos[0] >= 11003 && m_selGachaSubDataItem.nShopItemNos[0] <= 11033) {
 			if(appData.user.HasItem(m_selGachaSubDataItem.nShopItemNos[0])) {
 				gameObject.GetComponent<Button>().interactable = true;
 				gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
