@@ -74,6 +74,11 @@ public class UIPromotionPopup : HPopup
 
 				AppValues.EventItem _evtItem = m_appData.appValue.GetEventItem( nEventNo );
 
+				if( _evtItem == null )
+				{
+					continue;
+				}
+
 				string strCountKey = "EVENT_REWARD_STATUS_" + m_appData.user.nUserNo + "_" + _evtItem.nLimitType+"_"+nEventNo;
 
 				if( _evtItem.nLimitType == 2 )
