@@ -8,7 +8,8 @@ using Xunit;
 /// The first heroine's whole route as the lobby's Start routes it, for a new guest against the game
 /// server stand-in: her scenes with what their ends open, the rankings, the backstages, the fan
 /// boards and the ending, then the finished story's reset. Buttons are pressed by calling the
-/// screens' public methods; Back closes what a stop leaves open.
+/// screens' public methods; Back closes what a stop leaves open. Also what stops open besides:
+/// the gacha's rows, and a promotion picked at random.
 /// </summary>
 public class RouteTests : GameTest
 {
@@ -117,5 +118,35 @@ public class RouteTests : GameTest
 		PressAlertOK("START_POPUP_MESSAGE");
 		AssertAlert("RESET_POPUP_MESSAGE");
 		Assert.Equal(2, m_appData.game.HeroInfos[0].nScene);
+	}
+
+	[Fact]
+	public void Gacha_ADrawWithNoShopItem_ListsEveryRow()
+	{
+		EnterLobby();
+		AppValues.GachaSubDataItem gold = new AppValues.GachaSubDataItem();
+		gold.FromDataString("<GachaItemNo>5</GachaItemNo><GachaNo>1</GachaNo><ShopItemNo></ShopItemNo><Prob>10</Prob><Extra><title>골드 상자</title><reward>골드 100</reward></Extra>");
+		m_appData.appValue.GetGachaItem(1).ltGachaItems.Insert(0, gold);
+
+		UILobby.current.OnGachaBtn();
+		Assert.True(StandIn.RunUntil(() => SuperView.current.GetCurView() is UIGacha, 60));
+		UIGacha gacha = (UIGacha)SuperView.current.GetCurView();
+		StandIn.RunFrames(2);
+
+		Assert.Equal(5, gacha.List.childCount);
+		Assert.Equal("골드 100", gacha.List.GetChild(0).GetComponent<GachaItem>().Reward.text);
+	}
+
+	[Fact]
+	public void RandomPromotion_WhoseEventIsNoLongerListed_IsPassedOver()
+	{
+		EnterLobby();
+		// The sharing promotion names an event the launch settings no longer list.
+		m_appData.resManager.PromotionPopupItems[1].strExtra = "<eno>3099</eno>";
+
+		SuperView.current.PushPromotionPopup();
+		StandIn.RunFrames(5);
+
+		Assert.False(SuperView.current.GetCurPopup() is UIPromotionPopup);
 	}
 }
