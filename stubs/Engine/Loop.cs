@@ -242,6 +242,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
+		internal string m_strMethod;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_bDone;
 		internal object m_wait;
@@ -350,11 +351,12 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopAll(MonoBehaviour a_owner)
+		// Without a name every routine of the owner stops; with one, those started by that name.
+		internal static void StopAll(MonoBehaviour a_owner, string a_strMethod = null)
 		{
 			foreach (Coroutine co in s_lt.ToArray())
 			{
-				if (co.m_owner == (object)a_owner)
+				if (co.m_owner == (object)a_owner && (a_strMethod == null || co.m_strMethod == a_strMethod))
 				{
 					co.m_bDone = true;
 					s_lt.Remove(co);

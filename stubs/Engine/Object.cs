@@ -375,8 +375,14 @@ namespace UnityEngine
 			}
 			object[] args = method.GetParameters().Length == 1 ? new object[] { a_value } : null;
 			IEnumerator routine = (IEnumerator)method.Invoke(this, args);
-			return Coroutines.Start(this, routine);
+			Coroutine co = Coroutines.Start(this, routine);
+			if (co != null)
+				co.m_strMethod = a_strMethod;
+			return co;
 		}
+
+		// Stops the routines this behaviour started by the name a_strMethod.
+		public void StopCoroutine(string a_strMethod) { Coroutines.StopAll(this, a_strMethod); }
 
 		// Calls the named method (any access, no parameter) after a_fTime seconds of game time.
 		public void Invoke(string a_strMethod, float a_fTime) { StandIn.s_ltInvokes.Add(new StandIn.PendingInvoke { m_owner = this, m_strMethod = a_strMethod, m_fTime = Time.time + a_fTime }); }
