@@ -759,8 +759,10 @@ public class UIGame : HView
         }
         
         // Clears every auto-play flag left by the previous line, so a typing or voice flag from
-        // that line cannot hold up the new one.
+        // that line cannot hold up the new one; its typing stops too, so it cannot write its text
+        // over the new line's.
         m_dicAutoPlayFlag.Clear();
+        StopCoroutine("DIalogTyping");
         
 		SoundManager.current.StopVoice();
 		

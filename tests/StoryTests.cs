@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: the prologue's
-/// chat view, a message a tap; a scene played line by line with a choice, its backlog and its
+/// chat view, a message a tap; its choice reached by quick taps; a scene played line by line with a choice, its backlog and its
 /// ending, the love-point view, a side story bought with gold and played, the date view's dress for
 /// the chosen heroine and the date its dress opens. Buttons are pressed by calling the screens'
 /// public methods.
@@ -44,6 +44,21 @@ public class StoryTests : GameTest
 		}
 		Assert.False(game.KatalkObj.activeSelf);
 		Assert.Equal(17, game.CurLineNum);
+	}
+
+	[Fact]
+	public void PrologueChoice_ReachedWhileTheLineBeforeIsTyping_ShowsItsOwnText()
+	{
+		WaitLogin().OnBtnGuestLogin();
+		PlayScene("아직");
+		UIGame game = UIGame.current;
+		// Tapped on quickly: the text completes, then the choice comes while that line's typing still runs.
+		for (int nTap = 0; nTap < 3; nTap++)
+			game.OnNextBtn();
+		StandIn.RunFrames(30);
+
+		Assert.True(game.SelectObj.activeSelf);
+		Assert.Equal("하나만 물어봐도 돼? 내일 누구 무대가 제일 기대돼?", game.DialogText.text);
 	}
 
 	[Fact]
