@@ -2032,6 +2032,7 @@ public class UIGame : HView
 
 		Dialog.SetActive(true);
 		PlayerStanding.SetActive(true);
+		SetAutoPlayFlag("default", false);
 	}
 	#endregion
 
