@@ -586,7 +586,7 @@ public class UIGame : HView
 	/// </summary>
 	void OnPreLoadEntireOnThread()
 	{
-		m_ltSkipNextLine.Clear();
+		List<StorydataItem> ltSkipNextLine = new List<StorydataItem>();
 		
 		int nBGOld = -1;
 		int nBGMOLd = -1;
@@ -665,12 +665,15 @@ public class UIGame : HView
 			
 			if(bSkipable == true)
 			{
-				m_ltSkipNextLine.Add(curNodeData);
+				ltSkipNextLine.Add(curNodeData);
 				Debug.Log("Skip Target (" + curNodeData.nLineNum + ")=> " + curNodeData.strDevComment);
 			}
 			
 			nTmpLineCur++;
 		} // End for
+		
+		// Handed over once built, so skip on the main thread never meets a list still being filled.
+		m_ltSkipNextLine = ltSkipNextLine;
 	}
 	
 	/// <summary>
