@@ -131,7 +131,12 @@ public class PreviewActor : MonoBehaviour
         if (a_num <= (int)PROJECT_HERO.ALL)
         {
             int b = 0;
-            bodyItem = ResManager.shared().PrepareSprite(a + "_body" + Mathf.Max(1, b - 31000 - (a_num - 1)), null, null, 0, a_nUseLine);
+            if (a_num > (int)PROJECT_HERO.NONAME && a_num <= (int)PROJECT_HERO.HEEJUN)
+            {
+                b = appData.game.HeroInfos[a_num - 1].nHeroclothe;
+            }
+            // The body SetAvatar loads for the hero's clothing.
+            bodyItem = ResManager.shared().PrepareSprite(a + "_body" + Mathf.Max(1, b - 30000 - (a_num * 1000) +1), null, null, 0, a_nUseLine);
         }
         else
         {
