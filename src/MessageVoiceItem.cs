@@ -55,7 +55,7 @@ public class MessageVoiceItem : MonoBehaviour
             Voiceslider.value = 0f;
             ResManager.shared().PlayAudioClipVoice("voice_b630");
             audio = SoundManager.current.Voice;
-            Debug.Log("audio.time : " + audio.clip.length);
+            Debug.Log("audio.time : " + (audio != null && audio.clip != null ? audio.clip.length : 0f));
 
             if (audio != null)
             {
