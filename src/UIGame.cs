@@ -320,9 +320,17 @@ public class UIGame : HView
             return;
         }
 		
+        // In the chat-message view a step goes through that view, as a tap or skip does.
         if(m_bAutoPlay == true)
         {
-	        ShowNext();
+            if(KatalkObj.activeSelf)
+            {
+                KatalkObj.GetComponent<IdoleTalkManager>().ShowNext();
+            }
+            else
+            {
+	            ShowNext();
+            }
         }
 	}
     

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: the prologue's
-/// chat view, a message a tap; its choice reached by quick taps; a scene played line by line with a choice, its backlog and its
+/// chat view, a message a tap or an auto-play step; its choice reached by quick taps; a scene played line by line with a choice, its backlog and its
 /// ending, the love-point view, a side story bought with gold and played, the date view's dress for
 /// the chosen heroine and the date its dress opens. Buttons are pressed by calling the screens'
 /// public methods.
@@ -44,6 +44,24 @@ public class StoryTests : GameTest
 		}
 		Assert.False(game.KatalkObj.activeSelf);
 		Assert.Equal(17, game.CurLineNum);
+	}
+
+	[Fact]
+	public void PrologueChat_AutoPlay_ShowsTheMessageOfEachLine()
+	{
+		WaitLogin().OnBtnGuestLogin();
+		PlayScene("숙소로 돌아온 밤");
+		UIGame game = UIGame.current;
+		for (int nTap = 0; nTap < 3 && !game.KatalkObj.activeSelf; nTap++)
+		{
+			game.OnNextBtn();
+			StandIn.RunFrames(10);
+		}
+		IdoleTalkManager talk = game.KatalkObj.GetComponent<IdoleTalkManager>();
+
+		game.OnBtnAutoPlay();
+		Assert.True(StandIn.RunUntil(() => game.CurLineNum == 12, 600));
+		Assert.Equal(Enumerable.Range(0, 6), Enumerable.Range(0, talk.Talkmsgs.Length).Where(n => talk.Talkmsgs[n].activeSelf));
 	}
 
 	[Fact]
