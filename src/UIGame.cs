@@ -320,9 +320,17 @@ public class UIGame : HView
             return;
         }
 		
+        // In the chat-message view a step goes through that view, as a tap or skip does.
         if(m_bAutoPlay == true)
         {
-	        ShowNext();
+            if(KatalkObj.activeSelf)
+            {
+                KatalkObj.GetComponent<IdoleTalkManager>().ShowNext();
+            }
+            else
+            {
+	            ShowNext();
+            }
         }
 	}
     
@@ -586,7 +594,7 @@ public class UIGame : HView
 	/// </summary>
 	void OnPreLoadEntireOnThread()
 	{
-		m_ltSkipNextLine.Clear();
+		List<StorydataItem> ltSkipNextLine = new List<StorydataItem>();
 		
 		int nBGOld = -1;
 		int nBGMOLd = -1;
@@ -665,12 +673,15 @@ public class UIGame : HView
 			
 			if(bSkipable == true)
 			{
-				m_ltSkipNextLine.Add(curNodeData);
+				ltSkipNextLine.Add(curNodeData);
 				Debug.Log("Skip Target (" + curNodeData.nLineNum + ")=> " + curNodeData.strDevComment);
 			}
 			
 			nTmpLineCur++;
 		} // End for
+		
+		// Handed over once built, so skip on the main thread never meets a list still being filled.
+		m_ltSkipNextLine = ltSkipNextLine;
 	}
 	
 	/// <summary>
@@ -759,8 +770,10 @@ public class UIGame : HView
         }
         
         // Clears every auto-play flag left by the previous line, so a typing or voice flag from
-        // that line cannot hold up the new one.
+        // that line cannot hold up the new one; its typing stops too, so it cannot write its text
+        // over the new line's.
         m_dicAutoPlayFlag.Clear();
+        StopCoroutine("DIalogTyping");
         
 		SoundManager.current.StopVoice();
 		
@@ -2030,6 +2043,7 @@ public class UIGame : HView
 
 		Dialog.SetActive(true);
 		PlayerStanding.SetActive(true);
+		SetAutoPlayFlag("default", false);
 	}
 	#endregion
 
