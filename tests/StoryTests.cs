@@ -6,10 +6,10 @@ using Xunit;
 
 /// <summary>
 /// The story jobs as a new player meets them, against the game server stand-in: the prologue's
-/// chat view, a message a tap or an auto-play step; its choice reached by quick taps; a scene played line by line with a choice, its backlog and its
-/// ending, the love-point view, a side story bought with gold and played, the date view's dress for
-/// the chosen heroine and the date its dress opens. Buttons are pressed by calling the screens'
-/// public methods.
+/// chat view, a message a tap or an auto-play step; its choice reached by quick taps; a scene
+/// played line by line with a choice, its backlog and its ending, the love-point view, a side story
+/// bought with gold and played, the date view's dress for the chosen heroine and the date its dress
+/// opens. Buttons are pressed by calling the screens' public methods.
 /// </summary>
 public class StoryTests : GameTest
 {
@@ -19,8 +19,10 @@ public class StoryTests : GameTest
 		Launch();
 	}
 
-	[Fact]
-	public void PrologueChat_ShowsOneMessagePerTap_InOrder()
+	/// <summary>
+	/// A new guest taps through the prologue up to its chat view; the prologue's scene is returned.
+	/// </summary>
+	UIGame ReachPrologueChat()
 	{
 		WaitLogin().OnBtnGuestLogin();
 		PlayScene("숙소로 돌아온 밤");
@@ -31,6 +33,13 @@ public class StoryTests : GameTest
 			game.OnNextBtn();
 			StandIn.RunFrames(10);
 		}
+		return game;
+	}
+
+	[Fact]
+	public void PrologueChat_ShowsOneMessagePerTap_InOrder()
+	{
+		UIGame game = ReachPrologueChat();
 		IdoleTalkManager talk = game.KatalkObj.GetComponent<IdoleTalkManager>();
 
 		// Lines 7 to 16 are the chat's messages 0 to 9: each tap shows the next one and the next line.
@@ -49,14 +58,7 @@ public class StoryTests : GameTest
 	[Fact]
 	public void PrologueChat_AutoPlay_ShowsTheMessageOfEachLine()
 	{
-		WaitLogin().OnBtnGuestLogin();
-		PlayScene("숙소로 돌아온 밤");
-		UIGame game = UIGame.current;
-		for (int nTap = 0; nTap < 3 && !game.KatalkObj.activeSelf; nTap++)
-		{
-			game.OnNextBtn();
-			StandIn.RunFrames(10);
-		}
+		UIGame game = ReachPrologueChat();
 		IdoleTalkManager talk = game.KatalkObj.GetComponent<IdoleTalkManager>();
 
 		game.OnBtnAutoPlay();
