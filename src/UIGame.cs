@@ -2341,7 +2341,7 @@ public class UIGame : HView
 	/// </summary>
 	private void PlayEffect(GameObject a_effect, int scale = 1, Vector3 a_position = new Vector3())
 	{
-		effect = (GameObject)Instantiate(a_effect);
+		effect = Instantiate(a_effect);
 		if((a_effect == Effects[6]) || (a_effect == Effects[7]))
 		{
 			effect.transform.SetParent(GetComponentInChildren<Canvas>().transform);
@@ -2458,7 +2458,7 @@ public class UIGame : HView
     /// </summary>
     public IEnumerator SetBacklog()
     {
-        GameObject backLogObj = Instantiate(BackLogPopup) as GameObject;
+        GameObject backLogObj = Instantiate(BackLogPopup);
         backLogObj.transform.SetParent(GetComponentInChildren<Canvas>().transform);
         backLogObj.transform.localScale = Vector3.one;
         backLogObj.transform.localPosition = Vector3.zero;
@@ -2483,7 +2483,7 @@ public class UIGame : HView
                 GameObject item;
                 if(isSelect)
                 {
-                    item = Instantiate(BackLogSelectItem) as GameObject;
+                    item = Instantiate(BackLogSelectItem);
                     item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
                     item.transform.localScale = Vector3.one;
                     item.transform.localPosition = Vector3.zero;
@@ -2502,7 +2502,7 @@ public class UIGame : HView
                 }
                 else
                 {
-                    item = Instantiate(BackLogItem) as GameObject;
+                    item = Instantiate(BackLogItem);
                     item.transform.SetParent(backLogObj.transform.Find("Scroll View").GetChild(0).GetChild(0));
                     item.transform.localScale = Vector3.one;
                     item.transform.localPosition = Vector3.zero;
@@ -3199,7 +3199,7 @@ public class UIGame : HView
 	{
 		SoundManager.current.PlayLovePoint10Effect();
 
-		GameObject obj = Instantiate(PlusEffect) as GameObject;
+		GameObject obj = Instantiate(PlusEffect);
 		obj.transform.localPosition = Vector2.zero;
 		obj.transform.localScale = new Vector3(0.2f, 0.2f, 1);
 	}
