@@ -754,9 +754,7 @@ public class UIGame : HView
     
     public void ShowDialog(int a_index)
     {
-        StorydataItem item = (StorydataItem)m_curScene.Get(a_index);
-        
-        ShowDialog(item);
+        ShowDialog((StorydataItem)m_curScene.Get(a_index));
     }
 	
     public void ShowDialog(StorydataItem a_storyItem)
@@ -1339,12 +1337,10 @@ public class UIGame : HView
 						break;
 
 					case "사라짐":
-						
-						float time = 0.8f;
 						// The exit fade starts after 0.8 s under the "RUNAWAY" tag, which is
 						// cleared at the start of every line so a fade cannot run on the line
 						// after.
-						HProcManager.RunOnMainThread(new HProcManager.CallbackFunc(OnRunAwayStanding), time, 0, "RUNAWAY");
+						HProcManager.RunOnMainThread(new HProcManager.CallbackFunc(OnRunAwayStanding), 0.8f, 0, "RUNAWAY");
 						break;
 				}
 			}
@@ -2404,9 +2400,7 @@ public class UIGame : HView
 		string strHeroWord = (heroInfo.nScene <= 1) ? "PROLOGUE" : heroInfo.nHeroNo.ToString();
 		string strKey = "SKIP_SCENE_" + strHeroWord + "_" + heroInfo.nScene;
 		
-		bool isSkip = DataManager.GetBool(strKey, false);
-		
-		return isSkip;
+		return DataManager.GetBool(strKey, false);
 	}
 	
 	/// <summary>
