@@ -1920,16 +1920,16 @@ public class UIGame : HView
 	/// Applies an answer. Outside replay it adds its points to the hero, remembers the choice for
 	/// replay, and appends "line,target" to the backlog record.
 	/// </summary>
-	void SelectAnswer(int i)
+	void SelectAnswer(int a_nAnswer)
 	{
 		if(m_appData.game.isReplay == false)
 		{
-			m_nTmpAddLovePoint[m_appData.game.nHeroIndex - 1] += m_curLineItem.nSelectPoint[i];
+			m_nTmpAddLovePoint[m_appData.game.nHeroIndex - 1] += m_curLineItem.nSelectPoint[a_nAnswer];
 		}
 
 		if(m_appData.game.isReplay == false)
 		{
-			gameData.SetInt("SELECT_ANSWER_" + m_appData.game.nHeroIndex + "_" + heroInfo.nScene, i, true);
+			gameData.SetInt("SELECT_ANSWER_" + m_appData.game.nHeroIndex + "_" + heroInfo.nScene, a_nAnswer, true);
 		}
 
 		if(gameData.subStoryItem != null)
@@ -1941,22 +1941,22 @@ public class UIGame : HView
 				ShowPointEffect();
 			}
 		}
-		else if(m_curLineItem.nSelectPoint[i] >= 10)
+		else if(m_curLineItem.nSelectPoint[a_nAnswer] >= 10)
 		{
 			ShowPointEffect();
 		}
 
 		if(m_appData.game.isReplay == false)
 		{
-			isSelestNums.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[i]);
+			isSelestNums.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[a_nAnswer]);
 		}
 
 		// The record is saved as "from,to" pairs joined by "/", for example "12,30/45,52".
 		string strTemp = string.Empty;
-		for(int i2 = 0; i2 < isSelestNums.Count; i2++)
+		for(int i = 0; i < isSelestNums.Count; i++)
 		{
-			strTemp += isSelestNums[i2];
-			if(i2 < isSelestNums.Count - 1)
+			strTemp += isSelestNums[i];
+			if(i < isSelestNums.Count - 1)
 			{
 				strTemp += "/";
 			}
@@ -1970,7 +1970,7 @@ public class UIGame : HView
         
 		if(isSkip == true) SetSkip();
 		
-		ShowDialog(m_curLineItem.nSelectGotoLine[i]);
+		ShowDialog(m_curLineItem.nSelectGotoLine[a_nAnswer]);
 	}
 	
 	void BuyGoldIilust(int a_btnIndex, object a_objArg)
@@ -2310,7 +2310,7 @@ public class UIGame : HView
 		SuperView.current.PushBuyGoldPopup();
 	}
 
-	void OnEarthquake(int a_Num = 3)
+	void OnEarthquake(int a_nCount = 3)
 	{
 		HTranslateAnimation ani = View.GetComponent<HTranslateAnimation>();
 
@@ -2320,7 +2320,7 @@ public class UIGame : HView
 		
 		float dir = 1.0f * (Random.Range(0, 2) == 0 ? 1 : -1);
 		float dir2 = 1.0f * (Random.Range(0, 2) == 0 ? 1 : -1);
-		for(int i = 0; i < a_Num; i++)
+		for(int i = 0; i < a_nCount; i++)
 		{
 			ani.AddGotoAnimation(Random.Range(0.2f, 0.5f) * dir, Random.Range(0.2f, 0.5f) * dir2, 0.1f, false);
 			dir *= -1;
@@ -2407,10 +2407,10 @@ public class UIGame : HView
 	/// Types the centered text one character per 0.1 s using "/size/r,g,b" from the comment, then
 	/// waits 0.5 s and advances itself.
 	/// </summary>
-	IEnumerator Typing(StorydataItem a_str)
+	IEnumerator Typing(StorydataItem a_storyItem)
 	{
 		SetAutoPlayFlag("Typing", true);
-		string[] comand = a_str.strDevComment.Split('/');
+		string[] comand = a_storyItem.strDevComment.Split('/');
 		
 		if(comand.Length > 1)
 		{
@@ -2424,9 +2424,9 @@ public class UIGame : HView
 			                         int.Parse(comand[2].Split(',')[2]));
 		}
 		
-		for (int i = 0; i < a_str.strDialog.Length; i++)
+		for (int i = 0; i < a_storyItem.strDialog.Length; i++)
         {
-			BGText.text += a_str.strDialog[i];
+			BGText.text += a_storyItem.strDialog[i];
 			yield return new WaitForSeconds(0.1f);
 		}
 		
@@ -2624,20 +2624,20 @@ public class UIGame : HView
         }
     }
     
-	IEnumerator ExtreTyping(StorydataItem a_str, int a_num)
+	IEnumerator ExtreTyping(StorydataItem a_storyItem, int a_num)
 	{
 		SetAutoPlayFlag("ExtreTyping", true);
 		ExtraDialog[a_num].SetActive(true);
-		string[] comand = a_str.strDevComment.Split('/');
+		string[] comand = a_storyItem.strDevComment.Split('/');
 		
 		ExtraDialog[a_num].GetComponentInChildren<Text>().fontSize = int.Parse(comand[1]);
 		ExtraDialog[a_num].GetComponentInChildren<Text>().color = new Color(int.Parse(comand[2].Split(',')[0]), 
 		                                                                    int.Parse(comand[2].Split(',')[1]),
 		                                                                    int.Parse(comand[2].Split(',')[2]));
 		
-		for (int i = 0; i < a_str.strDialog.Length; i++)
+		for (int i = 0; i < a_storyItem.strDialog.Length; i++)
 		{
-			ExtraDialog[a_num].GetComponentInChildren<Text>().text += a_str.strDialog[i];
+			ExtraDialog[a_num].GetComponentInChildren<Text>().text += a_storyItem.strDialog[i];
 			yield return new WaitForSeconds(0.1f);
 		}
 		
@@ -2701,14 +2701,14 @@ public class UIGame : HView
 	/// or skipping shows the text at once. The loop stops when the screen is gone and shows the
 	/// full text when the line has changed.
 	/// </summary>
-	IEnumerator DIalogTyping(StorydataItem a_str)
+	IEnumerator DIalogTyping(StorydataItem a_storyItem)
 	{
 		SetAutoPlayFlag("DIalogTyping", true);
-		string[] comand = a_str.strDevComment.Split('/');
+		string[] comand = a_storyItem.strDevComment.Split('/');
         string text = m_curLineItem.strDialog;
         DialogText.text = string.Empty;
         
-		if (typingSpeedlevel != 1 && a_str.nTalkType == 0 && isSkip == false)
+		if (typingSpeedlevel != 1 && a_storyItem.nTalkType == 0 && isSkip == false)
         {
             // The loop runs length + 1 times so the last step shows the whole text.
             for (int i = 0; i <= text.Length; i++)
@@ -2720,7 +2720,7 @@ public class UIGame : HView
                     break;
                 }
 
-                if(a_str.nLineNum != m_curLineItem.nLineNum)
+                if(a_storyItem.nLineNum != m_curLineItem.nLineNum)
                 {
                     DialogText.text = text;
                     break;
