@@ -700,46 +700,46 @@ public class UIGame : HView
 		int nPreloadCounter = m_appData.appValue.nPreloadLineCount;
 		while(m_nPreloadedLineCur < m_curLineItem.nLineNum + nPreloadCounter)
 		{
-			StorydataItem logitem = (StorydataItem)m_curScene.Get(m_nPreloadedLineCur + 1);
+			StorydataItem lineItem = (StorydataItem)m_curScene.Get(m_nPreloadedLineCur + 1);
 			
-			if(logitem == null)
+			if(lineItem == null)
 			{
 				break;
 			}
 
-			if(logitem.nBgmNum >= 0)
+			if(lineItem.nBgmNum >= 0)
 			{
-				ResManager.shared().PrepareAudioClip("bgm" + (logitem.nBgmNum + 1), null, null, 0, logitem.nLineNum);
+				ResManager.shared().PrepareAudioClip("bgm" + (lineItem.nBgmNum + 1), null, null, 0, lineItem.nLineNum);
 			}
 			
-			if(logitem.nEffectNum >= 0)
+			if(lineItem.nEffectNum >= 0)
 			{
-				ResManager.shared().PrepareAudioClip("effect" + (logitem.nEffectNum + 1), null, null, 0, logitem.nLineNum);
+				ResManager.shared().PrepareAudioClip("effect" + (lineItem.nEffectNum + 1), null, null, 0, lineItem.nLineNum);
 			}
 
-			for(int i = 0; i < logitem.nActor.Length; i++)
+			for(int i = 0; i < lineItem.nActor.Length; i++)
 			{
-				PreviewActor.PrepareAvatar(logitem.nActor[i], logitem.nFace[i] + 1, logitem.nLineNum);
+				PreviewActor.PrepareAvatar(lineItem.nActor[i], lineItem.nFace[i] + 1, lineItem.nLineNum);
 			}
 			
-			PreviewActor.PrepareAvatar(logitem.nDiologActor, logitem.nDiologFace + 1, logitem.nLineNum);
+			PreviewActor.PrepareAvatar(lineItem.nDiologActor, lineItem.nDiologFace + 1, lineItem.nLineNum);
 
-			if(logitem.nBG >= 0)
+			if(lineItem.nBG >= 0)
 			{
-				ResManager.shared().PrepareSprite("bg" + (logitem.nBG + 1), null, null, 0, logitem.nLineNum);
+				ResManager.shared().PrepareSprite("bg" + (lineItem.nBG + 1), null, null, 0, lineItem.nLineNum);
 			}
 
-			if(logitem.nIilluNum >= 0)
+			if(lineItem.nIilluNum >= 0)
 			{
 				// Illustration numbers of 1000 and above name item sprites: 1000 loads "item1",
 				// 1001 loads "item2". Below 1000, 0 loads "illust1".
-				if(logitem.nIilluNum >= 1000)
+				if(lineItem.nIilluNum >= 1000)
 				{
-					ResManager.shared().PrepareSprite("item" + (logitem.nIilluNum - 999), null, null, 0, logitem.nLineNum);
+					ResManager.shared().PrepareSprite("item" + (lineItem.nIilluNum - 999), null, null, 0, lineItem.nLineNum);
 				}
 				else
 				{
-					ResManager.shared().PrepareSprite("illust" + (logitem.nIilluNum + 1), null, null, 0, logitem.nLineNum);
+					ResManager.shared().PrepareSprite("illust" + (lineItem.nIilluNum + 1), null, null, 0, lineItem.nLineNum);
 				}
 			}
 			
@@ -945,19 +945,19 @@ public class UIGame : HView
 				SkipBtn.GetComponent<Button>().interactable = false;
 
                 // Only choice slots with text are shown; every listener is removed first so a
-                // button fires once, and temp holds a copy of i so each delegate keeps its own
+                // button fires once, and nAnswer holds a copy of i so each delegate keeps its own
                 // index.
                 for(int i = 0; i < m_ltAllocSelectItems.Length; i++)
                 {
-                    int temp = i;
-                    if(m_curLineItem.strSelect[temp].Length > 0)
+                    int nAnswer = i;
+                    if(m_curLineItem.strSelect[nAnswer].Length > 0)
                     {
                         m_ltAllocSelectItems[i].transform.GetComponent<Button>().onClick.RemoveAllListeners();
                         m_ltAllocSelectItems[i].transform.GetComponent<Button>().image.color = Color.white;
-                        m_ltAllocSelectItems[i].transform.Find("Text").GetComponent<Text>().text = m_curLineItem.strSelect[temp];
+                        m_ltAllocSelectItems[i].transform.Find("Text").GetComponent<Text>().text = m_curLineItem.strSelect[nAnswer];
                         m_ltAllocSelectItems[i].transform.GetComponent<Button>().interactable = true;
                         m_ltAllocSelectItems[i].transform.GetComponent<Button>().onClick.AddListener(delegate {
-                            SelectAnswer(temp);
+                            SelectAnswer(nAnswer);
                         });
                         m_ltAllocSelectItems[i].SetActive(true);
                     }
@@ -1126,7 +1126,7 @@ public class UIGame : HView
 				// "m-illust1". Lower numbers are full-screen illustrations.
 				if(m_curLineItem.nIilluNum >= 12)
 				{
-					ResManager.LoadSpriteItem bgSprit = ResManager.shared().LoadSprite("m-illust" + (m_curLineItem.nIilluNum - 11), 0);
+					ResManager.LoadSpriteItem illustSprite = ResManager.shared().LoadSprite("m-illust" + (m_curLineItem.nIilluNum - 11), 0);
 					
 					IllustItem[] illustItems = ResManager.shared().IllustItems;
 					
@@ -1153,7 +1153,7 @@ public class UIGame : HView
 						}
 					}
 					
-					if(bgSprit != null)
+					if(illustSprite != null)
 					{
 						if(MiniIllu.activeSelf == false)
 						{
@@ -1162,16 +1162,16 @@ public class UIGame : HView
 						}
 						MiniIllu.SetActive(true);
 						MiniIllu.transform.localPosition = new Vector2(0, 180);
-						MiniIllu.transform.Find("Image").GetComponent<Image>().sprite = bgSprit.sprite;
+						MiniIllu.transform.Find("Image").GetComponent<Image>().sprite = illustSprite.sprite;
 						MiniIllu.transform.Find("Image").GetComponent<Image>().SetNativeSize();
 						StadingObj.SetActive(false);
 					}
 				}
 				else
 				{
-					ResManager.LoadSpriteItem bgSprit = ResManager.shared().LoadSprite("illust" + (m_curLineItem.nIilluNum + 1), 0);
+					ResManager.LoadSpriteItem illustSprite = ResManager.shared().LoadSprite("illust" + (m_curLineItem.nIilluNum + 1), 0);
 
-					if(bgSprit != null)
+					if(illustSprite != null)
 					{
 						IllustItem[] illustItems = ResManager.shared().IllustItems;
 
@@ -1196,7 +1196,7 @@ public class UIGame : HView
 						}
 
 						Iillust.gameObject.SetActive(true);
-						Iillust.sprite = bgSprit.sprite;
+						Iillust.sprite = illustSprite.sprite;
 						
 						for(int i = 0; i < illustItems.Length; i++)
 						{
@@ -1427,7 +1427,7 @@ public class UIGame : HView
 	/// </summary>
 	public void EndScene()
     {
-		bool bOpenFailurePopup = true;
+		bool bFadeOut = true;
 
 		// Skip is stopped first so its coroutine cannot call ShowNext on a finished scene.
 		if(isSkip == true) SetSkip();
@@ -1475,7 +1475,7 @@ public class UIGame : HView
 					gameData.HeroInfos[i].nLine = 1;
 				}
 
-				bOpenFailurePopup = false;
+				bFadeOut = false;
 
 				SuperView.current.PushSelectHeroView(false);
 			}
@@ -1514,7 +1514,7 @@ public class UIGame : HView
 				// An illustration whose resource name has no "m" opens the ending popup.
 				if(!illuItem.strResName.Contains("m") || gameData.subStoryItem != null)
 				{
-					bOpenFailurePopup = false;
+					bFadeOut = false;
 
 					SuperView.current.PushEndingPopup(illuItem);
 				}
@@ -1528,7 +1528,7 @@ public class UIGame : HView
 		}
 		else if(gameData.subStoryItem != null && gameData.subStoryItem.nResNo % 10 == 3)
 		{
-			bOpenFailurePopup = false;
+			bFadeOut = false;
 			illuItem.nIllustType = 1;
 			AppManager.current.AddIllust(illuItem.nResNo);
 			SuperView.current.PushEndingPopup(illuItem);
@@ -1541,7 +1541,7 @@ public class UIGame : HView
 
 		Debug.Log("끝");
 
-		if(bOpenFailurePopup == true)
+		if(bFadeOut == true)
         {
             AlphaAniFadeout.gameObject.SetActive(true);
             AlphaAniFadeout.AlphaAnimation(0, 0, 1, 2.0f, 0, OnPopView);
@@ -2234,10 +2234,10 @@ public class UIGame : HView
                 PlayEffect(Effects[2], 5, new Vector3());
                 yield return new WaitForSeconds(2);
                 ShowDialog(m_curLineItem.nSelectGotoLine[0]);
-                StorydataItem temp = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[1] - 1);
-                if (temp != null) 
+                StorydataItem lineBeforeOtherBranch = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[1] - 1);
+                if (lineBeforeOtherBranch != null) 
                 {
-                    temp.nNextDialog = 999;
+                    lineBeforeOtherBranch.nNextDialog = 999;
                 }
                 Debug.Log("패배");
             }
@@ -2246,10 +2246,10 @@ public class UIGame : HView
                 PlayEffect(Effects[3], 5, new Vector3());
                 yield return new WaitForSeconds(2);
                 ShowDialog(m_curLineItem.nSelectGotoLine[1]);
-                StorydataItem temp = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[0] - 1);
-                if (temp != null) 
+                StorydataItem lineBeforeOtherBranch = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[0] - 1);
+                if (lineBeforeOtherBranch != null) 
                 {
-                    temp.nNextDialog = 999;
+                    lineBeforeOtherBranch.nNextDialog = 999;
                 }
                 
                 if(m_appData.game.isReplay == false)
@@ -2266,10 +2266,10 @@ public class UIGame : HView
                 PlayEffect(Effects[2], 5, new Vector3());
                 yield return new WaitForSeconds(2);
                 ShowDialog(m_curLineItem.nSelectGotoLine[1]);
-                StorydataItem temp = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[0] - 1);
-                if (temp != null) 
+                StorydataItem lineBeforeOtherBranch = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[0] - 1);
+                if (lineBeforeOtherBranch != null) 
                 {
-                    temp.nNextDialog = 999;
+                    lineBeforeOtherBranch.nNextDialog = 999;
                 }
                 Debug.Log("패배");
             }
@@ -2278,10 +2278,10 @@ public class UIGame : HView
                 PlayEffect(Effects[3], 5, new Vector3());
                 yield return new WaitForSeconds(2);
                 ShowDialog(m_curLineItem.nSelectGotoLine[0]);
-                StorydataItem temp = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[1] - 1);
-                if (temp != null) 
+                StorydataItem lineBeforeOtherBranch = (StorydataItem)m_curScene.Get(m_curLineItem.nSelectGotoLine[1] - 1);
+                if (lineBeforeOtherBranch != null) 
                 {
-                    temp.nNextDialog = 999;
+                    lineBeforeOtherBranch.nNextDialog = 999;
                 }
                 Debug.Log("승리");
             }
@@ -2542,41 +2542,41 @@ public class UIGame : HView
             {
                 if(backLog.strDevComment.Contains("커플룩"))
                 {
-                    string[] temp = backLog.strDevComment.Split('`');
+                    string[] ltFields = backLog.strDevComment.Split('`');
 
 					Debug.Log("DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000) : " + DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000));
                     if(DataManager.shared().appData.user.HasItem(31001 + (heroInfo.nHeroNo - 1) * 1000))
                     {
-                        i = int.Parse(temp[2]) - 1;
+                        i = int.Parse(ltFields[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]) - 1;
+                        i = int.Parse(ltFields[3]) - 1;
                     }
                 }
                 else if(backLog.strDevComment.Contains("테스트"))
                 {
-                    string[] temp = backLog.strDevComment.Split('`');
+                    string[] ltFields = backLog.strDevComment.Split('`');
                     
-                    if(gameData.GetAtrractionPoint(true) >= int.Parse(temp[1]))
+                    if(gameData.GetAtrractionPoint(true) >= int.Parse(ltFields[1]))
                     {
-                        i = int.Parse(temp[2]) - 1;
+                        i = int.Parse(ltFields[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]) - 1;
+                        i = int.Parse(ltFields[3]) - 1;
                     }
                 }
                 else if(backLog.strDevComment.Contains("엔딩"))
                 {
-                    string[] temp = backLog.strDevComment.Split('`');
+                    string[] ltFields = backLog.strDevComment.Split('`');
                     if((gameData.isReplay ? gameData.nReLovePoint : heroInfo.GetLovePoint(true)) >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
                     {
-                        i = int.Parse(temp[2]) - 1;
+                        i = int.Parse(ltFields[2]) - 1;
                     }
                     else
                     {
-                        i = int.Parse(temp[3]) - 1;
+                        i = int.Parse(ltFields[3]) - 1;
                     }
                 }
             }
@@ -3099,9 +3099,9 @@ public class UIGame : HView
         {
 			PastBG.gameObject.SetActive(true);
 			// The number after '/' names the sprite with two digits: 7 gives "-07".
-			int num = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
+			int nBubbleNo = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
 			
-			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_eunha-" + (num < 10 ? "0" : string.Empty) + num, 1);
+			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_eunha-" + (nBubbleNo < 10 ? "0" : string.Empty) + nBubbleNo, 1);
 
 			PastBG.sprite = spriteItem.sprite;
             
@@ -3114,9 +3114,9 @@ public class UIGame : HView
 		else if(m_curLineItem.strDevComment.Contains("트레이너 말풍선 재온"))
         {
 			PastBG.gameObject.SetActive(true);
-			int num = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
+			int nBubbleNo = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
 			
-			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_jaeon-" + (num < 10 ? "0" : string.Empty) + num, 1);
+			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_jaeon-" + (nBubbleNo < 10 ? "0" : string.Empty) + nBubbleNo, 1);
 
 			PastBG.sprite = spriteItem.sprite;
             
@@ -3129,9 +3129,9 @@ public class UIGame : HView
 		else if(m_curLineItem.strDevComment.Contains("트레이너 말풍선 우빈"))
         {
 			PastBG.gameObject.SetActive(true);
-			int num = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
+			int nBubbleNo = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
 			
-			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_woobin-" + (num < 10 ? "0" : string.Empty) + num, 1);
+			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_woobin-" + (nBubbleNo < 10 ? "0" : string.Empty) + nBubbleNo, 1);
 			
 			PastBG.sprite = spriteItem.sprite;
             
@@ -3144,9 +3144,9 @@ public class UIGame : HView
 		else if(m_curLineItem.strDevComment.Contains("트레이너 말풍선 희준"))
         {
 			PastBG.gameObject.SetActive(true);
-			int num = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
+			int nBubbleNo = int.Parse(m_curLineItem.strDevComment.Split('/')[1]);
 			
-			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_heejun-" + (num < 10 ? "0" : string.Empty) + num, 1);
+			ResManager.LoadSpriteItem spriteItem = ResManager.shared().LoadSprite("T_heejun-" + (nBubbleNo < 10 ? "0" : string.Empty) + nBubbleNo, 1);
 			
 			PastBG.sprite = spriteItem.sprite;
             
@@ -3162,7 +3162,7 @@ public class UIGame : HView
 		if(m_curLineItem.strDevComment.Contains("엔딩")
 		   && !m_curLineItem.strDevComment.Contains("/END"))
 		{
-			string[] temp = m_curLineItem.strDevComment.Split('`');
+			string[] ltFields = m_curLineItem.strDevComment.Split('`');
 			
 			isTyping = 0;
 			
@@ -3179,12 +3179,12 @@ public class UIGame : HView
 			if(nLovePoint >= m_appData.resManager.HeroInfoItems[m_appData.game.nHeroIndex - 1].nHappyEndPoint)
 			{
 				m_bHappyEnding = true;
-				m_curLineItem.nNextDialog = int.Parse(temp[2]);
+				m_curLineItem.nNextDialog = int.Parse(ltFields[2]);
 			}
 			else
 			{
 				m_bHappyEnding = false;
-				m_curLineItem.nNextDialog = int.Parse(temp[3]);
+				m_curLineItem.nNextDialog = int.Parse(ltFields[3]);
 			}
 		}
 	}
@@ -3193,9 +3193,9 @@ public class UIGame : HView
 	{
 		SoundManager.current.PlayLovePoint10Effect();
 
-		GameObject obj = Instantiate(PlusEffect);
-		obj.transform.localPosition = Vector2.zero;
-		obj.transform.localScale = new Vector3(0.2f, 0.2f, 1);
+		GameObject pointEffectObj = Instantiate(PlusEffect);
+		pointEffectObj.transform.localPosition = Vector2.zero;
+		pointEffectObj.transform.localScale = new Vector3(0.2f, 0.2f, 1);
 	}
 
 	void CheckEnding()
