@@ -1948,21 +1948,21 @@ public class UIGame : HView
 
 		if(m_appData.game.isReplay == false)
 		{
-			isSelestNums.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[a_nAnswer]);
+			m_ltSelectRecords.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[a_nAnswer]);
 		}
 
 		// The record is saved as "from,to" pairs joined by "/", for example "12,30/45,52".
-		string strTemp = string.Empty;
-		for(int i = 0; i < isSelestNums.Count; i++)
+		string strRecord = string.Empty;
+		for(int i = 0; i < m_ltSelectRecords.Count; i++)
 		{
-			strTemp += isSelestNums[i];
-			if(i < isSelestNums.Count - 1)
+			strRecord += m_ltSelectRecords[i];
+			if(i < m_ltSelectRecords.Count - 1)
 			{
-				strTemp += "/";
+				strRecord += "/";
 			}
 		}
 
-		DataManager.SetString("HERO" + m_appData.game.nHeroIndex + "_" + heroInfo.nScene + "SELECT", strTemp);
+		DataManager.SetString("HERO" + m_appData.game.nHeroIndex + "_" + heroInfo.nScene + "SELECT", strRecord);
 
 		SetAutoPlayFlag("answer", false);
         
@@ -2002,7 +2002,7 @@ public class UIGame : HView
 
 			if(isSkip == true) SetSkip();
 			ShowDialog(m_curLineItem.nSelectGotoLine[illu.nAnswerIndex]);
-            isSelestNums.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[illu.nAnswerIndex]);
+            m_ltSelectRecords.Add(m_curLineItem.nLineNum + "," + m_curLineItem.nSelectGotoLine[illu.nAnswerIndex]);
             
 		}
 	}
@@ -2466,9 +2466,9 @@ public class UIGame : HView
                (backLog.strDevComment == string.Empty || backLog.strDevComment == "연출11" && backLog.strDevComment != string.Empty))
             {
                 bool isSelect = false;
-                for(int j = 0; j < isSelestNums.Count; j++)
+                for(int j = 0; j < m_ltSelectRecords.Count; j++)
                 {
-                    if(int.Parse(isSelestNums[j].Split(',')[1]) == i)
+                    if(int.Parse(m_ltSelectRecords[j].Split(',')[1]) == i)
                     {
                         isSelect = true;
                     }
@@ -2526,11 +2526,11 @@ public class UIGame : HView
             }
             
             // Following the choice made or a jump: i is set one less because of the loop's i++.
-            for(int j = 0; j < isSelestNums.Count; j++)
+            for(int j = 0; j < m_ltSelectRecords.Count; j++)
             {
-                if(int.Parse(isSelestNums[j].Split(',')[0]) == i)
+                if(int.Parse(m_ltSelectRecords[j].Split(',')[0]) == i)
                 {
-                    i = int.Parse(isSelestNums[j].Split(',')[1]) - 1;
+                    i = int.Parse(m_ltSelectRecords[j].Split(',')[1]) - 1;
                     break;
                 }
             }
@@ -2894,7 +2894,7 @@ public class UIGame : HView
 	}
 	#endregion
 
-	List<string> isSelestNums = new List<string>();
+	List<string> m_ltSelectRecords = new List<string>();
 	float typingSpeed = 0.01f;
 
 	public GameObject HintPopup;
