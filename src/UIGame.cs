@@ -2139,7 +2139,7 @@ public class UIGame : HView
 	
 	public void GoLobby(int a_btnIndex, object a_objArg)
 	{
-		if(a_btnIndex == 0)
+		if(a_btnIndex == UIPopupAlert.BUTTON_OK)
 		{
 			HProcManager.ClearProc("PRE_LOAD_RESOURCE");
 			SoundManager.current.StopEffect();
@@ -2618,7 +2618,7 @@ public class UIGame : HView
 
     void ShowPackagePopup(int a_btnIndex, object a_objArg)
     {
-        if(a_btnIndex == 0)
+        if(a_btnIndex == UIPopupAlert.BUTTON_OK)
         {
             SuperView.current.PushPackagePopup(1);
         }
