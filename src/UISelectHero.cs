@@ -43,8 +43,8 @@ public class UISelectHero : HView
         // from 1, for example character_no2 and character_no2_s.
         for (int i = 0; i < StandingSprites.Length; i++)
         {
-            StandingSprites[i] = ResManager.shared().LoadSprite("character_no" + ((int)i + 1), 1).sprite;
-            StandingSprites_[i] = ResManager.shared().LoadSprite("character_no" + ((int)i + 1) + "_s", 1).sprite;
+            StandingSprites[i] = ResManager.shared().LoadSprite("character_no" + (i + 1), 1).sprite;
+            StandingSprites_[i] = ResManager.shared().LoadSprite("character_no" + (i + 1) + "_s", 1).sprite;
         }
 
     }
