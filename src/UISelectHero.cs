@@ -54,7 +54,7 @@ public class UISelectHero : HView
     {
         // Steps the carousel once per frame until it reaches the current hero; hero 3 takes two
         // steps from hero 1.
-        StartCoroutine(NextPAge(m_appData.game.nHeroIndex-1));
+        StartCoroutine(NextPage(m_appData.game.nHeroIndex-1));
     }
     void OnDestroy()
     {
@@ -72,7 +72,7 @@ public class UISelectHero : HView
     {
     }
 
-    IEnumerator NextPAge(int a_nPageCount)
+    IEnumerator NextPage(int a_nPageCount)
     {
         for (int i = 0; i < a_nPageCount; i++)
         {
