@@ -47,8 +47,8 @@ public class PreviewActor : MonoBehaviour
             SetSprite();
         }
         // Builds a one-letter sprite prefix from the hero number: 0 gives "a", 1 gives "b".
-        string a = ((char)(97 + a_num)).ToString();
-        int b = 0;
+        string strPrefix = ((char)(97 + a_num)).ToString();
+        int nClothe = 0;
 
         ResManager.LoadSpriteItem bodyItem = null;
         if (a_num <= (int)PROJECT_HERO.ALL)
@@ -56,12 +56,12 @@ public class PreviewActor : MonoBehaviour
             m_appData = DataManager.shared().appData;
             if (a_num > (int)PROJECT_HERO.NONAME && a_num <= (int)PROJECT_HERO.HEEJUN)
             {
-                b = m_appData.game.HeroInfos[a_num - 1].nHeroclothe;
+                nClothe = m_appData.game.HeroInfos[a_num - 1].nHeroclothe;
             }
 
             // Clothing ids are offset by 30000 plus hero×1000; e.g. hero 2 with clothe 32002 gives
             // "c_body3". The result is clamped to at least 1.
-            bodyItem = ResManager.shared().LoadSprite(a + "_body" + Mathf.Max(1, b - 30000 - (a_num * 1000) +1), 1);
+            bodyItem = ResManager.shared().LoadSprite(strPrefix + "_body" + Mathf.Max(1, nClothe - 30000 - (a_num * 1000) +1), 1);
         }
         else
         {
@@ -74,13 +74,13 @@ public class PreviewActor : MonoBehaviour
         ResManager.LoadSpriteItem faceItem = null;
         if (a_num <= (int)PROJECT_HERO.ALL)
         {
-            if (a_num == (int)PROJECT_HERO.JAEON && b == 3)
+            if (a_num == (int)PROJECT_HERO.JAEON && nClothe == 3)
             {
-                faceItem = ResManager.shared().LoadSprite(a + "b4_" + a_face, 1);
+                faceItem = ResManager.shared().LoadSprite(strPrefix + "b4_" + a_face, 1);
             }
             else
             {
-                faceItem = ResManager.shared().LoadSprite(a + a_face, 1);
+                faceItem = ResManager.shared().LoadSprite(strPrefix + a_face, 1);
             }
 
         }
@@ -126,21 +126,20 @@ public class PreviewActor : MonoBehaviour
         }
 
         DataManager.AppData appData = DataManager.shared().appData;
-        string a = ((char)(97 + a_num)).ToString();
-        ResManager.LoadSpriteItem bodyItem = null;
+        string strPrefix = ((char)(97 + a_num)).ToString();
         if (a_num <= (int)PROJECT_HERO.ALL)
         {
-            int b = 0;
+            int nClothe = 0;
             if (a_num > (int)PROJECT_HERO.NONAME && a_num <= (int)PROJECT_HERO.HEEJUN)
             {
-                b = appData.game.HeroInfos[a_num - 1].nHeroclothe;
+                nClothe = appData.game.HeroInfos[a_num - 1].nHeroclothe;
             }
             // The body SetAvatar loads for the hero's clothing.
-            bodyItem = ResManager.shared().PrepareSprite(a + "_body" + Mathf.Max(1, b - 30000 - (a_num * 1000) +1), null, null, 0, a_nUseLine);
+            ResManager.shared().PrepareSprite(strPrefix + "_body" + Mathf.Max(1, nClothe - 30000 - (a_num * 1000) +1), null, null, 0, a_nUseLine);
         }
         else
         {
-            bodyItem = ResManager.shared().PrepareSprite("extra" + (a_num - 1000 + 1), null, null, 0, a_nUseLine);
+            ResManager.shared().PrepareSprite("extra" + (a_num - 1000 + 1), null, null, 0, a_nUseLine);
         }
     }
 
