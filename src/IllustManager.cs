@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class IllustManager : MonoBehaviour {
 
     bool isShow;
-    IllustItem sprIllust;
+    IllustItem illustItem;
     float delayTime = 2;
 
     void Start () {
@@ -21,26 +21,26 @@ public class IllustManager : MonoBehaviour {
     /// The illust number is matched against the resource name "illust"+n; if several match, the
     /// last one is kept. Numbers of 1000 or more are recorded but never become dismissible.
     /// </summary>
-    void SetIllust(int a_sprIllust)
+    void SetIllust(int a_nIllustNo)
     {
         foreach (var item in ResManager.shared().IllustItems)
         {
-            if (item.strResName == "illust" + a_sprIllust)
+            if (item.strResName == "illust" + a_nIllustNo)
             {
-                sprIllust = item;
-                AppManager.current.AddIllust(sprIllust.nResNo);
+                illustItem = item;
+                AppManager.current.AddIllust(illustItem.nResNo);
             }
         }
 
        
-        // When nothing matches, sprIllust keeps any earlier value, so the delay from that earlier
+        // When nothing matches, illustItem keeps any earlier value, so the delay from that earlier
         // illust is used.
-        if (sprIllust != null)
+        if (illustItem != null)
         {
-            delayTime = sprIllust.delayTime;
+            delayTime = illustItem.delayTime;
         }
 
-        if (a_sprIllust >= 1000)
+        if (a_nIllustNo >= 1000)
         {
             return;
         }
