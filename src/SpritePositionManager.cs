@@ -15,7 +15,6 @@ public class SpritePositionManager {
         List < HString >  items = HString.ParsingXmlAllNodes(Encoding.UTF8.GetString(textAsset.bytes), "item", 0, -1);
 
 		Dictionary<string, StandingData> _imagePos = new Dictionary<string, StandingData>();
-        StandingData _standingData = new StandingData();
         Vector2 _pos = new Vector2(0f, 0f);
 
         for (int i = 0; i < items.Count; i++)
@@ -42,9 +41,9 @@ public class SpritePositionManager {
             }
 
             // Reads field D as "x=..,y=..". A missing field or a missing '=' throws here.
-            string[] ss = strTagValues[3].Split(',');
+            string[] strXY = strTagValues[3].Split(',');
             
-            _pos = new Vector2(float.Parse(ss[0].Split('=')[1]), float.Parse(ss[1].Split('=')[1]));
+            _pos = new Vector2(float.Parse(strXY[0].Split('=')[1]), float.Parse(strXY[1].Split('=')[1]));
             // Keyed by field C, with Order also parsed from C. A duplicate C value makes Add
             // throw.
             _imagePos.Add(strTagValues[2], new StandingData { Position = _pos, Order = HString.ToAtoi(strTagValues[2])});
