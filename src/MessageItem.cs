@@ -23,18 +23,18 @@ public class MessageItem
 	{
 		HString data = new HString (DataManager.GetString("MSG_" + a_num, string.Empty));
 		List<KaTalkMessage> result = new List<KaTalkMessage> ();
-		List<HString> temp = data.ParsingXmlAllNodes("message", 0, -1);
-		for (int i = 0; i < temp.Count; i++) 
+		List<HString> messageNodes = data.ParsingXmlAllNodes("message", 0, -1);
+		for (int i = 0; i < messageNodes.Count; i++) 
 		{
-			HString t = temp[i];
+			HString node = messageNodes[i];
 			result.Add(new KaTalkMessage()
 			           {
-				SendIndex = t.ParsingXml("SendUserNo", 0, -1, string.Empty).ToAtoi(),
-				message = t.ParsingXml("Data", 0, -1, string.Empty).ToString(),
+				SendIndex = node.ParsingXml("SendUserNo", 0, -1, string.Empty).ToAtoi(),
+				message = node.ParsingXml("Data", 0, -1, string.Empty).ToString(),
 				strName = string.Empty,
-				num = t.ParsingXml("MessageNo", 0, -1, string.Empty).ToAtoi(),
-				time = t.ParsingXml("SendDt", 0, -1, string.Empty).ToString(),
-				messageType = t.ParsingXml("Type", 0, -1, string.Empty).ToAtoi()
+				num = node.ParsingXml("MessageNo", 0, -1, string.Empty).ToAtoi(),
+				time = node.ParsingXml("SendDt", 0, -1, string.Empty).ToString(),
+				messageType = node.ParsingXml("Type", 0, -1, string.Empty).ToAtoi()
 			});
 		}
 		
