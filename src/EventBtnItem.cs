@@ -36,7 +36,7 @@ public class EventBtnItem : MonoBehaviour
 
 			// Type 50 uses the second layout. All other types use the first one with a reward
 			// label.
-			if (m_selEventItem.nType == 50)		// Free Charge
+			if (m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_FREECHARGE)		// Free Charge
 			{
 				Layout[0].SetActive(false);
 				Layout[1].SetActive(true);
@@ -44,7 +44,7 @@ public class EventBtnItem : MonoBehaviour
 			else
 			{
 				bool bMaxVideo = false;
-				if (m_selEventItem.nType == 60)		// Movie AD
+				if (m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD)		// Movie AD
 				{
 					Name.text = m_selEventItem.strName;
 					Count.text = AppManager.current.GetMovieAdCountToday()+"/"+m_appData.appValue.nMovieAdMaxCountPerDay;
@@ -60,7 +60,7 @@ public class EventBtnItem : MonoBehaviour
 				Layout[0].SetActive(true);
 				Layout[1].SetActive(false);
 
-				if (m_appData.user.HasEvent (m_selEventItem.nEventNo) || (m_selEventItem.nType == 60 && bMaxVideo)) {
+				if (m_appData.user.HasEvent (m_selEventItem.nEventNo) || (m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD && bMaxVideo)) {
 					Reward.text = Language.GetString ("DONE");
 					Reward.fontSize = 35;
 				} else {
