@@ -321,7 +321,7 @@ public class SuperView : HSuperView
 
 		// A new particle is spawned for each touch. It is drawn on the PopupUI layer at the
 		// highest short sorting order, 32767, so it stays above all UI.
-		GameObject objTouch = (GameObject)Instantiate(m_objTouchParticle);
+		GameObject objTouch = Instantiate(m_objTouchParticle);
 		objTouch.transform.SetParent(m_tranTouchParticleParent);
 		objTouch.transform.position = a_vtPos;
 		
@@ -357,25 +357,25 @@ public class SuperView : HSuperView
 
 	public void PushLogoView()
 	{
-		var obj = (UILogo)Object.Instantiate(m_objViewLogo);
+		var obj = Object.Instantiate(m_objViewLogo);
 		PushView(obj);
 	}
 
 	public void PushLoginView()
 	{
-		var obj = (UILogin)Object.Instantiate(m_objViewLogin);
+		var obj = Object.Instantiate(m_objViewLogin);
 		PushView(obj);
 	}
 
 	public void PushUpdateView()
 	{
-		var obj = (UIUpdate)Object.Instantiate(m_objViewUpdate);
+		var obj = Object.Instantiate(m_objViewUpdate);
 		PushView(obj);
 	}
 
 	public void PushAlbumView()
 	{
-		var obj = (UIAlbum)Object.Instantiate(m_objViewAlbum);
+		var obj = Object.Instantiate(m_objViewAlbum);
 		PushView(obj);
 	}
 
@@ -389,7 +389,7 @@ public class SuperView : HSuperView
 
 	private void OnPushGameView(object a_obj)
 	{
-		var objView = (UIGame)Object.Instantiate(m_objViewGame);
+		var objView = Object.Instantiate(m_objViewGame);
 		objView.gameData = (SaveDataItem)a_obj;
 		PushView(objView);
 
@@ -406,88 +406,88 @@ public class SuperView : HSuperView
 		if (UILobby.current != null)
 			PopView(UILobby.current, true);
 
-		var obj = (UILobby)Object.Instantiate(m_objViewLobby);
+		var obj = Object.Instantiate(m_objViewLobby);
 		PushView(obj);
 	}
 
 	public void PushLovePointView()
 	{
-		var obj = (UILovePoint)Object.Instantiate(m_objViewLovePoint);
+		var obj = Object.Instantiate(m_objViewLovePoint);
 		PushView(obj);
 	}
 
 	public void PushMainView()
 	{
-		var obj = (UIMain)Object.Instantiate(m_objViewMain);
+		var obj = Object.Instantiate(m_objViewMain);
 		PushView(obj);
 	}
 
 	public void PushSelectHeroView(bool isCash = false)
 	{
-		var obj = (UISelectHero)Object.Instantiate(m_objViewSelectHero);
+		var obj = Object.Instantiate(m_objViewSelectHero);
         obj.isCash = isCash;
 		PushView(obj);
 	}
 
 	public void PushReviewView()
 	{
-		var obj = (UIReview)Object.Instantiate(m_objViewReview);
+		var obj = Object.Instantiate(m_objViewReview);
 		PushPopup(obj);
 	}
 
 	public void PushGachaView()
 	{
-		var obj = (UIGacha)Object.Instantiate(m_obgViewGacha);
+		var obj = Object.Instantiate(m_obgViewGacha);
 		PushView(obj);
 	}
 
 	public void PushDateView()
 	{
-		var obj = (UIDate)Object.Instantiate(m_objViewDate);
+		var obj = Object.Instantiate(m_objViewDate);
 		PushView(obj);
 	}
 
 	public void PushHeroView(int a_nStartHeroIndex = 0)
 	{
-		var obj = (UIHero)Object.Instantiate(m_objViewHero);
+		var obj = Object.Instantiate(m_objViewHero);
 		obj.StartHeroIndex = a_nStartHeroIndex;
 		PushView(obj);
 	}
 	public void PushDownloadPopup(UIPopupDownload.CallbackFuncInt a_cb)
 	{
-		var obj = (UIPopupDownload)Object.Instantiate(m_objViewPopupDownload);
+		var obj = Object.Instantiate(m_objViewPopupDownload);
 		obj.Callback = a_cb;
 		PushPopup(obj);
 	}
 
 	public void PushCouponPopup()
 	{
-		var obj = (UIPopupCoupon)Object.Instantiate(m_objViewPopupCoupon);
+		var obj = Object.Instantiate(m_objViewPopupCoupon);
 		PushPopup(obj);
 	}
 
 	public void PushBuyGoldPopup()
 	{
-		var obj = (UIBuyGoldPopup)Object.Instantiate(m_objViewPopupBuyGold);
+		var obj = Object.Instantiate(m_objViewPopupBuyGold);
 		PushPopup(obj);
 	}
 
-	public void PushEndingPopup(IllustItem a_strResName)
+	public void PushEndingPopup(IllustItem a_illustItem)
 	{
-		var obj = (UIPopupEnding)Object.Instantiate(m_objViewPopupEnding);
-		obj.EndingResItem = a_strResName;
+		var obj = Object.Instantiate(m_objViewPopupEnding);
+		obj.EndingResItem = a_illustItem;
 		PushPopup(obj);
 	}
 
 	public void PushOptionPopup()
 	{
-		var obj = (UIPopupOption)Object.Instantiate(m_objViewPopupOption);
+		var obj = Object.Instantiate(m_objViewPopupOption);
 		PushPopup(obj);
 	}
 
 	public void PushPromotionPopup(int a_nPopupNo = -1)
 	{
-		var obj = (UIPromotionPopup)Object.Instantiate(m_objViewPopupPromotion);
+		var obj = Object.Instantiate(m_objViewPopupPromotion);
 		obj.PopupNo = a_nPopupNo;
 		PushPopup(obj);
 	}
@@ -501,7 +501,7 @@ public class SuperView : HSuperView
 
     public void PushPackageFadPopup(int a_nTabIndex = 0)
     {
-        var obj = (UIPackagePopup)Object.Instantiate(m_objViewPopupPackageFad);
+        var obj = Object.Instantiate(m_objViewPopupPackageFad);
         obj.OnBtnTab(a_nTabIndex);
         PushPopup(obj);
     }
@@ -537,7 +537,7 @@ public class SuperView : HSuperView
 
 	public void PushPostTwitterPopup(string a_strPostText, string a_strUploadImageUrl, object a_objArg, UIPopupPostTwitter.CallbackFuncResult a_cb)
 	{
-		var obj = (UIPopupPostTwitter)Object.Instantiate(m_objViewPostTwitter);
+		var obj = Object.Instantiate(m_objViewPostTwitter);
 		obj.PostText = a_strPostText;
 		obj.UploadImageURL = a_strUploadImageUrl;
 		obj.ObjArg = a_objArg;
@@ -547,15 +547,14 @@ public class SuperView : HSuperView
 
 	public void PushPhotoPopup(string a_strLoadResName)
 	{
-		var obj = (UIPopupPhoto)Object.Instantiate(m_objViewPopupPhoto);
+		var obj = Object.Instantiate(m_objViewPopupPhoto);
 		obj.LoadResName = a_strLoadResName;
 		PushPopup(obj);
 	}
 
 	public void PushPopupAlert2(string a_strMessage, UIPopupAlert2.CallbackFunc a_cb = null, string a_strTextOK = "확인", string a_strTextCancel = "", object a_objArg = null)
 	{
-		UIPopupAlert2 objPopup = null;
-		objPopup = Instantiate(m_objViewPopupAlert2);
+		UIPopupAlert2 objPopup = Instantiate(m_objViewPopupAlert2);
 		objPopup.AlertMessage = a_strMessage;
 		objPopup.Callback = a_cb;
 		objPopup.ButtonTextOK = a_strTextOK;
@@ -567,7 +566,7 @@ public class SuperView : HSuperView
 	
 	public void PushQuitPopup()
 	{
-		var obj = (UIPopupQuit)Object.Instantiate(m_objViewPopupQuit);
+		var obj = Object.Instantiate(m_objViewPopupQuit);
 		PushPopup(obj);
 	}
 
@@ -586,7 +585,7 @@ public class SuperView : HSuperView
 
 		if(item != null)
 		{
-			var obj = (UIPopupShareEventItem)Object.Instantiate(m_objViewPopupShareEventItem);
+			var obj = Object.Instantiate(m_objViewPopupShareEventItem);
 			obj.SelectedItem = item;
 			obj.UpdateAvatar();
 			PushView(obj);
@@ -595,7 +594,7 @@ public class SuperView : HSuperView
 
 	public void PushDevPopup()
 	{
-		var obj = (UIPopupDev)Object.Instantiate(m_objViewPopupDev);
+		var obj = Object.Instantiate(m_objViewPopupDev);
 		PushPopup(obj);
 	}
 
@@ -613,7 +612,7 @@ public class SuperView : HSuperView
 	#region[Ranking뷰 호출]
 	public void PushRankingView(int a_num)
 	{
-		var obj = (UIRankingView)Object.Instantiate(m_objViewRanking);
+		var obj = Object.Instantiate(m_objViewRanking);
 		obj.SetRank (a_num);
 		PushView(obj);
 	}
@@ -621,7 +620,7 @@ public class SuperView : HSuperView
 
 	#region[뉴스 피드(랭킹 그래프)]
 	public void PushNewsView() {
-		var obj = (UINewsfeed)Object.Instantiate (m_objViewNewsfeed);
+		var obj = Object.Instantiate (m_objViewNewsfeed);
 		PushView (obj);
 	}
 	#endregion
@@ -629,7 +628,7 @@ public class SuperView : HSuperView
 	#region[게시판 호출]
 	public void PushThreadView(int a_nHeroNo = -1)
 	{
-		var obj = (UIThread)Object.Instantiate(m_objViewThead);
+		var obj = Object.Instantiate(m_objViewThead);
 		// Any hero number below 1, including the default -1, falls back to the current game hero.
 		obj.nHeroNo = (a_nHeroNo < 1) ? m_appData.game.nHeroIndex : a_nHeroNo;
 		PushView(obj);
