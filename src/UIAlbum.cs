@@ -174,20 +174,20 @@ public class UIAlbum : HView
 			for (int i = 0; i < curillusts.Length; i++)
 			{
 				// Copies the loop index so each click handler keeps its own slot.
-				int temp = i;
+				int slot = i;
 				CGBtns[i].onClick.RemoveAllListeners();
 				// Slots 3 to 5 come from the second group and get illustration type 1; slots 0 to
 				// 2 get type 0.
 				if (i > 2)
 				{
-					curillusts[temp] = new IllustItem() { nResNo = curillusts[temp].nResNo, nIllustNo = curillusts[temp].nIllustNo, strName = curillusts[temp].strName, strResName = curillusts[temp].strResName.Replace("m","w") };
-					curillusts[temp].nIllustType = 1;
+					curillusts[slot] = new IllustItem() { nResNo = curillusts[slot].nResNo, nIllustNo = curillusts[slot].nIllustNo, strName = curillusts[slot].strName, strResName = curillusts[slot].strResName.Replace("m","w") };
+					curillusts[slot].nIllustType = 1;
 				}
 				else
 				{
-					curillusts[temp].nIllustType = 0;
+					curillusts[slot].nIllustType = 0;
 				}
-				CGBtns[i].onClick.AddListener(() => { ShowImage(curillusts[temp]); });
+				CGBtns[i].onClick.AddListener(() => { ShowImage(curillusts[slot]); });
 			}
 			
 			Tabs[1].gameObject.SetActive(true);
@@ -388,9 +388,9 @@ public class UIAlbum : HView
 	int m_nSubStoryPopupIndexCur;
 
 
-	void ShowImage(IllustItem a_imageNum)
+	void ShowImage(IllustItem a_illustItem)
 	{
-		SuperView.current.PushEndingPopup(a_imageNum);
+		SuperView.current.PushEndingPopup(a_illustItem);
 	}
 	public void ShowStory()
 	{
