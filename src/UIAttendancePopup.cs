@@ -14,7 +14,7 @@ public class UIAttendancePopup : HPopup
 	private int nowDay;
 	public GameObject ImgToastItem;
 
-	private List<AttendanceItem> a_attList;
+	private List<AttendanceItem> m_attList;
 	private DataManager.AppData m_appData;
 	private bool m_bRewarded;
 
@@ -47,8 +47,7 @@ public class UIAttendancePopup : HPopup
 
 	private void SetList(List<AttendanceItem> a_attList)
 	{
-		String[] a_str = new String[2];
-		this.a_attList = a_attList;
+		m_attList = a_attList;
 
 		// Expects at least as many list entries as reward slots; all marks start hidden.
 		for (int i = 0; i < Rewards.Length; i++)
