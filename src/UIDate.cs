@@ -148,18 +148,18 @@ public class UIDate : HView
 			// The hero's sprite prefix is the letter after 'a' offset by hero number: hero index 0
 			// gives 'b'.
 			char ch= (char)('a' + (n_selectHero + 1));
-			string s = ch.ToString();
-			ResManager.LoadSpriteItem temp = i==0 ? ResManager.shared().LoadSprite("a_body" + (4 + n_selectHero), 0) : ResManager.shared().LoadSprite(s +"_body1", 0);
-			if (temp != null)
+			string strPrefix = ch.ToString();
+			ResManager.LoadSpriteItem sprItem = i==0 ? ResManager.shared().LoadSprite("a_body" + (4 + n_selectHero), 0) : ResManager.shared().LoadSprite(strPrefix +"_body1", 0);
+			if (sprItem != null)
 			{
 				// Keeps the sprite being replaced so UnPreviewItem can restore it, unless the preview
 				// is already shown; if it never ran, originalItem entries are null.
-				if (originalItem[i] == null || Previews[i].GetComponent<SpriteRenderer>().sprite != temp.sprite)
+				if (originalItem[i] == null || Previews[i].GetComponent<SpriteRenderer>().sprite != sprItem.sprite)
 					originalItem[i] = ResManager.shared().LoadSprite(Previews[i].GetComponent<SpriteRenderer>().sprite.name, 0);
-				Previews[i].transform.GetComponent<SpriteRenderer>().sprite = temp.sprite;
+				Previews[i].transform.GetComponent<SpriteRenderer>().sprite = sprItem.sprite;
 				Previews[i].transform.localScale = new Vector3(m_appData.appValue.fSprRenScaleActor, m_appData.appValue.fSprRenScaleActor, m_appData.appValue.fSprRenScaleActor);
 				// Sprite positions are divided by 100 to get local units.
-				Previews[i].transform.localPosition = new Vector2(temp.rcPos.x / 100, temp.rcPos.y / 100);
+				Previews[i].transform.localPosition = new Vector2(sprItem.rcPos.x / 100, sprItem.rcPos.y / 100);
 			}
 		}
 	}
@@ -238,7 +238,6 @@ public class UIDate : HView
 	}
 	public void OnDate1Btn()
 	{
-		SaveDataItem saveDataItem = new SaveDataItem();
 		m_appData.game.isReplay = true;
 		// Replay episodes 4, 9 and 14 match the three date buttons; the game view is pushed before
 		// this view is popped.
@@ -251,8 +250,6 @@ public class UIDate : HView
 
 	public void OnDate2Btn()
 	{
-		SaveDataItem saveDataItem = new SaveDataItem();
-
 		m_appData.game.isReplay = true;
 		m_appData.game.nReplay = 9;
 		m_appData.game.nReHeroIndex = n_selectHero + 1;
@@ -263,8 +260,6 @@ public class UIDate : HView
 
 	public void OnDate3Btn()
 	{
-		SaveDataItem saveDataItem = new SaveDataItem();
-
 		m_appData.game.isReplay = true;
 		m_appData.game.nReplay = 14;
 		m_appData.game.nReHeroIndex = n_selectHero + 1;
