@@ -156,8 +156,8 @@ public class SuperView : HSuperView
 		float fHeight = Screen.height;
 
 		// 현재 기기 비율로 세로 길이 계산 (세로값을 기준으로 가로 길이 계산)
-		float fCalWidth = 450f * fHeight / 800f;
-		float fCalHeight = fWidth * 800f / 450f;
+		float fCalWidth = DataManager.fDevScreenWidth * fHeight / DataManager.fDevScreenHeight;
+		float fCalHeight = fWidth * DataManager.fDevScreenHeight / DataManager.fDevScreenWidth;
 
 		if (fCalWidth > fWidth)
 		{
@@ -170,8 +170,8 @@ public class SuperView : HSuperView
 			DataManager.fCanvasMatch = 1f;
 		}
 
-		vtScale.x = 450f / fWidth;
-		vtScale.y = 800f / fHeight;
+		vtScale.x = DataManager.fDevScreenWidth / fWidth;
+		vtScale.y = DataManager.fDevScreenHeight / fHeight;
 
 		return vtScale;
 	}
@@ -179,10 +179,10 @@ public class SuperView : HSuperView
 	public void CheckResolution()
 	{
 		// 스크린 사이즈 처리
-		float fScale = Screen.width / 450f;
+		float fScale = Screen.width / DataManager.fDevScreenWidth;
 		// Keeps the width and sets the height to the 9:16 ratio. Example: width 900 gives height
 		// 1600.
-		Screen.SetResolution(Screen.width, (int)(800f * fScale), false);
+		Screen.SetResolution(Screen.width, (int)(DataManager.fDevScreenHeight * fScale), false);
 	}
 
 	public void OnPause()
