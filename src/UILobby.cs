@@ -38,7 +38,7 @@ public class UILobby : HView
     public Text BaloonText;
     public Text UserMessage;
 
-    int rand;
+    int m_nBubbleMessageIndex;
 
     private void Awake()
     {	
@@ -329,15 +329,15 @@ public class UILobby : HView
         // whose second half holds the matching avatar expression numbers; e.g. "a/b/c/2/5/7"
         // yields three greetings, and picking index 1 shows "b" with expression 5.
         String[] messageStrings = Language.GetString("HERO" + this.m_appData.game.nHeroIndex + "_LOBBY_MESSAGE_" + mode).Split('/');
-        // The upper bound of Random.Range for ints is exclusive, so rand stays inside the text
+        // The upper bound of Random.Range for ints is exclusive, so the index stays inside the text
         // half; an odd-length list leaves its middle element out of the picked texts, and the
-        // expression is read at rand + Length / 2.
-        rand = (int)UnityEngine.Random.Range(0, messageStrings.Length / 2);
-        this.BaloonText.text = messageStrings[rand];
+        // expression is read at that index + Length / 2.
+        m_nBubbleMessageIndex = UnityEngine.Random.Range(0, messageStrings.Length / 2);
+        this.BaloonText.text = messageStrings[m_nBubbleMessageIndex];
 
         // int.Parse throws if the paired expression entry is not a plain integer, so every text
         // needs a numeric partner at the same offset in the second half.
-        StandingObj.GetComponent<PreviewActor>().SetAvatar(this.m_appData.game.nHeroIndex, int.Parse(messageStrings[rand + (messageStrings.Length / 2)]), true);
+        StandingObj.GetComponent<PreviewActor>().SetAvatar(this.m_appData.game.nHeroIndex, int.Parse(messageStrings[m_nBubbleMessageIndex + (messageStrings.Length / 2)]), true);
     }
 
     public void RefreshAvatar()
