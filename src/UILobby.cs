@@ -403,11 +403,11 @@ public class UILobby : HView
         m_nBuyingItemResNo = 0;
     }
  
-    public void UseDress(int a_num)
+    public void UseDress(int a_nResNo)
     {		
         // Resource numbers ending in 0 are the default outfit slot and are stored as clothe value
         // 0 rather than the number itself.
-        if (a_num % 10 == 0)
+        if (a_nResNo % 10 == 0)
         {
             this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].nHeroclothe = 0;
         }
@@ -415,12 +415,12 @@ public class UILobby : HView
         {
             for (int i = 0; i < ResManager.shared().DressShopItems.Length; i++)
             {
-                if (ResManager.shared().DressShopItems[i].nResNo == a_num)
+                if (ResManager.shared().DressShopItems[i].nResNo == a_nResNo)
                 {
                     currentItem = ResManager.shared().DressShopItems[i];
                 }
             }
-            // currentItem is a field kept from earlier calls, so when a_num is not found the
+            // currentItem is a field kept from earlier calls, so when a_nResNo is not found the
             // previous match is equipped again instead of nothing.
             if (currentItem != null)
                 this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].nHeroclothe = currentItem.nResNo;
@@ -966,9 +966,9 @@ public class UILobby : HView
         HintPopup.SetActive(false);
     }
 
-    public void SetHintIcon(Vector2 a_num)
+    public void SetHintIcon(Vector2 a_vtPos)
     {
-        if (a_num.x > 0.5f)
+        if (a_vtPos.x > 0.5f)
         {
             HintPopup.transform.Find("Icon1").GetComponent<Image>().sprite = HintIcons[0];
             HintPopup.transform.Find("Icon2").GetComponent<Image>().sprite = HintIcons[1];
