@@ -265,7 +265,7 @@ public class UILobby : HView
 
         if (m_appData.game.nHeroIndex < 1)
         {
-            m_nSelectedCharaNum = (int)0;
+            m_nSelectedCharaNum = 0;
         }
 
         BalloonOpened.SetActive(m_bBalloonOpened);
@@ -590,7 +590,7 @@ public class UILobby : HView
 
     void ResetStart(int a_btnIndex, object a_objArg)
     {
-        if (a_btnIndex == 0)
+        if (a_btnIndex == UIPopupAlert.BUTTON_OK)
         {
             // Reset takes the 1-based hero index, while HeroInfos is indexed from 0.
             this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].Reset(this.m_appData.game.nHeroIndex);
@@ -823,7 +823,7 @@ public class UILobby : HView
         // Profile
         Profile[0].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1];
         // SideBar
-        Profile[1].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1 + 4];
+        Profile[1].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1 + DataManager.HERO_COUNT];
 
         return;
     }
@@ -886,7 +886,7 @@ public class UILobby : HView
     }
     void UnShowBackstagePopup(int a_nButtonIndex, object a_objArg)
     {
-        if (a_nButtonIndex == 0)
+        if (a_nButtonIndex == UIPopupAlert.BUTTON_OK)
         {
             BackstagePopup.SetActive(false);
         }
