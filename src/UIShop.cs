@@ -81,50 +81,50 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
 
     void SetLeftPosition()
     {
-        int num = 0;
+        int nRightmostIndex = 0;
         for (int i = 1; i < (int)Items.Length; i++)
         {
-            if (Items[num].transform.localPosition.x < Items[i].transform.localPosition.x)
+            if (Items[nRightmostIndex].transform.localPosition.x < Items[i].transform.localPosition.x)
             {
-                num = i;
+                nRightmostIndex = i;
             }
         }
         // Moves the rightmost item one full loop (480 x 4 = 1920) to the left.
-        Items[num].transform.localPosition = new Vector2(Items[num].transform.localPosition.x - (ItemLenght * (int)Items.Length), 0);
+        Items[nRightmostIndex].transform.localPosition = new Vector2(Items[nRightmostIndex].transform.localPosition.x - (ItemLenght * (int)Items.Length), 0);
     }
 
     void SetRightPosition()
     {
-        int num = 0;
+        int nLeftmostIndex = 0;
         for (int i = 1; i < (int)Items.Length; i++)
         {
-            if (Items[num].transform.localPosition.x > Items[i].transform.localPosition.x)
+            if (Items[nLeftmostIndex].transform.localPosition.x > Items[i].transform.localPosition.x)
             {
-                num = i;
+                nLeftmostIndex = i;
             }
         }
-        Items[num].transform.localPosition = new Vector2(Items[num].transform.localPosition.x + (ItemLenght * (int)Items.Length), 0);
+        Items[nLeftmostIndex].transform.localPosition = new Vector2(Items[nLeftmostIndex].transform.localPosition.x + (ItemLenght * (int)Items.Length), 0);
     }
 
 
     void SetIconScale()
     {
-        int num = 0;
+        int nHeroNo = 0;
         if (currentIndex < 0)
         {
             // Maps a negative index into the range 1 to maxObject: -1 gives 4 and -4 gives 1.
-            num = maxObject - (Mathf.Abs(currentIndex) % maxObject);  // 음수일떄 %연산
-            if (num == maxObject)
+            nHeroNo = maxObject - (Mathf.Abs(currentIndex) % maxObject);  // 음수일떄 %연산
+            if (nHeroNo == maxObject)
             {
-                num = 0;
+                nHeroNo = 0;
             }
-            num++;
+            nHeroNo++;
         }
         else
         {
-            num = (currentIndex % maxObject) + 1;            
+            nHeroNo = (currentIndex % maxObject) + 1;            
         }
-        GameObject.Find("UISelectHero(Clone)").GetComponent<UISelectHero>().SetHero(num);
+        GameObject.Find("UISelectHero(Clone)").GetComponent<UISelectHero>().SetHero(nHeroNo);
 
         // Snaps the scroll to the item that was picked once dragging ends.
         Scroll.transform.localPosition = new Vector2(-currentIndex * ItemLenght, 0);
@@ -163,26 +163,26 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
 
     void PlayAnimation()
     {
-        int num = 0;
+        int nHeroNo = 0;
         if (currentIndex < 0)
         {
-            num = maxObject - (Mathf.Abs(currentIndex) % maxObject);
-            if (num == maxObject)
+            nHeroNo = maxObject - (Mathf.Abs(currentIndex) % maxObject);
+            if (nHeroNo == maxObject)
             {
-                num = 0;
+                nHeroNo = 0;
             }
-            num++;
+            nHeroNo++;
         }
         else
         {
-            num = (currentIndex % maxObject) + 1;
+            nHeroNo = (currentIndex % maxObject) + 1;
         }
 
         for (int i = 0; i < Items.Length; i++)
         {
             // Only items whose scale differs from the target are animated, so items already at
             // that size are not started again.
-            if (i == num - 1 && Items[i].transform.GetChild(0).localScale != new Vector3(1f, 1f, 1f))
+            if (i == nHeroNo - 1 && Items[i].transform.GetChild(0).localScale != new Vector3(1f, 1f, 1f))
             {
                 Items[i].transform.GetChild(0).GetComponent<HScaleAnimation>().ScaleAnimation(0.8f, 0.8f, 1, 0.1f);
                 Items[i].transform.GetChild(0).GetComponent<Button>().image.sprite = SelectedSprites[i];
