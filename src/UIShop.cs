@@ -16,7 +16,7 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
     public GameObject Scroll;
     bool isOnDrag;
     int currentIndex;
-    int maxObject = 4;
+    int maxObject = DataManager.HERO_COUNT;
 
     float ItemLenght = 480.0f;
     public GameObject Preview;
@@ -82,7 +82,7 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
     void SetLeftPosition()
     {
         int nRightmostIndex = 0;
-        for (int i = 1; i < (int)Items.Length; i++)
+        for (int i = 1; i < Items.Length; i++)
         {
             if (Items[nRightmostIndex].transform.localPosition.x < Items[i].transform.localPosition.x)
             {
@@ -90,20 +90,20 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
             }
         }
         // Moves the rightmost item one full loop (480 x 4 = 1920) to the left.
-        Items[nRightmostIndex].transform.localPosition = new Vector2(Items[nRightmostIndex].transform.localPosition.x - (ItemLenght * (int)Items.Length), 0);
+        Items[nRightmostIndex].transform.localPosition = new Vector2(Items[nRightmostIndex].transform.localPosition.x - (ItemLenght * Items.Length), 0);
     }
 
     void SetRightPosition()
     {
         int nLeftmostIndex = 0;
-        for (int i = 1; i < (int)Items.Length; i++)
+        for (int i = 1; i < Items.Length; i++)
         {
             if (Items[nLeftmostIndex].transform.localPosition.x > Items[i].transform.localPosition.x)
             {
                 nLeftmostIndex = i;
             }
         }
-        Items[nLeftmostIndex].transform.localPosition = new Vector2(Items[nLeftmostIndex].transform.localPosition.x + (ItemLenght * (int)Items.Length), 0);
+        Items[nLeftmostIndex].transform.localPosition = new Vector2(Items[nLeftmostIndex].transform.localPosition.x + (ItemLenght * Items.Length), 0);
     }
 
 
@@ -136,7 +136,7 @@ public class UIShop : MonoBehaviour, IDragHandler, IEndDragHandler
         Items = new GameObject[maxObject];
         for (int i = 0; i < Items.Length; i++)
         {
-            Items[i] = GameObject.Instantiate(Item) as GameObject;
+            Items[i] = GameObject.Instantiate(Item);
             Items[i].name = "ShopItem_" + (i + 1);
             Items[i].transform.SetParent(Scroll.transform);
             Items[i].transform.localScale = Vector3.one;
