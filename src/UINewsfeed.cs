@@ -64,7 +64,7 @@ public class UINewsfeed : HView
 
         // Stores the resource number of the newest post seen last time, one key per hero, so the
         // posts after it can be marked new.
-        int lastNewsFeedResNo = DataManager.GetInt("LAST_FEED_RES_NO_" + (int)m_appData.game.nHeroIndex, 0);
+        int lastNewsFeedResNo = DataManager.GetInt("LAST_FEED_RES_NO_" + m_appData.game.nHeroIndex, 0);
         // Stays true until the loops reach the post seen last time; every post visited after that
         // point is marked old, across all the blocks below.
         bool isNew = true;
@@ -108,7 +108,7 @@ public class UINewsfeed : HView
             }
         }
 
-        if (m_appData.user.HasHappyEnding((int)m_appData.game.nHeroIndex))
+        if (m_appData.user.HasHappyEnding(m_appData.game.nHeroIndex))
         {
             for (int i = ltNewsFeedItems.Count - 1; i >= 0; i--)
             {
