@@ -181,17 +181,17 @@ public class UIPopupOption : HPopup
 
 	void OnLogoutPopupResult( int a_nResult, object a_objArg )
 	{
-		if( a_nResult == 0 )
+		if( a_nResult == UIPopupAlert.BUTTON_OK )
 		{
 			// Any account type other than 1 or 2 skips the provider logout but still gets the
 			// success alert.
 			m_nUserAcntTypeCur = m_appData.user.nUserAcntType;
 
-			if( m_nUserAcntTypeCur == 1 ) // google
+			if( m_nUserAcntTypeCur == UserData.ACCOUNT_TYPE_GOOGLE ) // google
 			{
 				NativeManager.CallGoogleLogout(null);
 			}
-			else if( m_nUserAcntTypeCur == 2 ) // fb
+			else if( m_nUserAcntTypeCur == UserData.ACCOUNT_TYPE_FACEBOOK ) // fb
 			{
 				SocialManager.share().FacebookLogout();
 			}
@@ -203,7 +203,7 @@ public class UIPopupOption : HPopup
 
 	void OnUserLogoutResult( int a_nResult, object a_objArg )
 	{
-		if( a_nResult == 0 )
+		if( a_nResult == UIPopupAlert.BUTTON_OK )
 		{
 			ResetAndPopToIntroView();
 		}
@@ -227,7 +227,7 @@ public class UIPopupOption : HPopup
 	{
 		string _param = string.Empty;
 		// An email is sent only for account type 1; every other type sends an empty email value.
-		_param += "?email=" + System.Uri.EscapeDataString(m_appData.user.nUserAcntType == 1 ? m_appData.user.strUserAcntID : string.Empty);
+		_param += "?email=" + System.Uri.EscapeDataString(m_appData.user.nUserAcntType == UserData.ACCOUNT_TYPE_GOOGLE ? m_appData.user.strUserAcntID : string.Empty);
 		_param += "&appname=" + System.Uri.EscapeDataString( Language.GetString( "APP_NAME" ) );
 		_param += "&appver=" + m_appData.appValue.strAppVer;
 		// System type 10 maps to Android, 20 to iOS, and anything else to ETC.
