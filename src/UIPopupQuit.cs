@@ -54,8 +54,7 @@ public class UIPopupQuit : HPopup
 			return;
 		}
 
-		AppValues.EventItem evtItem = lsEvent[0];
-		m_eventItem = evtItem;
+		m_eventItem = lsEvent[0];
 		NativeManager.CallKakaoLink( m_eventItem.strParams );
 
 		// The reward is requested after 7 seconds whether or not the link actually completed.
