@@ -92,13 +92,13 @@ public class UIPopupShareEventItem : HPopup
 		string strEventResNo = HString.ParsingXml( SelectedItem.strExtra, "EventResNo" ).ToString();
 		string[] arrEventResNo = strEventResNo.Split( new char[]{','} );
 
-		int TWITTER = HString.ToAtoi( arrEventResNo[0] );
-		int FACEBOOK = HString.ToAtoi( arrEventResNo[1] );
-		int KAKAO = HString.ToAtoi( arrEventResNo[2] );
+		int nTwitterResNo = HString.ToAtoi( arrEventResNo[0] );
+		int nFacebookResNo = HString.ToAtoi( arrEventResNo[1] );
+		int nKakaoResNo = HString.ToAtoi( arrEventResNo[2] );
 
-		POST_FACEBOOK_EVENT_RES_ID = FACEBOOK;
-		POST_TWITTER_EVENT_RES_ID = TWITTER;
-		POST_KAKAO_STORY_EVENT_RES_ID = KAKAO;
+		POST_FACEBOOK_EVENT_RES_ID = nFacebookResNo;
+		POST_TWITTER_EVENT_RES_ID = nTwitterResNo;
+		POST_KAKAO_STORY_EVENT_RES_ID = nKakaoResNo;
 
 		this.BG.sprite = ResManager.shared().LoadSprite( "item_share_"+ (SelectedItem.nResNo), 1 ).sprite;
 
