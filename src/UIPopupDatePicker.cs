@@ -249,10 +249,10 @@ public class UIPopupDatePicker : HPopup
                     RectTransform rctTarget = m_ltDatePickerBtnItems[n][nn].GetComponent<RectTransform>();
                     // Offsets the container so the selected row's centre lines up with the layout
                     // origin; rows lie at negative y, so the sign is flipped.
-                    float nAddPos = ((rctTarget.localPosition.y * -1f) + rctTarget.sizeDelta.y / 2f);
+                    float fAddPos = ((rctTarget.localPosition.y * -1f) + rctTarget.sizeDelta.y / 2f);
 
                     m_rctPickerItemsLayout[n].localPosition = new Vector3(m_rctPickerItemsLayout[n].localPosition.x,
-                                                                              nAddPos, m_rctPickerItemsLayout[n].localPosition.z);
+                                                                              fAddPos, m_rctPickerItemsLayout[n].localPosition.z);
                 }
                 else
                     m_ltDatePickerBtnItems[n][nn].Selected = false;

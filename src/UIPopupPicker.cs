@@ -120,10 +120,10 @@ public class UIPopupPicker : HPopup
         if (nFindIndex >= 0)
         {
             RectTransform rctTarget = m_ltPickerObjItems[nFindIndex].GetComponent<RectTransform>();
-            float nAddPos = ((rctTarget.localPosition.y * -1f) + rctTarget.sizeDelta.y / 2f);
+            float fAddPos = ((rctTarget.localPosition.y * -1f) + rctTarget.sizeDelta.y / 2f);
 
             m_rctPickerItemsLayout.localPosition = new Vector3(m_rctPickerItemsLayout.localPosition.x,
-                                                                      nAddPos, m_rctPickerItemsLayout.localPosition.z);
+                                                                      fAddPos, m_rctPickerItemsLayout.localPosition.z);
         }
     }
 
