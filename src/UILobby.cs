@@ -38,7 +38,7 @@ public class UILobby : HView
     public Text BaloonText;
     public Text UserMessage;
 
-    int rand;
+    int m_nBubbleMessageIndex;
 
     private void Awake()
     {	
@@ -265,7 +265,7 @@ public class UILobby : HView
 
         if (m_appData.game.nHeroIndex < 1)
         {
-            m_nSelectedCharaNum = (int)0;
+            m_nSelectedCharaNum = 0;
         }
 
         BalloonOpened.SetActive(m_bBalloonOpened);
@@ -329,15 +329,15 @@ public class UILobby : HView
         // whose second half holds the matching avatar expression numbers; e.g. "a/b/c/2/5/7"
         // yields three greetings, and picking index 1 shows "b" with expression 5.
         String[] messageStrings = Language.GetString("HERO" + this.m_appData.game.nHeroIndex + "_LOBBY_MESSAGE_" + mode).Split('/');
-        // The upper bound of Random.Range for ints is exclusive, so rand stays inside the text
+        // The upper bound of Random.Range for ints is exclusive, so the index stays inside the text
         // half; an odd-length list leaves its middle element out of the picked texts, and the
-        // expression is read at rand + Length / 2.
-        rand = (int)UnityEngine.Random.Range(0, messageStrings.Length / 2);
-        this.BaloonText.text = messageStrings[rand];
+        // expression is read at that index + Length / 2.
+        m_nBubbleMessageIndex = UnityEngine.Random.Range(0, messageStrings.Length / 2);
+        this.BaloonText.text = messageStrings[m_nBubbleMessageIndex];
 
         // int.Parse throws if the paired expression entry is not a plain integer, so every text
         // needs a numeric partner at the same offset in the second half.
-        StandingObj.GetComponent<PreviewActor>().SetAvatar(this.m_appData.game.nHeroIndex, int.Parse(messageStrings[rand + (messageStrings.Length / 2)]), true);
+        StandingObj.GetComponent<PreviewActor>().SetAvatar(this.m_appData.game.nHeroIndex, int.Parse(messageStrings[m_nBubbleMessageIndex + (messageStrings.Length / 2)]), true);
     }
 
     public void RefreshAvatar()
@@ -403,11 +403,11 @@ public class UILobby : HView
         m_nBuyingItemResNo = 0;
     }
  
-    public void UseDress(int a_num)
+    public void UseDress(int a_nResNo)
     {		
         // Resource numbers ending in 0 are the default outfit slot and are stored as clothe value
         // 0 rather than the number itself.
-        if (a_num % 10 == 0)
+        if (a_nResNo % 10 == 0)
         {
             this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].nHeroclothe = 0;
         }
@@ -415,12 +415,12 @@ public class UILobby : HView
         {
             for (int i = 0; i < ResManager.shared().DressShopItems.Length; i++)
             {
-                if (ResManager.shared().DressShopItems[i].nResNo == a_num)
+                if (ResManager.shared().DressShopItems[i].nResNo == a_nResNo)
                 {
                     currentItem = ResManager.shared().DressShopItems[i];
                 }
             }
-            // currentItem is a field kept from earlier calls, so when a_num is not found the
+            // currentItem is a field kept from earlier calls, so when a_nResNo is not found the
             // previous match is equipped again instead of nothing.
             if (currentItem != null)
                 this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].nHeroclothe = currentItem.nResNo;
@@ -590,7 +590,7 @@ public class UILobby : HView
 
     void ResetStart(int a_btnIndex, object a_objArg)
     {
-        if (a_btnIndex == 0)
+        if (a_btnIndex == UIPopupAlert.BUTTON_OK)
         {
             // Reset takes the 1-based hero index, while HeroInfos is indexed from 0.
             this.m_appData.game.HeroInfos[this.m_appData.game.nHeroIndex - 1].Reset(this.m_appData.game.nHeroIndex);
@@ -823,7 +823,7 @@ public class UILobby : HView
         // Profile
         Profile[0].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1];
         // SideBar
-        Profile[1].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1 + 4];
+        Profile[1].sprite = ProfileImgs[this.m_appData.game.nHeroIndex - 1 + DataManager.HERO_COUNT];
 
         return;
     }
@@ -886,7 +886,7 @@ public class UILobby : HView
     }
     void UnShowBackstagePopup(int a_nButtonIndex, object a_objArg)
     {
-        if (a_nButtonIndex == 0)
+        if (a_nButtonIndex == UIPopupAlert.BUTTON_OK)
         {
             BackstagePopup.SetActive(false);
         }
@@ -966,9 +966,9 @@ public class UILobby : HView
         HintPopup.SetActive(false);
     }
 
-    public void SetHintIcon(Vector2 a_num)
+    public void SetHintIcon(Vector2 a_vtPos)
     {
-        if (a_num.x > 0.5f)
+        if (a_vtPos.x > 0.5f)
         {
             HintPopup.transform.Find("Icon1").GetComponent<Image>().sprite = HintIcons[0];
             HintPopup.transform.Find("Icon2").GetComponent<Image>().sprite = HintIcons[1];
