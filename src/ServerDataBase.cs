@@ -47,17 +47,17 @@ public class ServerDataBase
 			{
 				// Only "key=value" pairs become arguments; a piece with no '=' or with extra '='
 				// signs is dropped silently.
-				string[] a_strReq = strReqs[i].Split('=');
-				if (a_strReq.Length == 2)
+				string[] strKeyValue = strReqs[i].Split('=');
+				if (strKeyValue.Length == 2)
 				{
-					hURL.AddArgument(a_strReq[0], a_strReq[1]);
+					hURL.AddArgument(strKeyValue[0], strKeyValue[1]);
 
 					// The value of an "f" or "tag" argument is the log label; the last one found
 					// wins.
-					if (a_strReq[0].CompareTo("f") == 0 ||
-					    a_strReq[0].CompareTo("tag") == 0)
+					if (strKeyValue[0].CompareTo("f") == 0 ||
+					    strKeyValue[0].CompareTo("tag") == 0)
 					{
-						strReqName = a_strReq[1];
+						strReqName = strKeyValue[1];
 					}
 				}
 			}
