@@ -344,7 +344,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAppData" );
 			objCall.AddArgument( "pn", Language.GetString("APP_PACKAGE_NAME") );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -495,7 +495,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ld", strLaunchData );
 			objCall.AddArgument( "aver", m_appData.appValue.strAppVer );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if( DEBUG_MODE == true )
 			{
@@ -608,7 +608,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "dvid", m_appData.device.strDeviceID );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -742,7 +742,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "writeLog" );
 			objCall.AddArgument( "tag", strTag );
 			objCall.AddArgument( "text", a_strLogData );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -816,7 +816,7 @@ public class ServerData : ServerDataBase
 
 			objCall.AddArgument( "f", "getUserInfo" );
 			objCall.AddArgument( "uno", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -913,7 +913,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "uno", m_appData.user.nUserNo );
 			objCall.AddArgument( "memo", a_strMemo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1228,7 +1228,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "pt", DataManager.nSystemType );
 			// The clicked flag is sent as 1 or 0, not as a bool string.
 			objCall.AddArgument( "clicked", a_bClicked ? 1 : 0 );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1324,7 +1324,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ulk", m_appData.user.strUserLoginKey );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1422,7 +1422,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ulk", m_appData.user.strUserLoginKey );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1813,7 +1813,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ptp", nPushType );
 			objCall.AddArgument( "ptkn", a_strPushToken );
 			objCall.AddArgument( "pyn", a_nPushYn );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1894,7 +1894,7 @@ public class ServerData : ServerDataBase
 			// Length and the empty catch drops the report.
 			objCall.AddArgument( "tp", a_strType.Length > 0 ? a_strType : HString.ToItoa( DataManager.nSystemType ) );
 			objCall.AddArgument( "ia", a_nIncCount );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1953,7 +1953,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "n", a_strReportName );
 			objCall.AddArgument( "t", a_strType.Length > 0 ? a_strType : HString.ToItoa( DataManager.nSystemType ) );
 			objCall.AddArgument( "ia", a_nIncCount );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2135,7 +2135,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "uploadFile" );
 			objCall.AddArgument( "dn", a_strDirName );
 			objCall.AddArgument( "fc", a_ltFiles.Count );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 			for (int i = 0; i < a_ltFiles.Count; i++)
 			{
 				// Files are numbered from 1 as file1, file2 and so on, matching the count sent as
@@ -2239,7 +2239,7 @@ public class ServerData : ServerDataBase
 			// copy to choose the newer one.
 			objCall.AddArgument( "version", m_appData.user.saveVersion );
 			objCall.AddArgument( "pt" , DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2326,7 +2326,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "GetGameData" );
 			objCall.AddArgument("uno", a_userNo);
 			objCall.AddArgument( "pt" , DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2448,7 +2448,7 @@ public class ServerData : ServerDataBase
 			// "MSG_ver" holds the last message number handled, so the server only returns messages
 			// after it; it starts at 0 on a new device.
 			objCall.AddArgument( "lastDispatchMsgNo" , DataManager.GetInt("MSG_ver" , 0) );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			Debug.Log("GetMessage => " + objCall.ToArgumentsString() );
 
@@ -2570,7 +2570,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "recvUserNo", a_message.RecIndex);
 			objCall.AddArgument( "type", a_message.messageType );
 			objCall.AddArgument( "data", a_message.message );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			Debug.Log("SetNewMessages => " + objCall.ToArgumentsString() );
 
@@ -2654,7 +2654,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAppInfo" );
 			objCall.AddArgument( "pkgname" , Language.GetString("APP_PACKAGE_NAME") );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2733,7 +2733,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAvatarList" );
 			objCall.AddArgument( "appNo" , int.Parse(Language.GetString("MSG_APP_NUMBER")) );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2846,7 +2846,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "getUserInfo" );
 			objCall.AddArgument( "appNo" , int.Parse(Language.GetString("MSG_APP_NUMBER")) );
 			objCall.AddArgument( "appUserNo" , m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2936,7 +2936,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getUserGiftList" );
 			objCall.AddArgument( "UserNo", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -3042,7 +3042,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "UserGiftNo", a_giftId );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -3157,7 +3157,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
 			objCall.AddArgument( "UserNo", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
