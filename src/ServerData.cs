@@ -382,7 +382,7 @@ public class ServerData : ServerDataBase
 
 			// Only rc 1 replaces and re-caches the settings; any other code falls back to the last
 			// cached settings, so a failed request can still lead on to AppLaunch.
-			if (nRcode == 1)		// 성공
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)		// 성공
 			{
 				string strData = strResponse.ParsingXml("AppValues", 0).ToString();
 				m_appData.appValue.FromBcatsDataString ( strData );
@@ -531,7 +531,7 @@ public class ServerData : ServerDataBase
 
 			// The launch year and month are stored, and the queued launches marked reported, only
 			// on rc 1; on any other code they are sent again at the next launch.
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				string strData = strResponse.ParsingXml( "AppValues", 0 ).ToString();
 				// This reply is read with FromDataString, while the settings reply is read with
@@ -647,7 +647,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 			
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				m_appData.user.nUserNo = strResponse.ParsingXml( "uno", 0).ToAtoi();
 				m_appData.user.strUserAcntID = strResponse.ParsingXml( "uid", 0 ).ToString();
@@ -776,7 +776,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 			}
 		}
@@ -855,7 +855,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -952,7 +952,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1267,7 +1267,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1363,7 +1363,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 코인 보상을 받았다는 응답
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1461,7 +1461,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 코인 보상을 받았다는 응답
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -2274,7 +2274,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -2361,7 +2361,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -2603,7 +2603,7 @@ public class ServerData : ServerDataBase
 			// send returned.
 			GetMessage( null );
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("SetNewMessagesResponse");
 				
@@ -2686,7 +2686,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGInfoResponse");
 				
@@ -2794,7 +2794,7 @@ public class ServerData : ServerDataBase
 			// stores messages by matching avatar numbers.
 			GetMessage ( null );
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGAvatarInfoResponse");
 				
@@ -2878,7 +2878,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGUserInfoResponse");
 			}
@@ -3074,7 +3074,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "Result", 0 ).ToAtoi();
 			
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("RecvGiftResponse");
 
@@ -3189,7 +3189,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "Result", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("RecvGiftAllResponse");
 
