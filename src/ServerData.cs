@@ -2123,8 +2123,6 @@ public class ServerData : ServerDataBase
 		// reply still arrives later.
 		m_cbFileUpload = a_cb;
 		
-		int nSystemType = DataManager.nSystemType;
-
 		// 요청 데이터
 		string strUrlAPI = m_appData.appValue.strFileApiURL;
 
@@ -2481,8 +2479,6 @@ public class ServerData : ServerDataBase
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
 			List<HString> message = HString.ParsingXmlAllNodes ( strResponse.ToString(), "message", 0 );
-
-			List<MessageItem> list = new List<MessageItem>();
 
 			for(int i =0; i< message.Count; i++)
 			{
