@@ -665,19 +665,19 @@ public class ServerData : ServerDataBase
 					HString att = strResponse.ParsingXml( "att", 0 );
 					// Every <item> node in the whole reply is collected, not just those inside
 					// <att>, so any other <item> in the reply also becomes an attendance entry.
-					List<HString> list = HString.ParsingXmlAllNodes ( strResponse.ToString(), "item", 0 );
+					List<HString> ltItems = HString.ParsingXmlAllNodes ( strResponse.ToString(), "item", 0 );
 
 					List<AttendanceItem> ltAtts = new List<AttendanceItem>();
 
-					for (int i = 0; i < list.Count; i++)
+					for (int i = 0; i < ltItems.Count; i++)
 					{
-						ltAtts.Add ( new AttendanceItem { Amount = list[i].ParsingXml("RewardData", 0).ToString(), Day = list[i].ParsingXml("DayNo", 0).ToAtoi(), ItemType = list[i].ParsingXml("RewardType", 0).ToString(), Extra = list[i].ParsingXml("RewardExtra", 0).ToString() } );
+						ltAtts.Add ( new AttendanceItem { Amount = ltItems[i].ParsingXml("RewardData", 0).ToString(), Day = ltItems[i].ParsingXml("DayNo", 0).ToAtoi(), ItemType = ltItems[i].ParsingXml("RewardType", 0).ToString(), Extra = ltItems[i].ParsingXml("RewardExtra", 0).ToString() } );
 					}
 
 					// The AttRewardInfo entry is added after the daily items, so it is always the
 					// last element of Attlist.
-					HString add = att.ParsingXml("AttRewardInfo", 0);
-					ltAtts.Add ( new AttendanceItem { Amount = add.ParsingXml("RewardData", 0).ToString(), Day = add.ParsingXml("DayNo", 0).ToAtoi(), ItemType = add.ParsingXml("RewardType", 0).ToString(), Extra = add.ParsingXml("RewardExtra", 0).ToString() } );
+					HString attReward = att.ParsingXml("AttRewardInfo", 0);
+					ltAtts.Add ( new AttendanceItem { Amount = attReward.ParsingXml("RewardData", 0).ToString(), Day = attReward.ParsingXml("DayNo", 0).ToAtoi(), ItemType = attReward.ParsingXml("RewardType", 0).ToString(), Extra = attReward.ParsingXml("RewardExtra", 0).ToString() } );
 
 					// 유저 데이터 정리
 					m_appData.user.Attlist = ltAtts;
@@ -2966,7 +2966,7 @@ public class ServerData : ServerDataBase
 
 			List<HString> gifts = HString.ParsingXmlAllNodes ( strResponse.ToString(), "gift", 0 );
 
-			List<GiftItem> list = new List<GiftItem>();
+			List<GiftItem> ltGiftItems = new List<GiftItem>();
 
 			for( int i = 0 ; i < gifts.Count ; i++ )
 			{
@@ -2980,7 +2980,7 @@ public class ServerData : ServerDataBase
 				gift.RewardType = gifts[i].ParsingXml("RewardType" ,0 ).ToString();
 				gift.strSender = gifts[i].ParsingXml("Sender" , 0).ToString() ;
 
-				list.Add( gift );
+				ltGiftItems.Add( gift );
 			}
 
 			// The gift count is taken from this list, replacing the one computed at login.
@@ -2988,7 +2988,7 @@ public class ServerData : ServerDataBase
 
 			// 유저 보상 정보를 갱신
 			if(GameObject.Find("UIPopupGift(Clone)"))
-				GameObject.Find("UIPopupGift(Clone)").SendMessage("SetGiftList" , list );
+				GameObject.Find("UIPopupGift(Clone)").SendMessage("SetGiftList" , ltGiftItems );
 
 			if ( m_cbGetGiftList != null )
 			{
@@ -3078,23 +3078,23 @@ public class ServerData : ServerDataBase
 
 				if( strResponse.ParsingXml("IsRandomBox",0).ToAtoi() == 1 )
 				{
-					string temp = strResponse.ParsingXml("RewardName" , 0).ToString();
+					string strRewardName = strResponse.ParsingXml("RewardName" , 0).ToString();
 					// Line breaks are removed so the reward name shows on one line in the message.
-					temp = temp.Replace("\r" , string.Empty ).Replace("\n" , string.Empty);
+					strRewardName = strRewardName.Replace("\r" , string.Empty ).Replace("\n" , string.Empty);
 
-					msg.Add(temp + "를 수령하였습니다");
+					msg.Add(strRewardName + "를 수령하였습니다");
 
 					if(GameObject.Find("UIPopupGift(Clone)"))
 						GameObject.Find("UIPopupGift(Clone)").SendMessage("ShowRandomAnim" , msg );
 				}
 				else
 				{
-					string temp = strResponse.ParsingXml("RewardExtra" , 0).ToString();
+					string strRewardExtra = strResponse.ParsingXml("RewardExtra" , 0).ToString();
 					// A "toast" tag inside RewardExtra is shown when present; otherwise the raw
 					// RewardExtra text is shown.
-					string toast = HString.ParsingXml ( temp, "toast", 0).ToString();
+					string toast = HString.ParsingXml ( strRewardExtra, "toast", 0).ToString();
 
-					msg.Add( (toast.Length > 0 ? toast : temp ) + "를 수령하였습니다");
+					msg.Add( (toast.Length > 0 ? toast : strRewardExtra ) + "를 수령하였습니다");
 
 					if(GameObject.Find("UIPopupGift(Clone)"))
 						GameObject.Find("UIPopupGift(Clone)").SendMessage("ShowToastAnim" , msg );
@@ -3196,12 +3196,12 @@ public class ServerData : ServerDataBase
 				// 유저 보상 정보를 갱신
 				for ( int i = 0 ; i < items.Count;i ++ )
 				{
-					string temp = items[i].ParsingXml("RewardExtra" , 0).ToString();
-					string toast = HString.ParsingXml ( temp, "toast", 0).ToString();
+					string strRewardExtra = items[i].ParsingXml("RewardExtra" , 0).ToString();
+					string toast = HString.ParsingXml ( strRewardExtra, "toast", 0).ToString();
 
 					// One message is built for each claimed item, in reply order, and all are
 					// shown together in one toast call.
-					msg.Add( (toast.Length > 0 ? toast : temp ) + "를 수령하였습니다");
+					msg.Add( (toast.Length > 0 ? toast : strRewardExtra ) + "를 수령하였습니다");
 				}
 
 				if(GameObject.Find("UIPopupGift(Clone)"))
