@@ -344,7 +344,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAppData" );
 			objCall.AddArgument( "pn", Language.GetString("APP_PACKAGE_NAME") );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -382,7 +382,7 @@ public class ServerData : ServerDataBase
 
 			// Only rc 1 replaces and re-caches the settings; any other code falls back to the last
 			// cached settings, so a failed request can still lead on to AppLaunch.
-			if (nRcode == 1)		// 성공
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)		// 성공
 			{
 				string strData = strResponse.ParsingXml("AppValues", 0).ToString();
 				m_appData.appValue.FromBcatsDataString ( strData );
@@ -495,7 +495,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ld", strLaunchData );
 			objCall.AddArgument( "aver", m_appData.appValue.strAppVer );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if( DEBUG_MODE == true )
 			{
@@ -531,7 +531,7 @@ public class ServerData : ServerDataBase
 
 			// The launch year and month are stored, and the queued launches marked reported, only
 			// on rc 1; on any other code they are sent again at the next launch.
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				string strData = strResponse.ParsingXml( "AppValues", 0 ).ToString();
 				// This reply is read with FromDataString, while the settings reply is read with
@@ -608,7 +608,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "dvid", m_appData.device.strDeviceID );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -647,7 +647,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 			
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				m_appData.user.nUserNo = strResponse.ParsingXml( "uno", 0).ToAtoi();
 				m_appData.user.strUserAcntID = strResponse.ParsingXml( "uid", 0 ).ToString();
@@ -665,19 +665,19 @@ public class ServerData : ServerDataBase
 					HString att = strResponse.ParsingXml( "att", 0 );
 					// Every <item> node in the whole reply is collected, not just those inside
 					// <att>, so any other <item> in the reply also becomes an attendance entry.
-					List<HString> list = HString.ParsingXmlAllNodes ( strResponse.ToString(), "item", 0 );
+					List<HString> ltItems = HString.ParsingXmlAllNodes ( strResponse.ToString(), "item", 0 );
 
 					List<AttendanceItem> ltAtts = new List<AttendanceItem>();
 
-					for (int i = 0; i < list.Count; i++)
+					for (int i = 0; i < ltItems.Count; i++)
 					{
-						ltAtts.Add ( new AttendanceItem { Amount = list[i].ParsingXml("RewardData", 0).ToString(), Day = list[i].ParsingXml("DayNo", 0).ToAtoi(), ItemType = list[i].ParsingXml("RewardType", 0).ToString(), Extra = list[i].ParsingXml("RewardExtra", 0).ToString() } );
+						ltAtts.Add ( new AttendanceItem { Amount = ltItems[i].ParsingXml("RewardData", 0).ToString(), Day = ltItems[i].ParsingXml("DayNo", 0).ToAtoi(), ItemType = ltItems[i].ParsingXml("RewardType", 0).ToString(), Extra = ltItems[i].ParsingXml("RewardExtra", 0).ToString() } );
 					}
 
 					// The AttRewardInfo entry is added after the daily items, so it is always the
 					// last element of Attlist.
-					HString add = att.ParsingXml("AttRewardInfo", 0);
-					ltAtts.Add ( new AttendanceItem { Amount = add.ParsingXml("RewardData", 0).ToString(), Day = add.ParsingXml("DayNo", 0).ToAtoi(), ItemType = add.ParsingXml("RewardType", 0).ToString(), Extra = add.ParsingXml("RewardExtra", 0).ToString() } );
+					HString attReward = att.ParsingXml("AttRewardInfo", 0);
+					ltAtts.Add ( new AttendanceItem { Amount = attReward.ParsingXml("RewardData", 0).ToString(), Day = attReward.ParsingXml("DayNo", 0).ToAtoi(), ItemType = attReward.ParsingXml("RewardType", 0).ToString(), Extra = attReward.ParsingXml("RewardExtra", 0).ToString() } );
 
 					// 유저 데이터 정리
 					m_appData.user.Attlist = ltAtts;
@@ -742,7 +742,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "writeLog" );
 			objCall.AddArgument( "tag", strTag );
 			objCall.AddArgument( "text", a_strLogData );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -776,7 +776,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 			}
 		}
@@ -816,7 +816,7 @@ public class ServerData : ServerDataBase
 
 			objCall.AddArgument( "f", "getUserInfo" );
 			objCall.AddArgument( "uno", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -855,7 +855,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -913,7 +913,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "uno", m_appData.user.nUserNo );
 			objCall.AddArgument( "memo", a_strMemo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -952,7 +952,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1228,7 +1228,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "pt", DataManager.nSystemType );
 			// The clicked flag is sent as 1 or 0, not as a bool string.
 			objCall.AddArgument( "clicked", a_bClicked ? 1 : 0 );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1267,7 +1267,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1324,7 +1324,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ulk", m_appData.user.strUserLoginKey );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1363,7 +1363,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 코인 보상을 받았다는 응답
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1422,7 +1422,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ulk", m_appData.user.strUserLoginKey );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1461,7 +1461,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 코인 보상을 받았다는 응답
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -1813,7 +1813,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "ptp", nPushType );
 			objCall.AddArgument( "ptkn", a_strPushToken );
 			objCall.AddArgument( "pyn", a_nPushYn );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1894,7 +1894,7 @@ public class ServerData : ServerDataBase
 			// Length and the empty catch drops the report.
 			objCall.AddArgument( "tp", a_strType.Length > 0 ? a_strType : HString.ToItoa( DataManager.nSystemType ) );
 			objCall.AddArgument( "ia", a_nIncCount );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -1953,7 +1953,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "n", a_strReportName );
 			objCall.AddArgument( "t", a_strType.Length > 0 ? a_strType : HString.ToItoa( DataManager.nSystemType ) );
 			objCall.AddArgument( "ia", a_nIncCount );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2123,8 +2123,6 @@ public class ServerData : ServerDataBase
 		// reply still arrives later.
 		m_cbFileUpload = a_cb;
 		
-		int nSystemType = DataManager.nSystemType;
-
 		// 요청 데이터
 		string strUrlAPI = m_appData.appValue.strFileApiURL;
 
@@ -2135,7 +2133,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "uploadFile" );
 			objCall.AddArgument( "dn", a_strDirName );
 			objCall.AddArgument( "fc", a_ltFiles.Count );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 			for (int i = 0; i < a_ltFiles.Count; i++)
 			{
 				// Files are numbered from 1 as file1, file2 and so on, matching the count sent as
@@ -2239,7 +2237,7 @@ public class ServerData : ServerDataBase
 			// copy to choose the newer one.
 			objCall.AddArgument( "version", m_appData.user.saveVersion );
 			objCall.AddArgument( "pt" , DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2274,7 +2272,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -2326,7 +2324,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "GetGameData" );
 			objCall.AddArgument("uno", a_userNo);
 			objCall.AddArgument( "pt" , DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2 );
+			objCall.AddArgument( "apiver", AppManager.ApiVer );
 
 			if(DEBUG_MODE == true)
 			{
@@ -2361,7 +2359,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS)
 			{
 				// 서버에서 내려준 유저 정보를 반영
 				m_appData.user.FromUserDataString ( strResponse.ToString() );
@@ -2448,7 +2446,7 @@ public class ServerData : ServerDataBase
 			// "MSG_ver" holds the last message number handled, so the server only returns messages
 			// after it; it starts at 0 on a new device.
 			objCall.AddArgument( "lastDispatchMsgNo" , DataManager.GetInt("MSG_ver" , 0) );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			Debug.Log("GetMessage => " + objCall.ToArgumentsString() );
 
@@ -2481,8 +2479,6 @@ public class ServerData : ServerDataBase
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
 			List<HString> message = HString.ParsingXmlAllNodes ( strResponse.ToString(), "message", 0 );
-
-			List<MessageItem> list = new List<MessageItem>();
 
 			for(int i =0; i< message.Count; i++)
 			{
@@ -2570,7 +2566,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "recvUserNo", a_message.RecIndex);
 			objCall.AddArgument( "type", a_message.messageType );
 			objCall.AddArgument( "data", a_message.message );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			Debug.Log("SetNewMessages => " + objCall.ToArgumentsString() );
 
@@ -2603,7 +2599,7 @@ public class ServerData : ServerDataBase
 			// send returned.
 			GetMessage( null );
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("SetNewMessagesResponse");
 				
@@ -2654,7 +2650,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAppInfo" );
 			objCall.AddArgument( "pkgname" , Language.GetString("APP_PACKAGE_NAME") );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2686,7 +2682,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGInfoResponse");
 				
@@ -2733,7 +2729,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getAvatarList" );
 			objCall.AddArgument( "appNo" , int.Parse(Language.GetString("MSG_APP_NUMBER")) );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2794,7 +2790,7 @@ public class ServerData : ServerDataBase
 			// stores messages by matching avatar numbers.
 			GetMessage ( null );
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGAvatarInfoResponse");
 				
@@ -2846,7 +2842,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "f", "getUserInfo" );
 			objCall.AddArgument( "appNo" , int.Parse(Language.GetString("MSG_APP_NUMBER")) );
 			objCall.AddArgument( "appUserNo" , m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2878,7 +2874,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "rc", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("GetMSGUserInfoResponse");
 			}
@@ -2936,7 +2932,7 @@ public class ServerData : ServerDataBase
 			HURLRequest objCall = new HURLRequest( strUrlAPI );
 			objCall.AddArgument( "f", "getUserGiftList" );
 			objCall.AddArgument( "UserNo", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -2970,7 +2966,7 @@ public class ServerData : ServerDataBase
 
 			List<HString> gifts = HString.ParsingXmlAllNodes ( strResponse.ToString(), "gift", 0 );
 
-			List<GiftItem> list = new List<GiftItem>();
+			List<GiftItem> ltGiftItems = new List<GiftItem>();
 
 			for( int i = 0 ; i < gifts.Count ; i++ )
 			{
@@ -2984,7 +2980,7 @@ public class ServerData : ServerDataBase
 				gift.RewardType = gifts[i].ParsingXml("RewardType" ,0 ).ToString();
 				gift.strSender = gifts[i].ParsingXml("Sender" , 0).ToString() ;
 
-				list.Add( gift );
+				ltGiftItems.Add( gift );
 			}
 
 			// The gift count is taken from this list, replacing the one computed at login.
@@ -2992,7 +2988,7 @@ public class ServerData : ServerDataBase
 
 			// 유저 보상 정보를 갱신
 			if(GameObject.Find("UIPopupGift(Clone)"))
-				GameObject.Find("UIPopupGift(Clone)").SendMessage("SetGiftList" , list );
+				GameObject.Find("UIPopupGift(Clone)").SendMessage("SetGiftList" , ltGiftItems );
 
 			if ( m_cbGetGiftList != null )
 			{
@@ -3042,7 +3038,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "UserGiftNo", a_giftId );
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -3074,7 +3070,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "Result", 0 ).ToAtoi();
 			
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("RecvGiftResponse");
 
@@ -3082,23 +3078,23 @@ public class ServerData : ServerDataBase
 
 				if( strResponse.ParsingXml("IsRandomBox",0).ToAtoi() == 1 )
 				{
-					string temp = strResponse.ParsingXml("RewardName" , 0).ToString();
+					string strRewardName = strResponse.ParsingXml("RewardName" , 0).ToString();
 					// Line breaks are removed so the reward name shows on one line in the message.
-					temp = temp.Replace("\r" , string.Empty ).Replace("\n" , string.Empty);
+					strRewardName = strRewardName.Replace("\r" , string.Empty ).Replace("\n" , string.Empty);
 
-					msg.Add(temp + "를 수령하였습니다");
+					msg.Add(strRewardName + "를 수령하였습니다");
 
 					if(GameObject.Find("UIPopupGift(Clone)"))
 						GameObject.Find("UIPopupGift(Clone)").SendMessage("ShowRandomAnim" , msg );
 				}
 				else
 				{
-					string temp = strResponse.ParsingXml("RewardExtra" , 0).ToString();
+					string strRewardExtra = strResponse.ParsingXml("RewardExtra" , 0).ToString();
 					// A "toast" tag inside RewardExtra is shown when present; otherwise the raw
 					// RewardExtra text is shown.
-					string toast = HString.ParsingXml ( temp, "toast", 0).ToString();
+					string toast = HString.ParsingXml ( strRewardExtra, "toast", 0).ToString();
 
-					msg.Add( (toast.Length > 0 ? toast : temp ) + "를 수령하였습니다");
+					msg.Add( (toast.Length > 0 ? toast : strRewardExtra ) + "를 수령하였습니다");
 
 					if(GameObject.Find("UIPopupGift(Clone)"))
 						GameObject.Find("UIPopupGift(Clone)").SendMessage("ShowToastAnim" , msg );
@@ -3157,7 +3153,7 @@ public class ServerData : ServerDataBase
 			objCall.AddArgument( "dvif", m_appData.device.strDeviceInfo );
 			objCall.AddArgument( "pt", DataManager.nSystemType );
 			objCall.AddArgument( "UserNo", m_appData.user.nUserNo );
-			objCall.AddArgument( "apiver", 2);
+			objCall.AddArgument( "apiver", AppManager.ApiVer);
 
 			if(DEBUG_MODE == true)
 			{
@@ -3189,7 +3185,7 @@ public class ServerData : ServerDataBase
 			// 리턴 코드
 			int nRcode = strResponse.ParsingXml( "Result", 0 ).ToAtoi();
 
-			if (nRcode == 1 || nRcode == 102)
+			if (nRcode == (int)RESULT_CODE.RC_SUCCESS || nRcode == 102)
 			{
 				Debug.Log("RecvGiftAllResponse");
 
@@ -3200,12 +3196,12 @@ public class ServerData : ServerDataBase
 				// 유저 보상 정보를 갱신
 				for ( int i = 0 ; i < items.Count;i ++ )
 				{
-					string temp = items[i].ParsingXml("RewardExtra" , 0).ToString();
-					string toast = HString.ParsingXml ( temp, "toast", 0).ToString();
+					string strRewardExtra = items[i].ParsingXml("RewardExtra" , 0).ToString();
+					string toast = HString.ParsingXml ( strRewardExtra, "toast", 0).ToString();
 
 					// One message is built for each claimed item, in reply order, and all are
 					// shown together in one toast call.
-					msg.Add( (toast.Length > 0 ? toast : temp ) + "를 수령하였습니다");
+					msg.Add( (toast.Length > 0 ? toast : strRewardExtra ) + "를 수령하였습니다");
 				}
 
 				if(GameObject.Find("UIPopupGift(Clone)"))
