@@ -137,11 +137,11 @@ public class HeroInfo
 		{
 			// The first scene uses the shared "PROLOGUE" key instead of this heroine's number,
 			// e.g. heroine 2 -> "SKIP_SCENE_PROLOGUE_1", then "SKIP_SCENE_2_2".
-			bool bBool = DataManager.GetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), false);
+			bool bSkipped = DataManager.GetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), false);
 			// Only skipped scenes are written, so unskipped scenes add no text.
-			if(!bBool)	continue;
+			if(!bSkipped)	continue;
 			string name = "skipscene_" + nHeroNo + "_" + (i + 1);
-			strData += "<" + name + ">" + ((bBool) ? "1" : "0") + "</" + name + ">";
+			strData += "<" + name + ">" + ((bSkipped) ? "1" : "0") + "</" + name + ">";
 		}
 
 		return strData;
@@ -186,8 +186,8 @@ public class HeroInfo
 		for (int i = 0; i < nLastScene; i++)	// NOTE: SCENE 프로롤그 번호는 0이다.
 		{
 			string name = "skipscene_" + nHeroNo + "_" + (i + 1);
-			bool bBool = HString.ParsingXml(a_strData, name).ToAtoi(0) == 1 ? true : false;
-			if (!bBool)		continue;	
+			bool bSkipped = HString.ParsingXml(a_strData, name).ToAtoi(0) == 1 ? true : false;
+			if (!bSkipped)		continue;	
 			// Skip flags are only ever set here, never cleared, so loading a save keeps skips
 			// already recorded locally.
 			DataManager.SetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), true);
