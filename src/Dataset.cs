@@ -237,7 +237,7 @@ public class SaveDataItem
 	public string strPlayerLastName = string.Empty;
 
 	public int nHeroIndex = 1;
-	public HeroInfo[] HeroInfos = new HeroInfo[4];
+	public HeroInfo[] HeroInfos = new HeroInfo[DataManager.HERO_COUNT];
 
 	private int nAttractionPoint;
 
@@ -475,14 +475,14 @@ public class SaveDataItem
 
 		// Keeps nHeroIndex within 1..4, the size of HeroInfos, so it can be used as a 1-based
 		// index.
-		nHeroIndex = (nHeroIndex < 1 || nHeroIndex > 4) ? 1 : nHeroIndex;
+		nHeroIndex = (nHeroIndex < 1 || nHeroIndex > DataManager.HERO_COUNT) ? 1 : nHeroIndex;
 
 		for (int i = 0; i < nPlayerItem.Length; i++)
 			nPlayerItem[i] = GetInt("pitm" + i, nPlayerItem[i]);
 
 		// A fresh array means the null check below always creates new HeroInfo objects; earlier
 		// instances are dropped, not updated in place.
-		HeroInfos = new HeroInfo[4];
+		HeroInfos = new HeroInfo[DataManager.HERO_COUNT];
 		for (int i = 0; i < HeroInfos.Length; i++)
 		{
 			if (HeroInfos[i] == null)
