@@ -520,8 +520,7 @@ public class AppValues
 
 	public EventItem GetEventItem(int a_nEventNo)
 	{
-		EventItem kEventItem = (EventItem)m_treeEventItems.Get(a_nEventNo);
-		return kEventItem;
+		return (EventItem)m_treeEventItems.Get(a_nEventNo);
 	}
 
 	/// <summary>

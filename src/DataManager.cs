@@ -135,9 +135,7 @@ public class DataManager
 
 	public static string GetString(string a_strKey, string a_strDefaultValue = "")
     {
-        string strValue = PlayerPrefs.GetString(a_strKey, a_strDefaultValue);
-
-        return strValue;
+        return PlayerPrefs.GetString(a_strKey, a_strDefaultValue);
     }
 
     public static void SetInt(string a_strKey, int a_nValue)
@@ -148,9 +146,7 @@ public class DataManager
 
     public static int GetInt(string a_strKey, int a_nDefaultValue = 0)
     {
-        int nValue = PlayerPrefs.GetInt(a_strKey, a_nDefaultValue);
-
-        return nValue;
+        return PlayerPrefs.GetInt(a_strKey, a_nDefaultValue);
     }
 
 	public static void SetFloat(string a_strKey, float a_fValue)
@@ -161,9 +157,7 @@ public class DataManager
 
     public static float GetFloat(string a_strKey, float a_fDefaultValue = 0.0f)
     {
-        float fValue = PlayerPrefs.GetFloat(a_strKey, a_fDefaultValue);
-
-        return fValue;
+        return PlayerPrefs.GetFloat(a_strKey, a_fDefaultValue);
     }
 
 	public static void SetBool(string a_strKey, bool a_bValue)

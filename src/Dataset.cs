@@ -277,8 +277,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePoint(a_bIncludeDressPoint);
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePoint(a_bIncludeDressPoint);
 	}
 
 	// 착용한 옷에 따른 호감도
@@ -287,8 +286,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePointByDress();
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePointByDress();
 	}
 
 	public int GetLovePointBySubstory(int a_nHeroNo)
@@ -296,8 +294,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePointBySubstory();
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePointBySubstory();
 	}
 
 	public void AddLovePoint(int a_nHeroNo, int a_nLovePoint)
