@@ -39,10 +39,7 @@ public class DBItem : HSqliteItem
             {
                 DataRow dr          = dt.Rows[0];
 
-                int nAppLaunchNo    = 0;
-                int nWhereNo        = HString.ToAtoi(dr["AppLaunchNo"].ToString());
-
-                nAppLaunchNo        = nWhereNo;
+                int nAppLaunchNo    = HString.ToAtoi(dr["AppLaunchNo"].ToString());
                 m_nAppLaunchCountToday  = HString.ToAtoi(dr["LaunchCount"].ToString());
                 // Stored count plus this launch, e.g. 2 in the table becomes 3.
                 ++m_nAppLaunchCountToday;
