@@ -21,7 +21,7 @@ public class CallInfoItem : ResItem
     }
 
     /// <summary>
-    /// Fields in order: res no, call no, hero no, name, price. Fewer than five fields throws.
+    /// Fields in order: res no, call no, hero no, name, price. Fewer than five fields leave the item as it is.
     /// </summary>
     public void FromDataString(string a_strData)
     {
