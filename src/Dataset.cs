@@ -137,11 +137,11 @@ public class HeroInfo
 		{
 			// The first scene uses the shared "PROLOGUE" key instead of this heroine's number,
 			// e.g. heroine 2 -> "SKIP_SCENE_PROLOGUE_1", then "SKIP_SCENE_2_2".
-			bool bBool = DataManager.GetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), false);
+			bool bSkipped = DataManager.GetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), false);
 			// Only skipped scenes are written, so unskipped scenes add no text.
-			if(!bBool)	continue;
+			if(!bSkipped)	continue;
 			string name = "skipscene_" + nHeroNo + "_" + (i + 1);
-			strData += "<" + name + ">" + ((bBool) ? "1" : "0") + "</" + name + ">";
+			strData += "<" + name + ">" + ((bSkipped) ? "1" : "0") + "</" + name + ">";
 		}
 
 		return strData;
@@ -186,8 +186,8 @@ public class HeroInfo
 		for (int i = 0; i < nLastScene; i++)	// NOTE: SCENE 프로롤그 번호는 0이다.
 		{
 			string name = "skipscene_" + nHeroNo + "_" + (i + 1);
-			bool bBool = HString.ParsingXml(a_strData, name).ToAtoi(0) == 1 ? true : false;
-			if (!bBool)		continue;	
+			bool bSkipped = HString.ParsingXml(a_strData, name).ToAtoi(0) == 1 ? true : false;
+			if (!bSkipped)		continue;	
 			// Skip flags are only ever set here, never cleared, so loading a save keeps skips
 			// already recorded locally.
 			DataManager.SetBool("SKIP_SCENE_" + ((i == 0) ? "PROLOGUE" : nHeroNo.ToString()) + "_" + (i + 1), true);
@@ -237,7 +237,7 @@ public class SaveDataItem
 	public string strPlayerLastName = string.Empty;
 
 	public int nHeroIndex = 1;
-	public HeroInfo[] HeroInfos = new HeroInfo[4];
+	public HeroInfo[] HeroInfos = new HeroInfo[DataManager.HERO_COUNT];
 
 	private int nAttractionPoint;
 
@@ -277,8 +277,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePoint(a_bIncludeDressPoint);
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePoint(a_bIncludeDressPoint);
 	}
 
 	// 착용한 옷에 따른 호감도
@@ -287,8 +286,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePointByDress();
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePointByDress();
 	}
 
 	public int GetLovePointBySubstory(int a_nHeroNo)
@@ -296,8 +294,7 @@ public class SaveDataItem
 		if (a_nHeroNo < 1)
 			return 0;
 
-		int nLP = HeroInfos[a_nHeroNo - 1].GetLovePointBySubstory();
-		return nLP;
+		return HeroInfos[a_nHeroNo - 1].GetLovePointBySubstory();
 	}
 
 	public void AddLovePoint(int a_nHeroNo, int a_nLovePoint)
@@ -475,14 +472,14 @@ public class SaveDataItem
 
 		// Keeps nHeroIndex within 1..4, the size of HeroInfos, so it can be used as a 1-based
 		// index.
-		nHeroIndex = (nHeroIndex < 1 || nHeroIndex > 4) ? 1 : nHeroIndex;
+		nHeroIndex = (nHeroIndex < 1 || nHeroIndex > DataManager.HERO_COUNT) ? 1 : nHeroIndex;
 
 		for (int i = 0; i < nPlayerItem.Length; i++)
 			nPlayerItem[i] = GetInt("pitm" + i, nPlayerItem[i]);
 
 		// A fresh array means the null check below always creates new HeroInfo objects; earlier
 		// instances are dropped, not updated in place.
-		HeroInfos = new HeroInfo[4];
+		HeroInfos = new HeroInfo[DataManager.HERO_COUNT];
 		for (int i = 0; i < HeroInfos.Length; i++)
 		{
 			if (HeroInfos[i] == null)
