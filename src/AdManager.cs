@@ -190,7 +190,7 @@ public class AdManager : MonoBehaviour
         // Called when an ad request failed to load.
         RewardBasedVideoAd.Instance.OnAdFailedToLoad += (sender, args) =>
         {
-            print(((GoogleMobileAds.Api.AdFailedToLoadEventArgs)args).Message);
+            print(args.Message);
             // A show that waited for this load reports -1 (no video), as Unity Ads does when none
             // is ready, and is no longer pending.
             if(m_bPlayAfterLoadAdmobVideoAd)
@@ -393,7 +393,7 @@ public class AdManager : MonoBehaviour
                 m_nUnityAdsRetryCount ++;
                 // Re-enters this method later; the count only grows here and is reset per show
                 // request.
-                HProcManager.RunOnMainThread((HProcManager.CallbackFunc)OnShowUnityMovieAd, 0.5f);
+                HProcManager.RunOnMainThread(OnShowUnityMovieAd, 0.5f);
             }
         }
         else
