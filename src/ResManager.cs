@@ -1089,7 +1089,7 @@ public class ResManager : MonoBehaviour
 		GC.Collect();
 	}
 
-	const int NonClearCacheVal = 2147483647;
+	const int NonClearCacheVal = int.MaxValue;
 
 	void AddAudioClipCache(LoadAudioClipItem a_item)
 	{
@@ -1126,8 +1126,7 @@ public class ResManager : MonoBehaviour
 		{
 			if (m_ltAudioClipCache[i].strResourceName.CompareTo(strResName) == 0)
 			{
-				LoadAudioClipItem foundItem = m_ltAudioClipCache[i];
-				return foundItem;
+				return m_ltAudioClipCache[i];
 			}
 		}
 		return null;
@@ -2293,7 +2292,7 @@ public class ResManager : MonoBehaviour
 				if (assetbundleItems [i].Contains (name))
 				{
 
-					sprite = (Sprite)assetbundleItems [i].LoadAsset<Sprite> (name);
+					sprite = assetbundleItems [i].LoadAsset<Sprite> (name);
 					sprite.texture.wrapMode = TextureWrapMode.Clamp;
 
 				}
@@ -2321,7 +2320,7 @@ public class ResManager : MonoBehaviour
 				if (assetbundleItems [i].Contains (name))
 				{
 
-					audioClip = (AudioClip)assetbundleItems [i].LoadAsset<AudioClip> (name);
+					audioClip = assetbundleItems [i].LoadAsset<AudioClip> (name);
 					Debug.Log("오디오클립이 있다!!");
 				}
 			}
@@ -2351,7 +2350,7 @@ public class ResManager : MonoBehaviour
 			{
 				if (assetbundleItems [i].Contains (name))
 				{
-					TextAsset textAsset = (TextAsset)assetbundleItems[i].LoadAsset<TextAsset> (name);
+					TextAsset textAsset = assetbundleItems[i].LoadAsset<TextAsset> (name);
 					if(textAsset != null)
 					{
 						if (DEBUG_MODE)
