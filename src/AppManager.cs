@@ -702,7 +702,7 @@ public class AppManager : MonoBehaviour {
 		m_cbLogin = a_cb;
 		
         string strInputEncrypted = "guest";
-		int nUserAcntType = 0;
+		int nUserAcntType = UserData.ACCOUNT_TYPE_GUEST;
 
         m_appData.server.Login(strInputEncrypted, nUserAcntType, OnUserLoginResult);
 	}
@@ -721,7 +721,7 @@ public class AppManager : MonoBehaviour {
 			string strGoogleID = HString.ParsingXml(a_strResult, "email").ToString();
 			
 			string strInputEncrypted = strGoogleID;
-			int nUserAcntType = 1; // 구글 계정
+			int nUserAcntType = UserData.ACCOUNT_TYPE_GOOGLE; // 구글 계정
 			
 			SuperView.current.ShowPopupLoading( true );
 
@@ -747,7 +747,7 @@ public class AppManager : MonoBehaviour {
 				string strFacebookNumericID = HString.ParsingXml(a_strResult, "userid").ToString();
 				
 				string strInputEncrypted = strFacebookNumericID;
-				int nUserAcntType = 2; // 페이스북 계정
+				int nUserAcntType = UserData.ACCOUNT_TYPE_FACEBOOK; // 페이스북 계정
 				
 				SuperView.current.ShowPopupLoading( true );
 
@@ -1070,7 +1070,7 @@ public class AppManager : MonoBehaviour {
 
 			SuperView.current.PushPopupAlert(strResultPopupMessage, null, "확인");
 
-			m_appData.user.PlusMissionCount( 15001 ); // 게임 외 무료충전
+			m_appData.user.PlusMissionCount( UserData.MISSION_FREE_CHARGE ); // 게임 외 무료충전
 			
 			UpdateUserInfo();
 		}
@@ -1312,30 +1312,30 @@ public class AppManager : MonoBehaviour {
 			return;
 		}
 		
-		if( m_selEventItem.nType == 0 ) { // link
+		if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_LINK_URL ) { // link
 			OnProcEventLink();
 		}
-		else if( m_selEventItem.nType == 10 ) { // twitter
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_TWITTER ) { // twitter
 			OnProcEventPostTwitter();
 		}
-		else if( m_selEventItem.nType == 11 ) { // facebook
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_FACEBOOK ) { // facebook
 			OnProcEventPostFacebook();
 		}
-		else if( m_selEventItem.nType == 12 ) { // kakao story link
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_KAKAO_STORY ) { // kakao story link
 			OnProcEventKakaoStoryLink();
 		}
-		else if( m_selEventItem.nType == 13 ) { // kakao link
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_KAKAO_TALK ) { // kakao link
 			OnProcEventKakaoLink();
 		}
 		else if( m_selEventItem.nType == 14 ) { // image share
 			OnProcEventImageShare();
 		}
-		else if( m_selEventItem.nType == 20 ) { // app install
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_APP_INSTALL ) { // app install
 			UIBuyGoldPopup.RefreshAppList = true;
 			
 			OnProcEventAppInstall();
 		}
-		else if( m_selEventItem.nType == 60 ) { // movie ad
+		else if( m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD ) { // movie ad
 			OnProcEventMovieAd();
 		}
 	}
@@ -1359,7 +1359,7 @@ public class AppManager : MonoBehaviour {
 		}
 		
 		// android app install at least google logined
-        if (m_appData.user.nUserAcntType != 1) {
+        if (m_appData.user.nUserAcntType != UserData.ACCOUNT_TYPE_GOOGLE) {
 			SuperView.current.PushPopupAlert( Language.GetString("SHOULD_GOOGLE_LOGIN_MESSAGE"), ShouldGoogleLoginPopupResult, Language.GetString("POPUP_OK"), string.Empty, strMarketUrl );
 			return;
         }
@@ -1519,7 +1519,7 @@ public class AppManager : MonoBehaviour {
 	}
 	
 	public void CheckSceneNewsfeed() {
-        if (m_appData.game.nHeroIndex > 0 && m_appData.game.nHeroIndex <= 4)
+        if (m_appData.game.nHeroIndex > 0 && m_appData.game.nHeroIndex <= DataManager.HERO_COUNT)
         {
             HeroInfo heroInfo = m_appData.game.HeroInfos[m_appData.game.nHeroIndex - 1];
             List<NewsFeedDataItem> newsfeedList = ResManager.shared().NewsFeedItems[m_appData.game.nHeroIndex - 1];
