@@ -49,8 +49,8 @@ public class AdManager : MonoBehaviour
         if(true == m_bUseFad && null == interstitialAd)
         {
             Debug.Log("Admob Interstitial Ad Init - " + m_strFadAdid);
-			AdRequest.Builder adRequestBuilder1 = new AdRequest.Builder();
-			adRequestInterstitialAd = adRequestBuilder1.Build();
+			AdRequest.Builder adRequestBuilder = new AdRequest.Builder();
+			adRequestInterstitialAd = adRequestBuilder.Build();
 
             interstitialAd = new InterstitialAd(m_strFadAdid);
             interstitialAd.OnAdLoaded += OnFadLoadedCB;
