@@ -26,7 +26,7 @@ public class HPageView : MonoBehaviour
 
 		for (int i = 0; i < ltItemList.Count; i++)
 		{
-			HScrollListItem page = (HScrollListItem)Instantiate(PageItem);
+			HScrollListItem page = Instantiate(PageItem);
 			page.transform.SetParent(PageParent, false);
 			page.OnUpdateItem(ltItemList[i]);
 			m_ltPages.Add(page);
