@@ -155,7 +155,7 @@ public class HButton : HObject
 				// 1 gives a 150-pixel rectangle.
 				Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-				Rect rc = new Rect((float)WorldPosition.x, (float)WorldPosition.y, vtsize.x, vtsize.y);
+				Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
 				rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 				rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 				rc.x -= (rc.width / 2);
@@ -280,7 +280,7 @@ public class HButton : HObject
 			{
 				Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-				Rect rc = new Rect((float)WorldPosition.x, (float)WorldPosition.y, vtsize.x, vtsize.y);
+				Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
 				rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 				rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 				rc.x -= (rc.width / 2);
@@ -546,7 +546,7 @@ public class HButton : HObject
 				{
 					Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-					Rect rc = new Rect((float)WorldPosition.x, (float)WorldPosition.y, vtsize.x, vtsize.y);
+					Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
 					rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 					rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 					rc.x -= (rc.width / 2);
