@@ -116,7 +116,7 @@ public class HButton : HObject
 		// changes; rotation alone does not trigger a rebuild.
 		if (m_plTouchArea.size() < 2 || m_vtLastScale != base.transform.lossyScale || m_vtLastPos != this.transform.position)
 		{
-			Vector2 WorldPosition = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
+			Vector2 vtScreenPos = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
 
 			// Custom area points are scaled by lossy scale and offset from the button's screen
 			// point; a null VectorTouchArea throws here.
@@ -130,8 +130,8 @@ public class HButton : HObject
 				for (int i = 0; i < VectorTouchArea.Length; i++)
 				{
 					Vector2 vtTemp = new Vector2(this.transform.lossyScale.x * VectorTouchArea[i].x, this.transform.lossyScale.y * VectorTouchArea[i].y);
-					vtTemp.x += WorldPosition.x;
-					vtTemp.y += WorldPosition.y;
+					vtTemp.x += vtScreenPos.x;
+					vtTemp.y += vtScreenPos.y;
 
 					// Without the center flag, points are taken from the texture's lower-left
 					// corner, so half the scaled texture size is subtracted.
@@ -155,7 +155,7 @@ public class HButton : HObject
 				// 1 gives a 150-pixel rectangle.
 				Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-				Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
+				Rect rc = new Rect(vtScreenPos.x, vtScreenPos.y, vtsize.x, vtsize.y);
 				rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 				rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 				rc.x -= (rc.width / 2);
@@ -179,7 +179,7 @@ public class HButton : HObject
 			// z rotation.
 			if (this.transform.rotation.z != 0)
 			{
-				m_plTouchArea.Rotate(WorldPosition, this.transform.rotation.eulerAngles.z);
+				m_plTouchArea.Rotate(vtScreenPos, this.transform.rotation.eulerAngles.z);
 			}
 
 			m_vtLastScale = this.transform.lossyScale;
@@ -250,7 +250,7 @@ public class HButton : HObject
 
 		if (m_plTouchArea.size() < 2 || m_vtLastScale != base.transform.lossyScale || m_vtLastPos != this.transform.position)
 		{
-			Vector2 WorldPosition = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
+			Vector2 vtScreenPos = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
 
 			if (VectorTouchArea.Length > 0)
 			{
@@ -260,8 +260,8 @@ public class HButton : HObject
 				for (int i = 0; i < VectorTouchArea.Length; i++)
 				{
 					Vector2 vtTemp = new Vector2(this.transform.lossyScale.x * VectorTouchArea[i].x, this.transform.lossyScale.y * VectorTouchArea[i].y);
-					vtTemp.x += WorldPosition.x;
-					vtTemp.y += WorldPosition.y;
+					vtTemp.x += vtScreenPos.x;
+					vtTemp.y += vtScreenPos.y;
 
 					if (VectorTouchAreaFromCenter == false)
 					{
@@ -280,7 +280,7 @@ public class HButton : HObject
 			{
 				Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-				Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
+				Rect rc = new Rect(vtScreenPos.x, vtScreenPos.y, vtsize.x, vtsize.y);
 				rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 				rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 				rc.x -= (rc.width / 2);
@@ -301,7 +301,7 @@ public class HButton : HObject
 
 			if (this.transform.rotation.z != 0)
 			{
-				m_plTouchArea.Rotate(WorldPosition, this.transform.rotation.eulerAngles.z);
+				m_plTouchArea.Rotate(vtScreenPos, this.transform.rotation.eulerAngles.z);
 			}
 
 			m_vtLastScale = this.transform.lossyScale;
@@ -516,7 +516,7 @@ public class HButton : HObject
 		{
 			if (m_plTouchArea.size() < 2 || m_vtLastScale != base.transform.lossyScale || m_vtLastPos != this.transform.position)
 			{
-				Vector2 WorldPosition = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
+				Vector2 vtScreenPos = Camera.main.WorldToScreenPoint(new Vector3(base.transform.position.x, base.transform.position.y, 0));
 
 				if (VectorTouchArea.Length > 0)
 				{
@@ -526,8 +526,8 @@ public class HButton : HObject
 					for (int i = 0; i < VectorTouchArea.Length; i++)
 					{
 						Vector2 vtTemp = new Vector2(this.transform.lossyScale.x * VectorTouchArea[i].x, this.transform.lossyScale.y * VectorTouchArea[i].y);
-						vtTemp.x += WorldPosition.x;
-						vtTemp.y += WorldPosition.y;
+						vtTemp.x += vtScreenPos.x;
+						vtTemp.y += vtScreenPos.y;
 
 						if (VectorTouchAreaFromCenter == false)
 						{
@@ -546,7 +546,7 @@ public class HButton : HObject
 				{
 					Vector3 vtsize = new Vector3(this.SpriteImages[0].texture.width * this.transform.lossyScale.x, this.SpriteImages[0].texture.height * this.transform.lossyScale.y, 0);
 
-					Rect rc = new Rect(WorldPosition.x, WorldPosition.y, vtsize.x, vtsize.y);
+					Rect rc = new Rect(vtScreenPos.x, vtScreenPos.y, vtsize.x, vtsize.y);
 					rc.width *= (HScreen.GetScaleX() / HCamera.Scale);
 					rc.height *= (HScreen.GetScaleY() / HCamera.Scale);
 					rc.x -= (rc.width / 2);
@@ -567,7 +567,7 @@ public class HButton : HObject
 
 				if (this.transform.rotation.z != 0)
 				{
-					m_plTouchArea.Rotate(WorldPosition, this.transform.rotation.eulerAngles.z);
+					m_plTouchArea.Rotate(vtScreenPos, this.transform.rotation.eulerAngles.z);
 				}
 
 				m_vtLastScale = this.transform.lossyScale;
