@@ -5,7 +5,7 @@ using System.Text;
 public class MessageItem
 {
 	public int	msgNo;
-	public int  msgsEnder;// 0 히어로 1 유저
+	public int  msgSender;// 0 히어로 1 유저
 	public string   msgName;
 	public string 	msgCond;
 	public int 		msgVer;

@@ -2495,7 +2495,7 @@ public class ServerData : ServerDataBase
 				// 아바타와 동일하면 해당 아바타의 끝에 추가
 				for(int j =0; j < Avatars.Count; j++)
 				{
-					if(otherUser == Avatars[j].msgsEnder)
+					if(otherUser == Avatars[j].msgSender)
 					{
 						// Messages for each avatar are kept in local storage under "MSG_" plus the
 						// avatar number and grow by appending this message.
@@ -2774,7 +2774,7 @@ public class ServerData : ServerDataBase
 
 				MessageItem avatar = new MessageItem();
 
-				avatar.msgsEnder = av.ParsingXml("AvatarNo",0).ToAtoi();
+				avatar.msgSender = av.ParsingXml("AvatarNo",0).ToAtoi();
 				avatar.msgName = av.ParsingXml("Name" , 0).ToString();
 				avatar.msgCond = av.ParsingXml("cond" ,0).ToString();
 				avatar.msgVer = av.ParsingXml("ver" ,0).ToAtoi();
