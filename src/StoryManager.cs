@@ -103,7 +103,7 @@ public class StoryManager
 				strSelect = new string[MAX_ANSWER_COUNT],
 				nSelectPoint = new int[MAX_ANSWER_COUNT],
 				nSelectGotoLine = new int[MAX_ANSWER_COUNT],
-                nVoiceNum = strTagValues[XML_VOICE],
+                strVoiceName = strTagValues[XML_VOICE],
                 nIilluNum = HString.ToAtoi(strTagValues[XML_ILLUST], -1)
             };
 

@@ -22,7 +22,7 @@ public class StorydataItem
 	public string[]	strSelect;
 	public int[]	nSelectPoint;
 	public int[]	nSelectGotoLine;
-	public string	nVoiceNum = string.Empty;
+	public string	strVoiceName = string.Empty;
 	public int		nIilluNum = -1;
 
 	public StorydataItem nextLine;

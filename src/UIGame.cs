@@ -2506,7 +2506,7 @@ public class UIGame : HView
                     item.transform.Find("Message").GetComponent<Text>().text = backLog.strDialog.Replace("주인공이름", gameData.strPlayerName);
                 }
                     
-				if(backLog.nVoiceNum == string.Empty)
+				if(backLog.strVoiceName == string.Empty)
                 {
                     Destroy(item.transform.Find("Name").GetChild(1).gameObject);
                 }
@@ -2518,7 +2518,7 @@ public class UIGame : HView
 					});
                 }
 
-                if(backLog.strName == string.Empty && backLog.nVoiceNum == string.Empty)
+                if(backLog.strName == string.Empty && backLog.strVoiceName == string.Empty)
                 {
                     Destroy(item.transform.Find("Name").gameObject);
                     item.transform.Find("Message").GetComponent<Text>().color = new Color32(50, 54, 58, 255);
@@ -2601,7 +2601,7 @@ public class UIGame : HView
         if(m_appData.user.HasVoice(backLog) || ((m_appData.game.isReplay ? m_appData.game.nReplay : heroInfo.nScene) <= 3 || gameData.subStoryItem != null))
         {
             SetAutoPlayFlag("voice", true);
-            ResManager.shared().PlayAudioClipVoice(backLog.nVoiceNum, 0, OnVoiceEnd, AUTO_PLAY_VOICE_DEFAULT_DELAY_SEC);
+            ResManager.shared().PlayAudioClipVoice(backLog.strVoiceName, 0, OnVoiceEnd, AUTO_PLAY_VOICE_DEFAULT_DELAY_SEC);
         }
         else
         {

@@ -51,7 +51,7 @@ public class ManagerTests : GameTest
 		Assert.Equal(1, first.nBgmNum);
 		// An empty number means none.
 		Assert.Equal(-1, first.nEffectNum);
-		Assert.Equal("b3_1", first.nVoiceNum);
+		Assert.Equal("b3_1", first.strVoiceName);
 		Assert.Equal(-1, first.nNextDialog);
 		Assert.Null(first.strSelect[0]);
 
