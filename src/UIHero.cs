@@ -112,7 +112,7 @@ public class UIHero : HView
 	private void OnBuyItemResponse(int a_nRcode, string a_strData)
 	{
 		// 1 and 102 both mean the side story is owned now.
-		if( a_nRcode == (int)ServerData.RESULT_CODE.RC_SUCCESS || a_nRcode == (int)ServerData.RESULT_CODE.RC_ITEM_DUPed )
+		if( a_nRcode == 1 || a_nRcode == 102 )
 		{
 			SelectHero( m_nSelHeroNo );
 			ShowSubStory( GetSubStoryItem( m_nSubStoryIndexCur ) );
