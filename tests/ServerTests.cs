@@ -148,14 +148,16 @@ public class ServerTests : GameTest
 		nRcode = int.MinValue;
 		m_appData.server.GetMSGUserInfo((a_nRcode, a_str) => nRcode = a_nRcode);
 		Assert.True(StandIn.RunUntil(() => nRcode == 1, 600));
-		nRcode = int.MinValue;
-		m_appData.server.SetNewMessages(new KaTalkMessage { RecIndex = 2, message = "안녕" }, (a_nRcode, a_str) => nRcode = a_nRcode);
-		Assert.True(StandIn.RunUntil(() => nRcode == 1, 600));
 
 		nRcode = int.MinValue;
 		m_appData.server.GetMSGAvatarInfo((a_nRcode, a_str) => nRcode = a_nRcode);
-		Assert.True(StandIn.RunUntil(() => nRcode != int.MinValue && MessageItem.LoadMSG(2).Count > 0, 600));
+		Assert.True(StandIn.RunUntil(() => nRcode != int.MinValue && MessageItem.LoadMSG(1).Count > 0, 600));
 		Assert.Equal(1, nRcode);
+		// each fetch of messages ends before the next starts, as on the game's screens
+		nRcode = int.MinValue;
+		m_appData.server.SetNewMessages(new KaTalkMessage { RecIndex = 2, message = "안녕" }, (a_nRcode, a_str) => nRcode = a_nRcode);
+		Assert.True(StandIn.RunUntil(() => nRcode == 1 && MessageItem.LoadMSG(2).Count > 0, 600));
+
 		Assert.Single(MessageItem.LoadMSG(1));
 		Assert.Equal("안녕", Assert.Single(MessageItem.LoadMSG(2)).message);
 		// the next fetch asks only for messages after the last one
